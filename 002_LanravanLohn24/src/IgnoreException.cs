@@ -1,0 +1,12 @@
+using System;
+
+namespace Lanravan.Lohn24
+{
+    public class IgnoreException : Exception
+    {
+        public IgnoreException()
+        {
+
+        }
+    }
+}
