@@ -1,10 +1,7 @@
-using Lanravan.Server;
 using System.IO.Compression;
 using System.Windows.Forms;
-using Lanravan.GenericController;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using LanravanUpdateService;
 
 namespace Lanravan.Lohn24
 {

@@ -6,7 +6,7 @@ namespace Lanravan.Lohn24
     /// <summary>
     /// An immutable log message paired with its post time; both are fixed by the constructor.
     /// </summary>
-    public class LogWriterEventArgs : EventArgs
+    public class LogWriterEventArgs : System.EventArgs
     {
         private readonly string m_Message;
         private readonly DateTime m_Time;

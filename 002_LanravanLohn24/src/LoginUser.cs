@@ -9,9 +9,7 @@ using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 
 using Lanravan.Lohn24.Properties;
-using Lanravan.Lohn24.Data;
 using Lanravan.Lohn24.UI;
-using Lanravan.Lohn24.UpdateService;
 
 namespace Lanravan.Lohn24
 {

@@ -1,25 +1,14 @@
 namespace Lanravan.Lohn24
 {
     using Lanravan;
-    using Lanravan.Export;
-    using Lanravan.Logging;
-    using Lanravan.Lohn24.Attendances;
-    using Lanravan.Lohn24.Basics;
     using Lanravan.Lohn24.Changes;
-    using Lanravan.Lohn24.Changes.DBChanges;
-    using Lanravan.Lohn24.Changes.ServerSychronizationChanges;
-    using Lanravan.Lohn24.Configuration;
     using Lanravan.Lohn24.Database;
     using Lanravan.Lohn24.Delegates;
     using Lanravan.Lohn24.EventArgs;
-    using Lanravan.Lohn24.Logging;
     using Lanravan.Lohn24.Properties;
     using Lanravan.Lohn24.UI;
     using Lanravan.Lohn24.UI.CrystalReports;
     using Lanravan.Lohn24.UI.SolvoNia;
-    using Lanravan.Lohn24.UI.EmployeeParts;
-    using Lanravan.Lohn24.UI.RemoteDesktop;
-    using Lanravan.Lohn24.UI.Security;
     using Lanravan.UI;
     using System;
     using System.Collections.Concurrent;

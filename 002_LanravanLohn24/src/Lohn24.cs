@@ -8,18 +8,8 @@ using System.Windows.Forms;
 using Lanravan;
 using Lanravan.Lohn24.Changes;
 using Lanravan.UI;
-using Lanravan.Lohn24.Connections;
 using Lanravan.Lohn24.Database;
-using Lanravan.Lohn24.Diagram;
-using Lanravan.Lohn24.Lohnarten;
-using Lanravan.Lohn24.Pools;
 using Lanravan.Lohn24.Properties;
-using Lanravan.Lohn24.Reports;
-using Lanravan.Lohn24.Reports.Aggregations;
-using Lanravan.Lohn24.Reports.Parameterlist;
-using Lanravan.Lohn24.Reports.VariableLists;
-using Lanravan.Lohn24.Rechenregeln;
-using Lanravan.Lohn24.Targets;
 using Lanravan.Lohn24.UI;
 
 namespace Lanravan.Lohn24
@@ -165,7 +155,7 @@ namespace Lanravan.Lohn24
       m_CurrentMonth = -1;
       this.SetCurrentMonth(aktuelleJahr, aktuelleMonat, false);
       if (this.NewsCountChanged != null)
-        this.NewsCountChanged(this, EventArgs.Empty);
+        this.NewsCountChanged(this, System.EventArgs.Empty);
 
       return result == IncludeLohnDataReturnValue.OK;
     }
@@ -472,7 +462,7 @@ namespace Lanravan.Lohn24
         foreach (int year in changedPeriodes)
         {
           this.MarkChangesAsReceived(year);
-          Util.InvokeEventHandler(this.ChangesRefreshed, this, EventArgs.Empty);
+          Util.InvokeEventHandler(this.ChangesRefreshed, this, System.EventArgs.Empty);
         }
         ProgressThreadDialog.RaiseUpdateProgress(1, 100);
       }

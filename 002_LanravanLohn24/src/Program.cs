@@ -15,7 +15,6 @@ using System.ComponentModel;
 using System.Diagnostics;
 
 using Lanravan.Lohn24.Properties;
-using Lanravan.Lohn24.Data;
 using Lanravan.Lohn24.UI;
 using Lanravan.UI;
 

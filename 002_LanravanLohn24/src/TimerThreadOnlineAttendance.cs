@@ -1,8 +1,6 @@
 using System;
 using System.Windows.Forms;
 using System.Threading;
-using Lanravan.Datensatzverwaltung;
-using Lanravan.GenericController;
 
 
 namespace Lanravan.Lohn24

@@ -1,4 +1,3 @@
-using Lanravan_DB_Classes;
 using Lanravan.Lohn24.Properties;
 using System;
 using System.Drawing;

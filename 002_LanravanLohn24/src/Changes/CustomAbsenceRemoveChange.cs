@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using Lanravan_DB_Classes;
 using Lanravan.Lohn24.Properties;
 
 namespace Lanravan.Lohn24.Changes

@@ -1,6 +1,5 @@
 using System;
 using System.Data.SqlClient;
-using Lanravan.Lohn24.Data;
 using Lanravan.Lohn24.Changes;
 
 namespace Lanravan.Lohn24.Changes

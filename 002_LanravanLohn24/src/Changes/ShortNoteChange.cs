@@ -1,4 +1,3 @@
-using Lanravan.Lohn24.Common;
 using Lanravan.Lohn24.Properties;
 using System;
 using System.Drawing;

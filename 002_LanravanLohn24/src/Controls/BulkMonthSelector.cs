@@ -3,6 +3,7 @@ using System.ComponentModel;
 
 namespace Lanravan.Lohn24.Controls
 {
+    using EventArgs = System.EventArgs;
     public class BulkMonthSelector : MonthSelector
     {
         // NOTE: the Description attribute can be used to describe the event in the

@@ -1,6 +1,3 @@
-using Common.Lohn24.Debug;
-using Common.Lohn24.Logging;
-using Lanravan.Lohn24.Pay;
 using System;
 using System.Collections.Generic;
 using System.Data;

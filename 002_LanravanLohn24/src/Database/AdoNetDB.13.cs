@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.Data.Common;
 using System.Data;
 using System.Drawing;
-using LANRAVAN;
-using LANRAVAN.Update;
-using Lanravan.Lohn24.Gui;
 
 namespace Lanravan.Lohn24.Database
 {

@@ -1,4 +1,3 @@
-using Lanvitra.ComponentModel;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -3,11 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using Lanravan.Lohn24.Changes;
-using Lanravan.Lohn24.Database.Datawin;
-using Lanravan.Lohn24.MasterData;
-using Lanravan.Lohn24.Management;
-using Lanravan.Lohn24.Operation;
-using Lanravan.Lohn24.Utility;
 
 namespace Lanravan.Lohn24.Database {
 	/// <summary>

@@ -11,7 +11,7 @@ using Newtonsoft.Json;
 
 namespace Lanravan.Lohn24.Database
 {
-    public abstract class AdoNetDB : DatabaseBridge
+    public abstract partial class AdoNetDB : DatabaseBridge
     {
         /// <summary>
         /// Reads the stored change requests into Change objects ordered by CreationDate. A year of

@@ -7,9 +7,7 @@ using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using Lanravan.Controls;
 using Lanravan.Lohn24.Changes;
-using Lanravan.Lohn24.Vacations;
 
 namespace Lanravan.Lohn24.Database {
 	public abstract partial class AdoNetDB : DatabaseBridge {

@@ -6,7 +6,6 @@ using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
 using Lanravan.Lohn24.Archive;
-using Lanravan.Lohn24.Employee;
 using Lanravan.Lohn24.Personal;
 using Lanravan.Lohn24.Users;
 
@@ -341,7 +340,7 @@ public abstract partial class AdoNetDB : DatabaseBridge
             };
             list.Add(treeNode);
             List<ArchivTreeNode> archivTreeNodes = GetArchivTreeNodes(availableLohnYear);
-            List<Employee.Employee> list2 = GetEmployees(availableLohnYear, out _, worker);
+            List<Employee> list2 = GetEmployees(availableLohnYear, out _, worker);
             foreach (ArchivTreeNode item in archivTreeNodes)
             {
                 if (worker != null && worker.CancellationPending)
@@ -423,7 +422,7 @@ public abstract partial class AdoNetDB : DatabaseBridge
     /// node whose Tag is not an ArchivTreeNode adds no children, because the list of IDs stays
     /// empty.
     /// </summary>
-    private void AddTreeNodeChildren(int year, List<Employee.Employee> employees, List<ArchivTreeNode> archivNodes, TreeNode parent)
+    private void AddTreeNodeChildren(int year, List<Employee> employees, List<ArchivTreeNode> archivNodes, TreeNode parent)
     {
         ArchivTreeNode archivTreeNode = null;
         List<string> list = new List<string>();
@@ -431,16 +430,16 @@ public abstract partial class AdoNetDB : DatabaseBridge
         {
             archivTreeNode = (ArchivTreeNode)parent.Tag;
             list.Add(archivTreeNode.ID);
-            if (archivTreeNode.Tag is Employee.Employee || archivTreeNode.Tag is HealthInsurance)
+            if (archivTreeNode.Tag is Employee || archivTreeNode.Tag is HealthInsurance)
             {
                 // For an employee or insurer node the ID is rebuilt as its first two characters,
                 // then "*", then the part from the first '.' after index 1. Example: "2.1234.7"
                 // becomes "2.*.7", and "2.1234" becomes "2.*". Template rows keyed on "*" can then
                 // be found for any employee or insurer.
                 list.Add(archivTreeNode.ID.Substring(0, 2) + "*" + ((archivTreeNode.ID.IndexOf('.', 2) != -1) ? archivTreeNode.ID.Substring(archivTreeNode.ID.IndexOf('.', 2)) : ""));
-                if (archivTreeNode.Tag is Employee.Employee)
+                if (archivTreeNode.Tag is Employee)
                 {
-                    Employee.Employee employee = (Employee.Employee)archivTreeNode.Tag;
+                    Employee employee = (Employee)archivTreeNode.Tag;
                     // Each earlier employee record in the PreviousEmployee chain adds its own
                     // salary-number form of the ID, so groups filed under an older salary number
                     // still show under the current employee.
@@ -507,11 +506,11 @@ public abstract partial class AdoNetDB : DatabaseBridge
             // number and keeps any suffix after the next '.'. Example: template "2.*.3" under
             // salary number 17 gives "2.17.3". The employee is copied into Tag so deeper levels
             // keep the context.
-            if (archivTreeNode != null && archivTreeNode.Tag is Employee.Employee)
+            if (archivTreeNode != null && archivTreeNode.Tag is Employee)
             {
                 string text = archivNode.ID.Substring(2);
                 string text2 = (text.Contains(".") ? text.Substring(text.IndexOf('.')) : "");
-                archivTreeNode3.ID = "2." + ((Employee.Employee)archivTreeNode.Tag).SalaryNumber + text2;
+                archivTreeNode3.ID = "2." + ((Employee)archivTreeNode.Tag).SalaryNumber + text2;
                 archivTreeNode3.Tag = archivTreeNode.Tag;
             }
             else if (archivTreeNode != null && archivTreeNode.Tag is HealthInsurance)
@@ -556,7 +555,7 @@ public abstract partial class AdoNetDB : DatabaseBridge
         };
         list.Add(treeNode);
         List<ArchivTreeNode> archivTreeNodes = GetArchivTreeNodes(year);
-        List<Employee.Employee> list2 = GetEmployees(year, out _, worker);
+        List<Employee> list2 = GetEmployees(year, out _, worker);
         foreach (ArchivTreeNode item in archivTreeNodes)
         {
             if (worker != null && worker.CancellationPending)
@@ -652,7 +651,7 @@ public abstract partial class AdoNetDB : DatabaseBridge
     /// placeholder instead of being filled recursively. The archive groups are read from the
     /// database again on every call.
     /// </summary>
-    public override void GetArchivSubNodes(int year, List<Employee.Employee> employees, TreeNode parentNode)
+    public override void GetArchivSubNodes(int year, List<Employee> employees, TreeNode parentNode)
     {
         List<ArchivTreeNode> archivTreeNodes = GetArchivTreeNodes(year);
         ArchivTreeNode archivTreeNode = null;
@@ -661,12 +660,12 @@ public abstract partial class AdoNetDB : DatabaseBridge
         {
             archivTreeNode = (ArchivTreeNode)parentNode.Tag;
             list.Add(archivTreeNode.ID);
-            if (archivTreeNode.Tag is Employee.Employee || archivTreeNode.Tag is HealthInsurance)
+            if (archivTreeNode.Tag is Employee || archivTreeNode.Tag is HealthInsurance)
             {
                 list.Add(archivTreeNode.ID.Substring(0, 2) + "*" + ((archivTreeNode.ID.IndexOf('.', 2) != -1) ? archivTreeNode.ID.Substring(archivTreeNode.ID.IndexOf('.', 2)) : ""));
-                if (archivTreeNode.Tag is Employee.Employee)
+                if (archivTreeNode.Tag is Employee)
                 {
-                    Employee.Employee employee = (Employee.Employee)archivTreeNode.Tag;
+                    Employee employee = (Employee)archivTreeNode.Tag;
                     while (employee.PreviousEmployee != null)
                     {
                         employee = employee.PreviousEmployee;
@@ -725,11 +724,11 @@ public abstract partial class AdoNetDB : DatabaseBridge
             }
 
             ArchivTreeNode archivTreeNode3 = new ArchivTreeNode(archivNode);
-            if (archivTreeNode != null && archivTreeNode.Tag is Employee.Employee)
+            if (archivTreeNode != null && archivTreeNode.Tag is Employee)
             {
                 string text = archivNode.ID.Substring(2);
                 string text2 = (text.Contains(".") ? text.Substring(text.IndexOf('.')) : "");
-                archivTreeNode3.ID = "2." + ((Employee.Employee)archivTreeNode.Tag).SalaryNumber + text2;
+                archivTreeNode3.ID = "2." + ((Employee)archivTreeNode.Tag).SalaryNumber + text2;
                 archivTreeNode3.Tag = archivTreeNode.Tag;
             }
             else if (archivTreeNode != null && archivTreeNode.Tag is HealthInsurance)
@@ -758,7 +757,7 @@ public abstract partial class AdoNetDB : DatabaseBridge
     /// that category goes beneath it with ID "2." plus the salary number. When there are no
     /// matching employees, the category node is still added but has no children.
     /// </summary>
-    private void AddEmployeeCategoryToTreeNode(int year, List<Employee.Employee> employees, List<ArchivTreeNode> archivNodes, Employee.EmployeeTypeCategory type, TreeNode employeeNode)
+    private void AddEmployeeCategoryToTreeNode(int year, List<Employee> employees, List<ArchivTreeNode> archivNodes, Employee.EmployeeTypeCategory type, TreeNode employeeNode)
     {
         ArchivTreeNode archivTreeNode = new ArchivTreeNode
         {
@@ -777,7 +776,7 @@ public abstract partial class AdoNetDB : DatabaseBridge
             ImageIndex = 0,
             SelectedImageIndex = 1
         };
-        foreach (Employee.Employee employee in employees)
+        foreach (Employee employee in employees)
         {
             if (employee.TypeCategory != type)
             {
@@ -864,7 +863,7 @@ public abstract partial class AdoNetDB : DatabaseBridge
                 AddEmplCategory(Employee.EmployeeTypeCategory.Assistend, node);
                 AddEmplCategory(Employee.EmployeeTypeCategory.NoSalary, node);
                 AddEmplCategory(Employee.EmployeeTypeCategory.NotActive, node);
-                List<Employee.Employee> employees = GetEmployees(year, out _);
+                List<Employee> employees = GetEmployees(year, out _);
                 foreach (TreeNode node2 in node.Nodes)
                 {
                     AddEmplToCategory(employees, node2);
@@ -906,13 +905,13 @@ public abstract partial class AdoNetDB : DatabaseBridge
 
             // The wildcard form of the ID ("2.*" plus any suffix) adds the fixed sub-nodes that
             // are shared by every employee or insurer.
-            if (archivTreeNode.Tag is Employee.Employee || archivTreeNode.Tag is HealthInsurance)
+            if (archivTreeNode.Tag is Employee || archivTreeNode.Tag is HealthInsurance)
             {
                 string text = archivTreeNode.ID.Substring(0, 2) + "*" + ((archivTreeNode.ID.IndexOf('.', 2) != -1) ? archivTreeNode.ID.Substring(archivTreeNode.ID.IndexOf('.', 2)) : "");
                 AddEmplSubNodesFix(year, text, node);
-                if (archivTreeNode.Tag is Employee.Employee)
+                if (archivTreeNode.Tag is Employee)
                 {
-                    Employee.Employee employee = (Employee.Employee)archivTreeNode.Tag;
+                    Employee employee = (Employee)archivTreeNode.Tag;
                     while (employee.PreviousEmployee != null)
                     {
                         employee = employee.PreviousEmployee;
@@ -950,11 +949,11 @@ public abstract partial class AdoNetDB : DatabaseBridge
                 // Rows are re-keyed the same way as in AddTreeNodeChildren: "2." plus the salary
                 // number plus suffix for employees, and "*" replaced by the company number for
                 // insurers.
-                if (archivTreeNode != null && archivTreeNode.Tag is Employee.Employee)
+                if (archivTreeNode != null && archivTreeNode.Tag is Employee)
                 {
                     string text2 = archivTreeNode3.ID.Substring(2);
                     string text3 = (text2.Contains(".") ? text2.Substring(text2.IndexOf('.')) : "");
-                    archivTreeNode3.ID = "2." + ((Employee.Employee)archivTreeNode.Tag).SalaryNumber + text3;
+                    archivTreeNode3.ID = "2." + ((Employee)archivTreeNode.Tag).SalaryNumber + text3;
                     archivTreeNode3.Tag = archivTreeNode.Tag;
                 }
                 else if (archivTreeNode != null && archivTreeNode.Tag is HealthInsurance)

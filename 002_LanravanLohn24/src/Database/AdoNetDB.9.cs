@@ -1,9 +1,7 @@
 using Lanravan;
 using Lanravan.Lohn24;
 using Lanravan.Lohn24.Changes;
-using Lanravan.Lohn24.PersonData;
 using Lanravan.Lohn24.UI.Archiv;
-using Lanravan.Lohn24.UI.PersonData;
 using System;
 using System.Collections.Generic;
 using System.Data;

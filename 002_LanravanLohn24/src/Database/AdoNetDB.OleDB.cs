@@ -4,11 +4,6 @@ using System.Data;
 using System.Data.Common;
 using System.Linq;
 using System.Windows.Forms;
-using Lanravan.Lohn24.Database.Columns;
-using Lanravan.Lohn24.Database.Entries;
-using Lanravan.Lohn24.Database.Tables;
-using Lanravan.Lohn24.Components;
-using Account = Lanravan.Lohn24.Database.Columns.Account;
 
 namespace Lanravan.Lohn24.Database {
 	public abstract partial class AdoNetDB : DatabaseBridge {

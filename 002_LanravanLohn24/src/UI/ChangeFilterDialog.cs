@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using Lanravan.Controls;
 using Lanravan.UI;
 using Lanravan.UI.Controls;
 
@@ -14,6 +13,7 @@ using Lanravan.Lohn24.Properties;
 
 namespace Lanravan.Lohn24.UI
 {
+    using EventArgs = System.EventArgs;
     /// <summary>
     /// Lets the user split all real change types into shown and hidden. Only Save, with at least
     /// one shown type, closes the dialog with OK.

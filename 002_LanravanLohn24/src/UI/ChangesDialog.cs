@@ -4,11 +4,10 @@ using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
 
-using Lanravan.SysUtils;
-using Lanravan.DialogUtils;
 
 namespace Lanravan.Lohn24.UI
 {
+	using EventArgs = System.EventArgs;
 	public class ChangesDialog : Lanravan.Lohn24.UI.Dialog
 	{
 		private System.Windows.Forms.Button buttonClose;

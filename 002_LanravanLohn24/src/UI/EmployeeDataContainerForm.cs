@@ -2,36 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Lanravan.Lohn24.Changes;
-using Lanravan.FingerPrintHandling;
-using Lanravan.Lohn24.Comparers;
 using Lanravan.Lohn24.Delegates;
-using Lanravan.Lohn24.Enumerations;
 using Lanravan.Lohn24.EventArgs;
-using Lanravan.Lohn24.Events;
-using Lanravan.Lohn24.ExceptionHandling.Exceptions;
-using Lanravan.Lohn24.Forms;
-using Lanravan.Lohn24.Security;
-using Lanravan.Lohn24.Strings;
-using Lanravan.Lohn24.Structures;
 using Lanravan.Lohn24.UI.Edit;
-using Lanravan.Lohn24.UI.MasterData;
-using Lanravan.Send;
-using Lanravan.UI.Containers;
 using System.Drawing;
-using Lanravan.Lohn24.PopUps;
-using Lanravan.Lohn24.PopUps.Select;
-using Lanravan.Lohn24.UI.Overviews;
-using Lanravan.Controls;
-using Lanravan.Lohn24.Enumerations.Tariffs;
-using Lanravan.Lohn24.Enumerations.Collections;
-using Lanravan.Lohn24.Enumerations.Books;
-using Lanravan.Lohn24.Strings.Parser;
 using System.Xml.Serialization;
 using System.Drawing.Printing;
 using CrystalDecisions.CrystalReports;
 using CrystalDecisions.Shared;
-using Lanravan.Lohn24.Crystal;
-using Lanravan.Lohn24.Align;
 
 namespace Lanravan.Lohn24.UI
 {

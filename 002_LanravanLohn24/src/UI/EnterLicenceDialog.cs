@@ -9,6 +9,7 @@ using Lanravan.Lohn24.UI.Extras;
 
 namespace Lanravan.Lohn24.UI
 {
+    using EventArgs = System.EventArgs;
     public partial class EnterLicenceDialog : Dialog
     {
         public EnterLicenceDialog()

@@ -9,7 +9,6 @@ using System.Timers;
 using Lanravan.UI;
 using Lanravan.Lohn24.Properties;
 using Lanravan.Lohn24.EventArgs;
-using Lanravan.Lohn24.Types;
 using Lanravan.Lohn24.UI.Archiv;
 using Lanravan.Lohn24.UI.DataManagement;
 using Lanravan.Lohn24.UI.Edit;

@@ -7,6 +7,7 @@ using Lanravan.UI;
 using System.ComponentModel;
 namespace Lanravan.Lohn24.UI
 {
+    using EventArgs = System.EventArgs;
     /// <summary>
     /// Modal singleton progress dialog: StartProgressThreadDialog blocks while the start method
     /// runs on a worker thread, which reports through the static Raise methods and reads Status.

@@ -9,6 +9,7 @@ using ICSharpCode.SharpZipLib.Zip;
 
 namespace Lanravan.Lohn24.UI
 {
+	using EventArgs = System.EventArgs;
 	/// <summary>
 	/// Scan-Dialog
 	/// </summary>

@@ -9,13 +9,13 @@ using System.Windows.Forms;
 using Lanravan;
 using Lanravan.UI;
 using Lanravan.Lohn24.Controls;
-using Lanravan.Controls;
 using Lanravan.Lohn24.Properties;
 
 #endregion
 
 namespace Lanravan.Lohn24.Controls.AttendanceControl
 {
+    using EventArgs = System.EventArgs;
     public sealed partial class AttendanceControl : System.Windows.Forms.UserControl, Lanravan.Lohn24.UI.SolvoNia.SolvoNiaable
     {
 

@@ -12,13 +12,11 @@ using Lanravan.Lohn24.UI.SolvoNia;
 using Microsoft.Win32;
 using System.Data.SQLite;
 using Lanravan.Lohn24;
-using Lanravan.Lohn24.UI.Controls;
-using Lanravan.Lohn24.UI.Forms;
 using Lanravan.Lohn24.Properties;
-using Lanravan.Lohn24.NonUI.DataManager;
 
 namespace Lanravan.Lohn24.Controls.AttendanceControl
 {
+    using EventArgs = System.EventArgs;
     /// <summary>
     /// Control für die Darstellung der Anwesenheitsliste
     /// </summary>

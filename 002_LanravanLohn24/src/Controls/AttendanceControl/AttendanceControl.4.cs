@@ -3,17 +3,15 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
-using Lanravan.Lohn24.UI.Controls;
 using Lanravan.Lohn24.UI.SolvoNia;
 using Lanravan.Lohn24.Controls.AttendanceControl;
-using Lanravan.Lohn24.Controls.AttendanceControl.Commands;
 using System.ComponentModel;
 using Lanravan.Lohn24;
-using Lanravan.Lohn24.DBAccess;
 
 
 namespace Lanravan.Lohn24.Controls.AttendanceControl
 {
+    using EventArgs = System.EventArgs;
     public sealed partial class AttendanceControl : UserControl, SolvoNiaable
     {
 

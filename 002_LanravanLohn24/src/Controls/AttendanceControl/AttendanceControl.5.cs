@@ -4,20 +4,16 @@ using System.Drawing;
 using System.Linq;
 using System.Timers;
 using System.Windows.Forms;
-using Lanravan.Controls;
-using Lanravan.Helper;
 using Lanravan.Lohn24;
 using Lanravan.Lohn24.Changes;
-using Lanravan.Lohn24.Data;
-using Lanravan.Lohn24.Interfaces;
 using Lanravan.Lohn24.Properties;
-using Lanravan.Lohn24.Sepa;
 using Lanravan.Lohn24.UI;
 using Lanravan.Lohn24.UI.SolvoNia;
 using Lanravan.UI;
 
 namespace Lanravan.Lohn24.Controls.AttendanceControl
 {
+    using EventArgs = System.EventArgs;
     public sealed partial class AttendanceControl : System.Windows.Forms.UserControl, SolvoNiaable
     {
         private readonly Color m_MovingRectangleBorderColor = Color.Red;

@@ -9,6 +9,7 @@ using Lanravan.UI;
 
 namespace Lanravan.Lohn24.Controls.AttendanceControl
 {
+    using EventArgs = System.EventArgs;
     public sealed partial class AttendanceControl : System.Windows.Forms.UserControl, SolvoNiaable
     {
         #region Methods

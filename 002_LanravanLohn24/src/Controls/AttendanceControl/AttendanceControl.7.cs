@@ -1,12 +1,6 @@
-using Lanravan.Lohn24.Base.DataClasses.Employee;
-using Lanravan.Lohn24.Configuration;
-using Lanravan.Lohn24.Context;
 using Lanravan.Lohn24.Controls.QuickInserAttendanceDialog;
-using Lanravan.Lohn24.Dialogs;
 using Lanravan.Lohn24.EventArgs;
-using Lanravan.Lohn24.SAPAndDataCOMInterface;
 using Lanravan.Lohn24.UI.SolvoNia;
-using Lanravan.Lohn24.Util;
 using ICSharpCode.SharpZipLib.Core;
 using ICSharpCode.SharpZipLib.Zip;
 using System;

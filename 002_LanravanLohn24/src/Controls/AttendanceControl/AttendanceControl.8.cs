@@ -2,20 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
-using Lanravan.Lohn24.BL.BusinessObjects;
-using Lanravan.Lohn24.BL.Managers;
-using Lanravan.Lohn24.BL.ValueLists;
-using Lanravan.Lohn24.BL.ValueLists.Employee;
-using Lanravan.Lohn24.Controls.EnterDataControl;
-using Lanravan.Lohn24.InteropNclose;
-using Lanravan.Lohn24.Printing.Reports;
 using Lanravan.Lohn24.UI.SolvoNia;
-using Lanravan.Lohn24.UI.Tools;
-using Lanravan.Lohn24.Utils;
-using Lanravan.Lohn24.Utils.EventArgument;
 
 namespace Lanravan.Lohn24.Controls.AttendanceControl
 {
+using EventArgs = System.EventArgs;
 #pragma warning disable CS1591
     public sealed partial class AttendanceControl : System.Windows.Forms.UserControl, SolvoNiaable
 	{ 

@@ -1,21 +1,15 @@
 namespace Lanravan.Lohn24.Controls.AttendanceControl
 {
+    using EventArgs = System.EventArgs;
     using CrystalDecisions.Shared;
     using Lanravan;
-    using Lanravan.Core.Utilities;
-    using Lanravan.Debug;
-    using Lanravan.ICS;
     using Lanravan.Lohn24;
     using DATACPDF;
     using Lanravan.Lohn24.Changes;
-    using Lanravan.Lohn24.Controls.AttendanceControl.AttendanceTimeProtocolWorkflow;
-    using Lanravan.Lohn24.DB;
-    using Lanravan.Lohn24.Export;
     using Lanravan.Lohn24.UI;
     using Lanravan.Lohn24.UI.SolvoNia;
     using Lanravan.Lohn24.UI.Extras;
     using Lanravan.UI;
-    using Lanravan.UI.Widgets;
     using System;
     using System.Data;
     using System.Linq;

@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
-using DesignByContract;
 using Lanravan.Lohn24.Properties;
 using System.Security.Principal;
 using System.Security;
-using Lanravan.Lohn24.Controls.UI;
 using Lanravan.Lohn24.Controls;
 using Lanravan.Lohn24.UI.SolvoNia;
 

@@ -8,25 +8,18 @@ using System.Linq;
 using System.Windows.Forms;
 
 using Lanravan;
-using Lanravan.Collections;
-using Lanravan.Configuration;
-using Lanravan.Database;
-using Lanravan.Data.Classes;
 using Lanravan.UI;
 using Lanravan.UI.Controls;
 
 using Lanravan.Lohn24;
-using Lanravan.Lohn24.BusinessLayer;
-using Lanravan.Lohn24.BusinessLayer.Database;
 using Lanravan.Lohn24.Controls;
 using Lanravan.Lohn24.Database;
-using Lanravan.Lohn24.Database.Classes;
-using Lanravan.Lohn24.Database.Extensions;
 using Lanravan.Lohn24.Properties;
 using Lanravan.Lohn24.UI;
 
 namespace Lanravan.Lohn24.Controls.AttendanceControl
 {
+  using EventArgs = System.EventArgs;
   [DefaultProperty("Date")]
   [DefaultEvent("DateChanged")]
   public sealed partial class AttendanceControl : UserControl, SolvoNia.SolvoNiaable

@@ -1,4 +1,3 @@
-using Lanravan.Lohn24.Data;
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
@@ -8,6 +7,7 @@ using System.Windows.Forms;
 
 namespace Lanravan.Lohn24.Controls.AttendanceControl
 {
+	using EventArgs = System.EventArgs;
 	public class DateElement : AttendanceControlElement
 	{
 		#region Fields

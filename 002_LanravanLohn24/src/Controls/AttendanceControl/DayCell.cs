@@ -1,4 +1,3 @@
-using Lanravan.Lohn24.Data;
 using System.Drawing;
 using System.Drawing.Printing;
 using System.Windows.Forms;

@@ -6,11 +6,11 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using Lanravan.Lohn24.UI;
-using Lanravan.Lohn24.Print;
 using Lanravan.UI;
 
 namespace Lanravan.Lohn24.Controls.AttendanceControl
 {
+	using EventArgs = System.EventArgs;
 	/// <summary>
 	/// Lets the user pick employees, employee type categories and departments to hide, and the user
 	/// the filter is stored for. listBoxFilter holds the chosen items and comboBoxFilter the

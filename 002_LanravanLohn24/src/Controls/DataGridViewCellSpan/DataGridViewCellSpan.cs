@@ -4,6 +4,7 @@ using System.Windows.Forms;
 
 namespace Lanravan.Lohn24.Controls.DataGridViewCellSpan
 {
+    using EventArgs = System.EventArgs;
     #region ChangesGrid
     #region DataGridViewSearchCell
     /// <summary>

@@ -7,6 +7,7 @@ using System.Windows.Forms;
 
 namespace Lanravan.Lohn24.Controls.QuickInserAttendanceDialog
 {
+    using EventArgs = System.EventArgs;
     public class QuickInsertAttendanceDialog : Dialog
     {
         #region Fields

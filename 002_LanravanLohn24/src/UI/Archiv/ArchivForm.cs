@@ -1,17 +1,9 @@
 using System;
 using System.Windows.Forms;
-using LANRAVAN;
 using Lanravan.UI;
-using LANRAVAN.Crypt;
-using Lanravan.Lohn24.Logging;
 using Lanravan.Lohn24.Properties;
-using Lanravan.Lohn24.UI.Common;
-using Lanravan.Lohn24.UI.Export;
-using Lanravan.Lohn24.UI.Communication;
 using Lanravan.Lohn24.UI.Extras;
-using Lanravan.Lohn24.EventHandlers;
 using Lanravan.Lohn24.EventArgs;
-using Lanravan.Lohn24.Configuration;
 using Lanravan.Lohn24.UI.Archiv;
 
 namespace Lanravan.Lohn24.UI.Archiv

@@ -10,7 +10,6 @@ using Lanravan.UI;
 using Lanravan.Lohn24;
 using Lanravan.Lohn24.EventArgs;
 using Lanravan.Lohn24.Delegates;
-using Lanravan.Lohn24.Delegates.TreeListAndComboDelegates;
 
 namespace Lanravan.Lohn24.UI.Archiv
 {

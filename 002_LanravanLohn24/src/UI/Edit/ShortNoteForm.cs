@@ -5,18 +5,10 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 
-using Lanravan.Data;
-using Lanravan.DocumentArchive.DTO.Response;
-using Lanravan.Graphics.Printing;
-using Lanravan.Lohn24.BusinessLayer;
 using Lanravan.Lohn24.Changes;
 using Lanravan.Lohn24.EventArgs;
 using Lanravan.Lohn24.Properties;
-using Lanravan.Lohn24.UI.Lohnbuchhaltung.View;
-using Lanravan.Lohn24.Data;
-using Lanravan.Reporting;
 using Lanravan.UI;
-using Lanravan.Util;
 
 namespace Lanravan.Lohn24.UI.Edit
 {

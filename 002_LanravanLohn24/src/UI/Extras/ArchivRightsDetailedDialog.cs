@@ -6,6 +6,7 @@ using System.Windows.Forms;
 
 namespace Lanravan.Lohn24.UI.Extras
 {
+    using EventArgs = System.EventArgs;
     public partial class ArchivRightsDetailedDialog : Dialog
     {
 

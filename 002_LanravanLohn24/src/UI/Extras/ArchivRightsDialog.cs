@@ -6,6 +6,7 @@ using System.Windows.Forms;
 
 namespace Lanravan.Lohn24.UI.Extras
 {
+    using EventArgs = System.EventArgs;
     /// <summary>
     /// Lets the user pick one of four archive-right modes; the chosen mode is turned into a list of
     /// entries only on save.

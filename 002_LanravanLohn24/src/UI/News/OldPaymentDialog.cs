@@ -8,6 +8,7 @@ using Lanravan.UI;
 
 namespace Lanravan.Lohn24.UI.News
 {
+	using EventArgs = System.EventArgs;
 	public class OldPaymentDialog : Dialog
 	{
 		public OldPaymentDialog()

@@ -9,10 +9,10 @@ using Lanravan.UI.Controls;
 using Lanravan.UI;
 using Lanravan.Lohn24.EventArgs;
 using System.Windows.Forms;
-using Lanravan.Lohn24.ElektronischOhneoszlig;
 
 namespace Lanravan.Lohn24.UI.News
 {
+    using EventArgs = System.EventArgs;
     public partial class PaymentListForm : Lanravan.Lohn24.UI.ContentForm
     {
         /// <summary>

@@ -1,12 +1,13 @@
-using Employee;
-using Payment;
+using static Lanravan.Lohn24.Employee;
+using static Lanravan.Lohn24.Payment;
 using System;
 using System.Windows.Forms;
 using Lanravan.Lohn24.EventArgs;
-using Lohn24;
+using static Lanravan.Lohn24.Lohn24;
 
 namespace Lanravan.Lohn24.UI.News
 {
+	using EventArgs = System.EventArgs;
 	public class PaymentSelectionForm : ContentForm
 	{
 		#region Members

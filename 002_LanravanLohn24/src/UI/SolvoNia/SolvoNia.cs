@@ -5,6 +5,7 @@ using System.Windows.Forms;
 
 namespace Lanravan.Lohn24.UI.SolvoNia
 {
+    using EventArgs = System.EventArgs;
     /// <summary>
     /// Panel oben rechts
     /// </summary>

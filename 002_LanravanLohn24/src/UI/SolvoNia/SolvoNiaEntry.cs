@@ -7,6 +7,7 @@ using Lanravan.Lohn24.Delegates;
 
 namespace Lanravan.Lohn24.UI.SolvoNia
 {
+    using EventArgs = System.EventArgs;
     /// <summary>
     /// Menu entry whose image holds its index number and a triangle that shows the check state.
     /// Action or option is fixed at construction.
