@@ -8,7 +8,7 @@ using System.Windows.Forms;
 
 namespace Lanravan.Lohn24.UI
 {
-	public class GetSysPasswordDialog : Lanravan.Lohn24.Controls.Dialog
+	public class GetSysPasswordDialog : Dialog
 	{
         private global::System.ComponentModel.IContainer components;
         private Lanravan.UI.Controls.BorderColorPanel borderColorPanel1;

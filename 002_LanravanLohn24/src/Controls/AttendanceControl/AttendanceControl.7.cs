@@ -76,7 +76,7 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
                 m_ArrayElement.Cells[x, y].CurrentStatus = m_ArrayElement.Cells[x, y].CurrentStatus | Cell.Status.Selected;
                 m_SelectedCells.AddLast(m_ArrayElement.Cells[x, y]);
                 m_ArrayElement.DrawCell(x, y);
-                rectOldSelection = Util.Util.UnionNonEmptyRect(rectOldSelection, GetCellLocation(m_ArrayElement.Cells[x, y]));
+                rectOldSelection = Util.UnionNonEmptyRect(rectOldSelection, GetCellLocation(m_ArrayElement.Cells[x, y]));
             }
             
             InvalidateRect(rectOldSelection);
@@ -378,7 +378,7 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
                 {
                     m_ArrayElement.Draw();
                     m_ArrayHeaderElement.Draw();
-                    InvalidateRect(Util.Util.UnionNonEmptyRect(m_ArrayLocationVisible, m_ArrayHeaderLocationVisible));
+                    InvalidateRect(Util.UnionNonEmptyRect(m_ArrayLocationVisible, m_ArrayHeaderLocationVisible));
                 }
             }
             if (System.DateTime.Now.Hour != m_CurrentHighlightedHour)
@@ -388,7 +388,7 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
                 {
                     m_ArrayElement.Draw();
                     m_ArrayHeaderElement.Draw();
-                    InvalidateRect(Util.Util.UnionNonEmptyRect(m_ArrayLocationVisible, m_ArrayHeaderLocationVisible));
+                    InvalidateRect(Util.UnionNonEmptyRect(m_ArrayLocationVisible, m_ArrayHeaderLocationVisible));
                 }
             }
             // The minute is divided into segments of SUB_HEADER_HEIGHT minutes. The segment index
@@ -401,7 +401,7 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
                 {
                     m_ArrayElement.Draw();
                     m_ArrayHeaderElement.Draw();
-                    InvalidateRect(Util.Util.UnionNonEmptyRect(m_ArrayLocationVisible, m_ArrayHeaderLocationVisible));
+                    InvalidateRect(Util.UnionNonEmptyRect(m_ArrayLocationVisible, m_ArrayHeaderLocationVisible));
                 }
             }
         }

@@ -30,7 +30,7 @@ namespace Lanravan.Lohn24.UI.CrystalReports
             }
             catch (Exception hEx)
             {
-                Lanravan.Lohn24.Util.LogException(hEx);
+                Util.LogException(hEx);
                 InstallCrystalReportsDialog hDialog = new InstallCrystalReportsDialog();
                 hDialog.ShowDialog();
                 // Creating the report viewer is the step that fails when the report engine is
