@@ -167,7 +167,7 @@ namespace Lanravan.Lohn24.Controls.ChangesControl
                                 if (currentChange.Employee == null)
                                     gHead.Message = Properties.Resources.IDS_NO_EMPLOYEE_CHANGE_HEADER;
                                 else
-                                    gHead.Message = Lohn24.ResManager.GetString("TextChangeType" + Enum.GetName(typeof(ChangeType), currentChange.Type));
+                                    gHead.Message = Lohn24.ResManager.GetString("ChangeType" + Enum.GetName(typeof(ChangeType), currentChange.Type));
                                 this.Items.Insert(i++, gHead);
                             }
                             else
