@@ -160,7 +160,7 @@ namespace Lanravan.Lohn24
 		}
 
 
-		private static void CreateScreenshot()
+		internal static void CreateScreenshot()
 		{
 			string tempPath = Util.Log.Path;
 

@@ -11,7 +11,7 @@ namespace Lanravan.Lohn24.UI
     public class ExceptionDialog : Dialog
     {
         private readonly CheckBox m_SystemLog = new CheckBox { Text = "Systemprotokoll", Checked = true, AutoSize = true };
-        private readonly CheckBox m_Screenshot = new CheckBox { Text = "Bildschirmfoto", AutoSize = true };
+        private readonly CheckBox m_Screenshot = new CheckBox { Text = "Bildschirmfoto", Checked = true, AutoSize = true };
         private readonly CheckBox m_Data = new CheckBox { Text = "Datenbanken", AutoSize = true };
         private readonly CheckBox m_Update = new CheckBox { Text = "Danach nach einer neuen Version suchen", AutoSize = true };
         private readonly CheckBox m_Exit = new CheckBox { Text = "Danach das Programm beenden", AutoSize = true };
@@ -24,16 +24,13 @@ namespace Lanravan.Lohn24.UI
         public bool Exit { get { return m_Exit.Checked; } }
         public string Message { get { return m_Message.Text; } }
 
-        /// <param name="showErrorText">the report follows an unexpected error: say so, and add
-        /// the screenshot taken of it</param>
+        /// <param name="showErrorText">the report follows an unexpected error: say so</param>
         public ExceptionDialog(bool showErrorText)
         {
             Text = Resources.IDS_BUGREPORT_TITLE;
             AutoSize = true;
             AutoSizeMode = AutoSizeMode.GrowAndShrink;
             Padding = new Padding(12);
-            m_Screenshot.Checked = showErrorText;
-            m_Screenshot.Enabled = showErrorText;
 
             FlowLayoutPanel layout = new FlowLayoutPanel { AutoSize = true, FlowDirection = FlowDirection.TopDown };
             if (showErrorText)

@@ -6,8 +6,7 @@ using Lanravan.UI;
 
 namespace Lanravan.Lohn24.UI.Extras
 {
-    using Employee = BO.Employee;
-    using EmployeeNode = BO.EmployeeNode;
+    using Employee = Lanravan.Lohn24.Employee;
 
     public partial class FreeEmployeeForm : ContentForm
 	{
