@@ -10,6 +10,16 @@ export PAYMENT_SERVICE=http://127.0.0.1:8733/
 mono stubs/PaymentService/bin/Debug/net48/PaymentServiceStandIn.exe "$PAYMENT_SERVICE" > /tmp/payment-standin.log 2>&1 &
 standins=$!
 trap 'kill $standins 2>/dev/null' EXIT
+
+# The D24 server's stand-in with the sample client and its next delivery waiting.
+python3 stubs/D24Server/sample/make-sample.py stubs/D24Server/storage || exit 1
+export D24_SERVER=localhost:44324
+mono stubs/D24Server/bin/Debug/net48/D24ServerStandIn.exe 44324 stubs/D24Server/storage > /tmp/d24-standin.log 2>&1 &
+standins="$standins $!"
+for i in $(seq 40); do
+  (echo > /dev/tcp/127.0.0.1/44324) 2>/dev/null && break
+  sleep 0.25
+done
 sleep 2
 
 rm -rf TestResults

@@ -1,0 +1,126 @@
+#!/usr/bin/env python3
+"""A client installation for tries and tests, part of the D24 server's stand-in: sets up, beside
+lohn24.exe, the folder <MandantID>/ of the sample client as an earlier activation leaves it, so
+that lohn24.exe starts at the login dialog. No licence code is made or used: the state is written
+directly.
+  - lohn24.db3 copied from empty.db3 (and AttendanceTimeLog.db3, as the program copies it);
+  - the first delivery (storage clients/<account>/<mandant>/initial/) unpacked in place as
+    ExtractAndMoveLohnData leaves it: the .db3 files decrypted into the folder, Archiv/<year>/ files
+    (still encrypted) into Archiv\\<year>\\, Auswertungen/<year>/<MM>/ into
+    Archiv\\Auswertungen\\<year>\\~<MM>\\, Bilder/ into Archiv\\Bilder\\ (ArchivPath is taken as
+    <MandantID>\\Archiv\\);
+  - in lohn24.db3 the Codes row (SetIdsAndCode), the users SYS (password: the MD5 text of
+    D24_FILIALEN.SYSPasswort) and "0" with their rights as EnterLicenceDialog saves them, the news
+    entries of the archive documents (InserNewNewsFiles) and the payments (UpdatePayments).
+Usage: python3 install-client.py [lohn24.exe folder (002_LanravanLohn24/bin/Debug/net48)]
+                                 [storage (stubs/D24Server/storage)] [--replace]
+"""
+import datetime, glob, hashlib, io, os, shutil, sqlite3, subprocess, sys, zipfile
+
+HERE = os.path.dirname(os.path.abspath(__file__))
+ARCHIV = 'Archiv'
+KEY = hashlib.sha256('Lanravan.Lohn24.Util file key'.encode('utf-8')).digest()
+# UserRights columns: flags are BIT (SetAllRights: 1), lists TEXT (SetAllRights: '-1' = RIGHT_ALL).
+RIGHTS = [('CreateUser', 1), ('Attendance', '-1'), ('Illness', '-1'), ('Vacation', '-1'), ('VacationPlanned', '-1'),
+          ('CustomAbsence', '-1'), ('EnterHours', '-1'), ('EditPerson', '-1'), ('EditSallary', '-1'), ('ShortNote', 1),
+          ('WorkingHours', 1), ('CompanyData', 1), ('Archiv', '-1'), ('SendData', 1), ('ReceiveData', 1), ('Pay', 1),
+          ('ViewBirthdays', 1), ('ViewAge', 1), ('NewEmployee', 1), ('News', 1), ('Log', 1), ('BookingVoucher', 1),
+          ('QuickAttendance', '-1')]
+
+
+def decrypt(data):
+    if data[:8] != b'L24CRYPT':
+        return data
+    return subprocess.run(['openssl', 'enc', '-d', '-aes-256-cbc', '-K', KEY.hex(), '-iv', data[9:25].hex()],
+                          input=data[25:], capture_output=True, check=True).stdout
+
+
+def md5_text(text):
+    return '-'.join('%02X' % b for b in hashlib.md5(text.encode('utf-8')).digest())
+
+
+def write(path, data):
+    os.makedirs(os.path.dirname(path), exist_ok=True)
+    with open(path, 'wb') as f:
+        f.write(data)
+
+
+def main():
+    args = [a for a in sys.argv[1:] if a != '--replace']
+    exe_dir = os.path.abspath(args[0] if args else os.path.join(HERE, '..', '..', '002_LanravanLohn24', 'bin', 'Debug', 'net48'))
+    storage = os.path.abspath(args[1] if len(args) > 1 else os.path.join(HERE, 'storage'))
+    deliveries = sorted(glob.glob(os.path.join(storage, 'clients', '*', '*', 'initial', '*')))
+    if not deliveries:
+        sys.exit('no first delivery in %s: run python3 stubs/D24Server/sample/make-sample.py first' % storage)
+    client = os.path.dirname(os.path.dirname(deliveries[0]))
+    account, mandant = os.path.basename(os.path.dirname(client)), os.path.basename(client)
+    with open(os.path.join(client, 'code.txt')) as f:
+        code = f.read().strip()
+    template = os.path.join(exe_dir, 'empty.db3')
+    if not os.path.isfile(template):
+        sys.exit('%s is missing: build the solution first (dotnet build Lohn24.slnx)' % template)
+    target = os.path.join(exe_dir, mandant)
+    if os.path.exists(target):
+        if '--replace' not in sys.argv:
+            sys.exit('%s exists already (add --replace to set it up anew)' % target)
+        shutil.rmtree(target)
+    archiv = os.path.join(target, ARCHIV)
+    os.makedirs(archiv)
+    shutil.copyfile(template, os.path.join(target, 'lohn24.db3'))
+    if os.path.isfile(os.path.join(exe_dir, 'AttendanceTimeLog.db3')):
+        shutil.copyfile(os.path.join(exe_dir, 'AttendanceTimeLog.db3'), os.path.join(target, 'AttendanceTimeLog.db3'))
+
+    news, years = {}, set()
+    for path in deliveries:
+        with open(path, 'rb') as f:
+            data = f.read()
+        with zipfile.ZipFile(io.BytesIO(data[int(data[:5]):])) as z:
+            for name in z.namelist():
+                parts, content = name.split('/'), z.read(name)
+                if name.endswith('.db3'):
+                    write(os.path.join(target, name), decrypt(content))
+                    if name.startswith('lohn') and name[4:8].isdigit():
+                        years.add(int(name[4:8]))
+                elif parts[0] == 'Archiv':
+                    write(os.path.join(archiv, parts[1], parts[2]), content)
+                    if len(parts[2]) in (16, 20) and parts[2][8] == '-' and parts[2][:8].isdigit():
+                        news.setdefault(int(parts[1]), set()).add(int(parts[2][:8]))
+                elif parts[0] == 'Auswertungen':
+                    write(os.path.join(archiv, 'Auswertungen', parts[1], '~' + parts[2], parts[3]), content)
+                elif parts[0] == 'Bilder':
+                    write(os.path.join(archiv, 'Bilder', '/'.join(parts[1:])), content)
+                else:
+                    write(os.path.join(target, parts[-1]), content)
+
+    db = sqlite3.connect(os.path.join(target, 'lohn24.db3'))
+    db.execute('INSERT INTO Codes (OfficeID, MandantID, MandantCode) VALUES (?, ?, ?)', (account, mandant, code))
+    db.execute("ATTACH DATABASE ? AS lohn", (os.path.join(target, 'lohn%d.db3' % max(years)),))
+    row = db.execute('SELECT SYSPasswort FROM lohn.D24_Filialen WHERE Filial_ID = ?', (int(mandant),)).fetchone()
+    for login, password, name, rights in (('SYS', md5_text(row[0] if row else ''), 'Systemadministrator', True),
+                                          ('0', '', 'Ohne Passwort', False)):
+        db.execute('INSERT INTO Users (Login, PW, Name, PersonID, LastMenuID, LastSubMenuID) VALUES (?, ?, ?, NULL, 0, 0)',
+                   (login, password, name))
+        db.execute('INSERT INTO UserRights (UserLogin, %s) VALUES (?%s)' % (', '.join(c for c, _ in RIGHTS), ', ?' * len(RIGHTS)),
+                   [login] + [value if rights else (0 if value == 1 else '') for _, value in RIGHTS])
+    db.commit()
+    db.execute('DETACH DATABASE lohn')
+    now = datetime.datetime.now().strftime('%Y-%m-%dT%H:%M:%S')
+    for year in sorted(years):
+        db.execute("ATTACH DATABASE ? AS lohn", (os.path.join(target, 'lohn%d.db3' % year),))
+        for doc_id in sorted(news.get(year, ())):
+            db.execute('INSERT OR IGNORE INTO NewsFiles (year, id, done) SELECT ?, ID, 0 FROM lohn.Archivdokumente '
+                       'WHERE ID = ? AND Priorit_t IN (1, 2, 3)', (year, doc_id))
+        db.execute('INSERT INTO Payments (Year, Month, Amount, PaymentType, BankAccountNumber, BankCode, BankName, BankReceiver, '
+                   'BankTransferReason, MaturityDate, ReceiverID, ReceiverTypeValue, Country, Name1, Name2, City, ZipCode, Street, '
+                   'CheckNumber, Number, PayedAt, DTAKey, BankIBAN, BankBIC) '
+                   'SELECT ?, Monat, Betrag / 100.0, Zahlungsart, Konto, BLZ, Bank, Empf_nger, Verwendung, F_llig, Empf_nger_ID, '
+                   'Empf_nger_Typ, LK, Name1, Name2, Ort, PLZ, Stra_e, Schecknummer, Nummer, CASE WHEN Bezahlt THEN ? END, '
+                   'DTA_Schl_ssel, IBAN, BIC FROM lohn.Zahlungen', (year, now))
+        db.commit()
+        db.execute('DETACH DATABASE lohn')
+    db.close()
+    print('client %s/%s installed in %s (users SYS and "0")' % (account, mandant, target))
+
+
+if __name__ == '__main__':
+    main()
