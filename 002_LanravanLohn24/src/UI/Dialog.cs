@@ -8,6 +8,11 @@ namespace Lanravan.Lohn24.UI
     /// </summary>
     public class Dialog : Form
     {
+        /// <summary>
+        /// The tool tips the dialogs set on their controls.
+        /// </summary>
+        protected ToolTip toolTip = new ToolTip();
+
         public Dialog()
         {
             FormBorderStyle = FormBorderStyle.FixedDialog;

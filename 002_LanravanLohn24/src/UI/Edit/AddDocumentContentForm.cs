@@ -109,19 +109,14 @@ namespace Lanravan.Lohn24.UI.Edit
 		}
 
 		/// <summary>
-		/// Hands the documents the change does not hold yet to the change (as AktNoteDialog does)
-		/// and empties the list.
+		/// Makes the gathered documents the change's documents (it stores its own copies) and
+		/// empties the list.
 		/// </summary>
 		protected void SaveDocumentsToChangeAndReset(Change change)
 		{
-			List<string> newFiles = new List<string>(m_Files);
-			if (change.DocumentFiles != null)
+			if (m_DocumentChangesMade)
 			{
-				newFiles.RemoveAll(f => Array.IndexOf(change.DocumentFiles, f) >= 0);
-			}
-			if (newFiles.Count > 0)
-			{
-				change.AddDocuments(newFiles, false);
+				change.AddDocuments(new List<string>(m_Files), false);
 			}
 
 			m_Files.Clear();
