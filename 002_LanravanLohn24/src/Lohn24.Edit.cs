@@ -2,7 +2,6 @@ namespace Lanravan.Lohn24
 {
     using System;
     using System.Collections.Generic;
-    using System.IO;
     using System.Windows.Forms;
     using Lanravan.Lohn24.Changes;
     using Lanravan.Lohn24.Properties;
@@ -14,20 +13,12 @@ namespace Lanravan.Lohn24
     internal sealed partial class Lohn24
     {
         /// <summary>
-        /// Name of the lock a send holds while it copies the local database; changes saved then
-        /// would be lost.
-        /// </summary>
-        internal const string SendLockName = "SendLock";
-
-        /// <summary>
-        /// False (after telling the user) while another session sends this installation's data.
+        /// False (after telling the user) while another program on this installation holds the
+        /// shutdown lock to send or take in data: a change saved then would be lost.
         /// </summary>
         public bool SavingChangeAllowed()
         {
-            FileStream probe = null;
-            string holder = Util.RequestLock(ref probe, SendLockName);
-            Util.ReleaseLock(ref probe);
-            if (holder != null)
+            if (m_ShutdownLock == null && GetLockHolder("Shutdown") != null)
             {
                 MessageBoxEx.Show(Resources.IDS_CANT_SAVE_SOMEONE_IS_SENDING, Resources.IDS_INFORMATION, MessageBoxIcon.Information);
                 return false;
