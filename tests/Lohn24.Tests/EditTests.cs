@@ -1,0 +1,132 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Reflection;
+using System.Text;
+using Lanravan.Lohn24.UI.Import.Formate;
+using Xunit;
+
+namespace Lanravan.Lohn24.Tests
+{
+    // The wage file import of the bulk entry page: each format reads a small .xlsx made here
+    // into bulk-edit entries of the program's period and employees.
+    public class EditTests
+    {
+        private static readonly Type ProgramType = typeof(Employee).Assembly.GetType("Lanravan.Lohn24.Lohn24");
+        private static readonly object Program = ProgramType.GetField("Instance").GetValue(null);
+
+        private static void Set(string member, object value)
+        {
+            FieldInfo field = ProgramType.GetField(member, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+            if (field != null)
+                field.SetValue(Program, value);
+            else
+                ProgramType.GetProperty(member).SetValue(Program, value, null);
+        }
+
+        // The program's state the parsers read: period 03/2025, a user, employee 7, wage type
+        // 100 and cost centre 5.
+        private static Employee SetUpProgram()
+        {
+            Set("m_CurrentYear", 2025);
+            Set("m_CurrentMonth", 3);
+            Employee employee = new Employee(2025) { CurrentEmployeeMonth = 3 };
+            employee.SalaryNumber = "7";
+            employee.LastName = "Muster";
+            Set("m_Employees", new List<Employee> { employee });
+            Set("m_EmployeesYear", 2025);
+            Set("CurrentUser", new User { Name = "Test", Login = "test" });
+            Set("m_WageTypes", new List<WageType> { new WageType { Number = 100, Description = "Stundenlohn", Unit = "Std" } });
+            Set("m_KSList", new List<Kostenstelle> { new Kostenstelle { ID = 5, Name = "Halle" } });
+            Set("m_KTList", new List<Kostentraeger>());
+            return employee;
+        }
+
+        [Fact]
+        public void BruttoLohnFileFindsColumnsByTheirTitles()
+        {
+            Employee employee = SetUpProgram();
+            // Columns moved from their default places: the header names them.
+            string file = MakeXlsx(
+                new object[] { "Lohnart-Nr.", "Stunden", "Preis", "Prozent", "Fremdlohn-Nr." },
+                new object[] { 100, 12.5, "15,50", 25, 7 },
+                new object[] { 999, 3, 10, 0, 8 },
+                new object[] { "", "", "", "", "" });
+
+            BruttoLohnParser parser = new BruttoLohnParser();
+            Assert.True(parser.ReadFile(file));
+
+            Assert.Equal(2, parser.Entries.Count);
+            BulkEditEntry known = parser.Entries[0];
+            Assert.Same(employee, known.Employee);
+            Assert.Equal(100, known.WageType);
+            Assert.Equal("Stundenlohn", known.Description);
+            Assert.Equal(12.5m, known.Count);
+            Assert.Equal(15.5m, known.AmountPerUnit);
+            Assert.Equal(25m, known.AdditionPercentage);
+            Assert.Equal(new DateTime(2025, 3, 1), known.Date);
+            Assert.True(known.FromImport);
+            // An unknown staff number is kept for the user to assign.
+            Assert.Null(parser.Entries[1].Employee);
+            Assert.Equal(8, parser.Entries[1].EmployeeID);
+        }
+
+        [Fact]
+        public void LanvitraFileReadsDateAndCostCentrePerRow()
+        {
+            Employee employee = SetUpProgram();
+            string file = MakeXlsx(
+                new object[] { "Personalnummer", "Datum", "Lohnartnummer", "Lohnartergänzung", "Stundensatz", "Stunden", "Zuschlag", "KST", "KT" },
+                new object[] { 7, "04.03.2025", 100, "Nacht", 14, 8, 10, 5, "" });
+
+            LANVITRALohnParser parser = new LANVITRALohnParser();
+            Assert.True(parser.ReadFile(file));
+
+            BulkEditEntry entry = Assert.Single(parser.Entries);
+            Assert.Same(employee, entry.Employee);
+            Assert.Equal(new DateTime(2025, 3, 4), entry.Date);
+            Assert.Equal("Stundenlohn Nacht", entry.Description);
+            Assert.Equal(8m, entry.Count);
+            Assert.Equal(14m, entry.AmountPerUnit);
+            Assert.Equal(5, entry.KS.ID);
+            Assert.Null(entry.KT);
+        }
+
+        // A minimal .xlsx: one sheet, strings inline, numbers as values.
+        private static string MakeXlsx(params object[][] rows)
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xlsx");
+            using (ZipArchive zip = ZipFile.Open(path, ZipArchiveMode.Create))
+            {
+                const string rel = "http://schemas.openxmlformats.org/officeDocument/2006/relationships";
+                Entry(zip, "[Content_Types].xml", "<Types xmlns=\"http://schemas.openxmlformats.org/package/2006/content-types\"><Default Extension=\"rels\" ContentType=\"application/vnd.openxmlformats-package.relationships+xml\"/><Default Extension=\"xml\" ContentType=\"application/xml\"/><Override PartName=\"/xl/workbook.xml\" ContentType=\"application/vnd.openxmlformats-officedocument.spreadsheetml.sheet.main+xml\"/><Override PartName=\"/xl/worksheets/sheet1.xml\" ContentType=\"application/vnd.openxmlformats-officedocument.spreadsheetml.worksheet+xml\"/></Types>");
+                Entry(zip, "_rels/.rels", "<Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\"><Relationship Id=\"rId1\" Type=\"" + rel + "/officeDocument\" Target=\"xl/workbook.xml\"/></Relationships>");
+                Entry(zip, "xl/workbook.xml", "<workbook xmlns=\"http://schemas.openxmlformats.org/spreadsheetml/2006/main\" xmlns:r=\"" + rel + "\"><sheets><sheet name=\"S\" sheetId=\"1\" r:id=\"rId1\"/></sheets></workbook>");
+                Entry(zip, "xl/_rels/workbook.xml.rels", "<Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\"><Relationship Id=\"rId1\" Type=\"" + rel + "/worksheet\" Target=\"worksheets/sheet1.xml\"/></Relationships>");
+                StringBuilder sheet = new StringBuilder("<worksheet xmlns=\"http://schemas.openxmlformats.org/spreadsheetml/2006/main\"><sheetData>");
+                foreach (object[] row in rows)
+                {
+                    sheet.Append("<row>");
+                    foreach (object cell in row)
+                    {
+                        sheet.Append(cell is string
+                            ? "<c t=\"inlineStr\"><is><t>" + cell + "</t></is></c>"
+                            : "<c><v>" + Convert.ToString(cell, System.Globalization.CultureInfo.InvariantCulture) + "</v></c>");
+                    }
+                    sheet.Append("</row>");
+                }
+                Entry(zip, "xl/worksheets/sheet1.xml", sheet.Append("</sheetData></worksheet>").ToString());
+            }
+            return path;
+        }
+
+        private static void Entry(ZipArchive zip, string name, string text)
+        {
+            using (StreamWriter writer = new StreamWriter(zip.CreateEntry(name).Open(), new UTF8Encoding(false)))
+            {
+                writer.Write(text);
+            }
+        }
+    }
+}
