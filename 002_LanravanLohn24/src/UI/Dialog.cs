@@ -8,6 +8,8 @@ namespace Lanravan.Lohn24.UI
     /// </summary>
     public class Dialog : Form
     {
+        protected ToolTip toolTip = new ToolTip();
+
         public Dialog()
         {
             FormBorderStyle = FormBorderStyle.FixedDialog;
