@@ -199,6 +199,7 @@ namespace Lanravan.Lohn24.UI.SolvoNia
         {
 
         }
+        public ActionSolvoNiaEntry(string name, int Index, EventHandler handler = null) : this(name, Index, handler, -1) { }
     }
     /// <summary>
     /// Options-Eintrag des SolvoNias
@@ -209,5 +210,6 @@ namespace Lanravan.Lohn24.UI.SolvoNia
             : base(name, Index, handler, false, inGroup)
         {
         }
+        public OptionSolvoNiaEntry(string name, int Index, EventHandler handler = null) : this(name, Index, handler, -1) { }
     }
 }
