@@ -261,8 +261,8 @@ namespace Lanravan.Lohn24.UI.SolvoNia
 
                 foreach (string file in m_Files)
                 {
-                    // The attachments are the encrypted temp copies, not the original files.
-                    mail.AddAttachment(file);
+                    // The employee gets readable copies of the encrypted temp files.
+                    mail.AddAttachment(Util.DeCryptFileToTempFile(file));
                 }
 
                 mail.SendMailPopup("Lohn24 Notiz von " + Lohn24.Instance.CurrentUser.Name, this.textBoxMessage.Text);
