@@ -54,10 +54,23 @@ namespace DATACPDF
             m_View.SetZoom(0f);
         }
 
-        /// <summary>Prints the shown document's pages on the default printer.</summary>
+        /// <summary>Asks for the printer and prints the shown document's pages; a failure is shown
+        /// to the user, as the control handles its own printing.</summary>
         public void PrintPDFDocument()
         {
-            m_View.Print();
+            using (PrintDialog dialog = new PrintDialog { UseEXDialog = true })
+            {
+                if (dialog.ShowDialog() != DialogResult.OK)
+                    return;
+                try
+                {
+                    m_View.Print(dialog.PrinterSettings);
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(ex.Message, "Drucken", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }
+            }
         }
 
         /// <summary>Writes source to destination with every page turned by angle (a multiple of 90) clockwise.</summary>
@@ -155,12 +168,12 @@ namespace DATACPDF
                     graphics.DrawString(text, font, Brushes.Gray, new RectangleF(sheet.X + 8, sheet.Y + 8, sheet.Width - 16, sheet.Height - 16));
             }
 
-            internal void Print()
+            internal void Print(PrinterSettings printer)
             {
                 if (m_Pages.Count == 0)
                     return;
                 int next = 0;
-                using (PrintDocument print = new PrintDocument { DocumentName = Path.GetFileName(m_File) })
+                using (PrintDocument print = new PrintDocument { DocumentName = Path.GetFileName(m_File), PrinterSettings = printer })
                 {
                     print.QueryPageSettings += (sender, e) => e.PageSettings.Landscape = m_Pages[next].Width > m_Pages[next].Height;
                     print.PrintPage += (sender, e) =>

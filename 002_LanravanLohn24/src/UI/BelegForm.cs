@@ -1077,7 +1077,7 @@ namespace Lanravan.Lohn24.UI
 			{
 				printDocument.Print();
 			}
-			catch (Win32Exception exc)
+			catch (Exception exc)
 			{
 				Util.LogException(exc);
 				MessageBoxEx.Show(Resources.IDS_PRINT_ERROR, Resources.IDS_ERROR, MessageBoxIcon.Hand);
