@@ -81,13 +81,8 @@ namespace Lanravan.Lohn24
             ProgressThreadDialog.RaiseUpdateProgress(0, 1, 4);
             ProgressThreadDialog.RaiseUpdateProgress(1, Resources.IDS_PREPARE_DATA_TASK, 0);
             // The copy keeps the changes up to the current period (GetDBFileForSending drops the
-            // later ones); these are the ones marked as sent afterwards.
-            List<Change> sentChanges = new List<Change>();
-            foreach (Change change in SendableChanges)
-            {
-                if (change.Status == ChangeStatus.New && (change.Year < CurrentYear || (change.Year == CurrentYear && change.Month <= CurrentMonth)))
-                    sentChanges.Add(change);
-            }
+            // later ones); the new ones among them are marked as sent afterwards.
+            List<Change> sentChanges = new List<Change>(SendableChanges);
             string sendPeriods, sendChangesCounts;
             m_DB.GetSendableChangesStrings(out sendPeriods, out sendChangesCounts);
             string file = m_DB.GetDBFileForSending();
