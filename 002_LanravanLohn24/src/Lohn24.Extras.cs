@@ -1,9 +1,11 @@
 using System.Collections.Generic;
+using System.Windows.Forms;
 
 namespace Lanravan.Lohn24
 {
     /// <summary>
-    /// What the extras section saves: free employees and the client's working times.
+    /// What the extras section reads and saves: free employees, the client's working times, and
+    /// the employees and archive folders that rights are given for.
     /// </summary>
     internal sealed partial class Lohn24
     {
@@ -42,6 +44,23 @@ namespace Lanravan.Lohn24
         public void SaveVacationPlan(IEnumerable<VacationPlan> list, int id)
         {
             m_DB.SaveVacationPlan(list, id);
+        }
+
+        /// <summary>
+        /// The employees of the current year by ID, shown as "[salary number] name".
+        /// </summary>
+        public Dictionary<int, string> GetAllAvailableEmployeesCurrentYear()
+        {
+            return m_DB.GetAllAvailableEmployeesCurrentYear();
+        }
+
+        /// <summary>
+        /// The archive's folders by year (each year node's Tag is the year), all of them or only
+        /// those the current user may see.
+        /// </summary>
+        public List<TreeNode> GetAllArchivTreeNodes(bool filterUnallowed)
+        {
+            return m_DB.GetAllArchivTreeNodes(filterUnallowed);
         }
     }
 }

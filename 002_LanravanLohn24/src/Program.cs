@@ -173,7 +173,7 @@ namespace Lanravan.Lohn24
 				using (Bitmap bmp = new Bitmap(width, height)) {
 					Graphics graphics = Graphics.FromImage(bmp);
 					graphics.CopyFromScreen(0, 0, 0, 0, new Size(width, height));
-					bmp.Save(tempPath + "\\screenshot.jpg", ImageFormat.Jpeg);
+					bmp.Save(Path.Combine(tempPath, "screenshot.jpg"), ImageFormat.Jpeg);
 				}
 			} catch {}
 		}

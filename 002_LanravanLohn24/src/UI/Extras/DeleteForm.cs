@@ -40,6 +40,7 @@ namespace Lanravan.Lohn24.UI.Extras
                 PageControls.Button("&Abbrechen", this.buttonCancel_Click)));
             this.SuspendLayout();
             this.ClientSize = new System.Drawing.Size(380, 110);
+            this.StartPosition = FormStartPosition.CenterScreen;
             this.Controls.Add(table);
             this.Name = "DeleteForm";
             this.Text = name;

@@ -199,7 +199,8 @@ namespace Lanravan.Lohn24.UI.Extras
             foreach (string state in Enum.GetNames(typeof(Constants.States)))
                 states.Add(Resources.ResourceManager.GetString("States" + state));
             this.comboBoxHolidayState = PageControls.ComboBox(states.ToArray());
-            this.listBoxCustomAbsences = new ListBox { Dock = DockStyle.Fill, DisplayMember = "Title", IntegralHeight = false };
+            this.listBoxCustomAbsences = new ListBox { Dock = DockStyle.Fill, FormattingEnabled = true, IntegralHeight = false };
+            this.listBoxCustomAbsences.Format += (sender, e) => e.Value = ((CustomAbsence)e.ListItem).Title;
             this.listBoxCustomAbsences.SelectedIndexChanged += this.listBoxCustomAbsences_SelectedIndexChanged;
             this.textBoxAbsenceTitle = PageControls.TextBox();
             this.textBoxAbsenceTitle.TextChanged += this.textBoxAbsenceTitle_TextChanged;

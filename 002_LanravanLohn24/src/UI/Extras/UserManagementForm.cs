@@ -246,7 +246,7 @@ namespace Lanravan.Lohn24.UI.Extras
 
             TableLayoutPanel users = PageControls.Table(Resources.IDS_MENU_EXTRAS_USER_MANAGEMENT, 0);
             PageControls.AddRow(users, 0, this.listBoxUsers);
-            PageControls.AddRow(users, 35, PageControls.Buttons(
+            PageControls.AddRow(users, 64, PageControls.Buttons(
                 PageControls.Button(Resources.IDS_NEW_USER, this.buttonNew_Click),
                 PageControls.Button("Löschen", this.buttonDelete_Click),
                 PageControls.Button(Resources.IDS_RESET_PASSWORD, this.buttonResetPassword_Click)));
