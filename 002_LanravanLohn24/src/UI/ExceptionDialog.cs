@@ -32,7 +32,7 @@ namespace Lanravan.Lohn24.UI
             AutoSizeMode = AutoSizeMode.GrowAndShrink;
             Padding = new Padding(12);
 
-            FlowLayoutPanel layout = new FlowLayoutPanel { AutoSize = true, FlowDirection = FlowDirection.TopDown };
+            FlowLayoutPanel layout = new FlowLayoutPanel { AutoSize = true, FlowDirection = FlowDirection.TopDown, WrapContents = false };
             if (showErrorText)
                 layout.Controls.Add(new Label { Text = "Im Programm ist ein unerwarteter Fehler aufgetreten.", AutoSize = true, Font = new Font(Font, FontStyle.Bold) });
             layout.Controls.Add(new Label { Text = Resources.IDS_BUG_REPORT_INFO, AutoSize = true, MaximumSize = new Size(440, 0) });

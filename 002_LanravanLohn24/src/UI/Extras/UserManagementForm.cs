@@ -231,10 +231,13 @@ namespace Lanravan.Lohn24.UI.Extras
             this.listBoxUsers.SelectedIndexChanged += this.listBoxUsers_SelectedIndexChanged;
             this.textBoxLogin = PageControls.TextBox();
             this.textBoxName = PageControls.TextBox();
+            // Passwords are upper case, as the login and the SYS password dialog take them.
             this.textBoxPassword = PageControls.TextBox();
             this.textBoxPassword.UseSystemPasswordChar = true;
+            this.textBoxPassword.CharacterCasing = CharacterCasing.Upper;
             this.textBoxPasswordRepeat = PageControls.TextBox();
             this.textBoxPasswordRepeat.UseSystemPasswordChar = true;
+            this.textBoxPasswordRepeat.CharacterCasing = CharacterCasing.Upper;
             this.comboBoxEmployee = PageControls.ComboBox("(keiner)");
             foreach (KeyValuePair<int, string> employee in Lohn24.Instance.GetAllAvailableEmployeesCurrentYear())
             {
