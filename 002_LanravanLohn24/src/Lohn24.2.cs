@@ -72,7 +72,7 @@ namespace Lanravan.Lohn24
 
         public static void DeleteImportedFiles(string[] files)
         {
-            if (UserOptions.DeleteFilesOption == DeleteFilesOption.DontDelete || files == null || files.Length == 0)
+            if (UserOptions.DeleteFilesOption == DeleteFilesOption.AlwaysLeave || files == null || files.Length == 0)
             {
                 return;
             }

@@ -53,7 +53,7 @@ public class SubMenuForm : ContentForm
 		// after a heading.
 		label.TabIndex = Controls.Count;
 		label.Text = strText;
-		if (strTooltip != null && Lanravan.Lohn24.UserOptions.ShowTooltips && iMenuNr != -1)
+		if (strTooltip != null && Lanravan.Lohn24.Lohn24.UserOptions.ShowTooltips && iMenuNr != -1)
 		{
 			// Entries 0 to 8 show Alt-1 to Alt-9, and numbers above 10 get no shortcut hint.
 			if (iMenuNr < 10)

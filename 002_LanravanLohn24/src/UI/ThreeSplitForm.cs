@@ -44,7 +44,7 @@ public abstract class ThreeSplitForm : ContentForm
 	{
 		if (form != null)
 		{
-			RemoveViewFromTableLayout(tableLayoutPanel, ref form, close: false);
+			RemoveViewFromTableLayout(tableLayoutPanel, ref form, destroy: false);
 		}
 	}
 
@@ -126,7 +126,7 @@ public abstract class ThreeSplitForm : ContentForm
 		tableLayoutPanel.ColumnStyles[0].Width = m_LabelSeperator.Location.X;
 		m_LabelSeperator.BackColor = Color.Transparent;
 		SaveSeperatorPostition(m_LabelSeperator.Location.X);
-		Lanravan.Lohn24.UserOptions.Save();
+		Lanravan.Lohn24.Lohn24.UserOptions.Save();
 	}
 
 	public override void SetContent(char menuNr, char subMenuNr)

@@ -1,0 +1,63 @@
+using Lanravan.Lohn24.EventArgs;
+using Lanravan.Lohn24.Properties;
+
+namespace Lanravan.Lohn24.UI.DataManagement
+{
+    /// <summary>
+    /// Section 4, data exchange with the payroll office: 0 send the changes (their list on the
+    /// left), 1 receive payroll data and documents.
+    /// </summary>
+    public class DataManagementForm : SectionForm
+    {
+        protected override char SectionID
+        {
+            get { return '\x0004'; }
+        }
+
+        public DataManagementForm()
+        {
+            Name = "DataManagementForm";
+            AddMenu(0, Resources.IDS_MENU_DATA_SEND, Resources.IDS_MENU_DATA_SEND_TOOLTIP);
+            AddMenu(1, Resources.IDS_MENU_DATA_RECEIVE, Resources.IDS_MENU_DATA_RECEIVE_TOOLTIP);
+        }
+
+        protected override string GetRightError(char page)
+        {
+            if (page == '\x0000' && !Lohn24.Instance.CurrentUser.RightSendData)
+            {
+                return Resources.IDS_NO_RIGHT_TO_SEND_DATA;
+            }
+            if (page == '\x0001' && !Lohn24.Instance.CurrentUser.RightReceiveData)
+            {
+                return Resources.IDS_NO_RIGHT_TO_RECEIVE_DATA;
+            }
+            return null;
+        }
+
+        protected override void ShowPage(char page)
+        {
+            if (page == '\x0000')
+            {
+                ChangesForm changesForm = new ChangesForm();
+                changesForm.OpenChange += OnOpenChange;
+                AddPageView(changesForm, 0, 1, 1, 2);
+                EnableSeperator();
+            }
+        }
+
+        private void OnOpenChange(object sender, ChangeEventArg e)
+        {
+            Lohn24.Instance.OpenChange(e.Change);
+        }
+
+        protected override void SaveSeperatorPostition(int seperatorPostition)
+        {
+            Lohn24.UserOptions.DataManagementSeperatorX = seperatorPostition;
+        }
+
+        protected override int GetSeperatorPostition()
+        {
+            return Lohn24.UserOptions.DataManagementSeperatorX;
+        }
+    }
+}
