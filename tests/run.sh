@@ -20,6 +20,8 @@ mono stubs/PaymentService/bin/Debug/net48/PaymentServiceStandIn.exe "$PAYMENT_SE
 pids+=($!)
 # The D24 server's stand-in with the sample client and its next delivery waiting.
 python3 stubs/D24Server/sample/make-sample.py stubs/D24Server/storage || exit 1
+# The sample client installed beside the tests, as the program's start finds it (StartTests).
+python3 stubs/D24Server/install-client.py tests/Lohn24.Tests/bin/Debug/net48 stubs/D24Server/storage --replace || exit 1
 export D24_SERVER=localhost:44324
 mono stubs/D24Server/bin/Debug/net48/D24ServerStandIn.exe 44324 stubs/D24Server/storage > /tmp/d24-standin.log 2>&1 &
 pids+=($!)

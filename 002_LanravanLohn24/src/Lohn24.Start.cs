@@ -97,15 +97,7 @@ namespace Lanravan.Lohn24
         /// </summary>
         public bool Login(DatabaseBridge db, LoginUser loginUser)
         {
-            m_DB = db;
-            OfficeID = db.GetOfficeID();
-            MandantID = db.GetMandantID();
-            MandantCode = db.GetMandantCode();
-            ResetProgramState();
-            SetCurrentMonth(DateTime.Now.Year, DateTime.Now.Month, true);
-
-            CurrentUser = User.GetUserFromLoginUser(loginUser);
-            if (CurrentUser == null)
+            if (!OpenClient(db, loginUser))
             {
                 return false;
             }
@@ -126,6 +118,22 @@ namespace Lanravan.Lohn24
             }
             MainForm.Show();
             return true;
+        }
+
+        /// <summary>
+        /// Makes the client's database the program's, with its IDs, the current period and the
+        /// user (with the options) as CurrentUser. False when the user is not found.
+        /// </summary>
+        internal bool OpenClient(DatabaseBridge db, LoginUser loginUser)
+        {
+            m_DB = db;
+            OfficeID = db.GetOfficeID();
+            MandantID = db.GetMandantID();
+            MandantCode = db.GetMandantCode();
+            ResetProgramState();
+            SetCurrentMonth(DateTime.Now.Year, DateTime.Now.Month, true);
+            CurrentUser = User.GetUserFromLoginUser(loginUser);
+            return CurrentUser != null;
         }
 
         /// <summary>

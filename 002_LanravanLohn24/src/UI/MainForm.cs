@@ -472,8 +472,8 @@ namespace Lanravan.Lohn24.UI
                                 return false;
                             }
                             // These steps move to the next sub-page the user has rights for, in
-                            // order 0 to 4. With no short-note right, a start at 2 ends at '\0'.
-                            // With only the short-note right, sub-page 0 becomes 2.
+                            // order 0 to 4 (2 new employee, 3 company data, 4 short notes); past
+                            // 4 it ends at '\0'. With only the short-note right, sub-page 0 becomes 4.
                             if (subMenuNr == 0 
                                 && Lohn24.Instance.CurrentUser.RightEditPerson.Count == 0 
                                 && Lohn24.Instance.CurrentUser.RightEditSallary.Count == 0)
@@ -484,11 +484,11 @@ namespace Lanravan.Lohn24.UI
                             {
                                 ++subMenuNr;
                             }
-                            if (subMenuNr == 2 && !Lohn24.Instance.CurrentUser.RightShortNote )
+                            if (subMenuNr == 2 && !Lohn24.Instance.CurrentUser.RightNewEmployee )
                             {
                                 ++subMenuNr;
                             }
-                            if (subMenuNr == 3 && !Lohn24.Instance.CurrentUser.RightShortNote )
+                            if (subMenuNr == 3 && !Lohn24.Instance.CurrentUser.RightEditCompanyData )
                             {
                                 ++subMenuNr;
                             }
@@ -545,13 +545,13 @@ namespace Lanravan.Lohn24.UI
                             m_SetContentInProgress = false;
                             return false;
                         }
-                        // Sub-page 0 needs an archive right and sub-page 1 needs the log right.
-                        // Without the log right the page falls back to '\0'.
+                        // Sub-page 0 needs an archive right and sub-page 2 (the log) needs the log
+                        // right. Without the log right the page falls back to '\0'.
                         if (subMenuNr == 0 && Lohn24.Instance.CurrentUser.HasNoRightArchiv())
                         {
-                            subMenuNr = '\x0001';
+                            subMenuNr = '\x0002';
                         }
-                        if (subMenuNr == 1 && !Lohn24.Instance.CurrentUser.RightLog)
+                        if (subMenuNr == 2 && !Lohn24.Instance.CurrentUser.RightLog)
                         {
                             subMenuNr = '\0';
                         }
