@@ -11,7 +11,6 @@ namespace Lanravan.Lohn24
     using System;
     using System.Collections.Generic;
     using System.Configuration;
-    using System.Diagnostics;
     using System.IO;
     using System.Resources;
     using System.Threading;
@@ -70,7 +69,6 @@ namespace Lanravan.Lohn24
 
         private static ComputerOptions s_ComputerOptions;
         private static UI.SolvoNia.SolvoNia s_SolvoNia;
-        private static string s_ProcessName;
 
         #endregion
 
@@ -171,19 +169,6 @@ namespace Lanravan.Lohn24
 
         public static bool ShutDownRequestDialogShown = false;
 
-        /// <summary>
-        /// Names this running program (computer and process); the database records it with each
-        /// change, so a session can tell its own changes from those of others.
-        /// </summary>
-        public static string GetProcessName()
-        {
-            if (s_ProcessName == null)
-            {
-                s_ProcessName = Environment.MachineName + "_" + Process.GetCurrentProcess().Id;
-            }
-            return s_ProcessName;
-        }
-
         #endregion
 
         #region Client and folders
@@ -200,11 +185,6 @@ namespace Lanravan.Lohn24
         public string MandantID { get; set; }
 
         public string MandantCode { get; set; }
-
-        public int MandantIntID
-        {
-            get { return int.Parse(MandantID); }
-        }
 
         public Mandant Mandant
         {
@@ -260,8 +240,6 @@ namespace Lanravan.Lohn24
         public char CurrentContentID { get; set; }
 
         public char CurrentSubContentID { get; set; }
-
-        public bool UseCurrentDateForTypeCategory { get; set; }
 
         public List<User> UserList
         {
@@ -575,29 +553,9 @@ namespace Lanravan.Lohn24
             return m_DB.GetWorkingHours(id);
         }
 
-        public SortedList<VacationPlan, object> GetVacationPlan(int id)
-        {
-            return m_DB.GetVacationPlan(id);
-        }
-
         public List<Holiday> GetCustomHolidays()
         {
             return m_DB.GetCustomHolidays();
-        }
-
-        public void SaveAttendance(int id, DateTime day, List<Attendance> newAttendanceList)
-        {
-            m_DB.SaveAttendance(id, day, newAttendanceList);
-        }
-
-        public void UpdateAbsenceValue(int employeeID, Absence absence)
-        {
-            m_DB.UpdateAbsenceValue(employeeID, absence);
-        }
-
-        public void ReplaceAbsences(int employeeID, SortedList<DateTime, Absence> absenceList)
-        {
-            m_DB.ReplaceAbsences(employeeID, absenceList);
         }
 
         public bool CompaqSQLiteDB(string dbFile)

@@ -78,10 +78,12 @@ namespace Lanravan.Lohn24
         {
             try
             {
-                using (SQLiteConnection connection = new SQLiteConnection("Data Source=:memory:"))
+                SQLiteConnectionStringBuilder builder = new SQLiteConnectionStringBuilder();
+                builder.DataSource = ":memory:";
+                builder.Password = Util.GetDBPassword();
+                using (SQLiteConnection connection = new SQLiteConnection(builder.ConnectionString))
                 {
                     connection.Open();
-                    connection.ChangePassword(Util.GetDBPassword());
                 }
                 return true;
             }
