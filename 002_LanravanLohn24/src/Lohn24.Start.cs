@@ -138,15 +138,6 @@ namespace Lanravan.Lohn24
             return CurrentUser != null;
         }
 
-        /// <summary>
-        /// Receives the client's data from the D24 server; on the initial download this is the
-        /// activation of a new installation.
-        /// </summary>
-        public bool CheckForDataOnline(bool isInitialDownload)
-        {
-            return IncludeLohnData(isInitialDownload, false, null, false);
-        }
-
         #endregion
 
         #region Changes made by other workplaces

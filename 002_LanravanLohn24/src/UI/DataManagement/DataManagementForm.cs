@@ -7,7 +7,7 @@ namespace Lanravan.Lohn24.UI.DataManagement
     /// Section 4, data exchange with the payroll office: 0 send the changes (their list on the
     /// left), 1 receive payroll data and documents.
     /// </summary>
-    public class DataManagementForm : SectionForm
+    public partial class DataManagementForm : SectionForm
     {
         protected override char SectionID
         {

@@ -9,7 +9,7 @@ namespace Lanravan.Lohn24.UI.Edit
     /// Section 1, edit: 0 employees (the employee tree, the changes below it and the employee's
     /// data on the right), 1 bulk entry, 2 new employee, 3 company data, 4 short notes.
     /// </summary>
-    public class EditMainForm : SectionForm
+    public partial class EditMainForm : SectionForm
     {
         private EmployeesListForm m_EmployeesListForm;
         private EmployeeDataContainerForm m_EmployeeDataForm;

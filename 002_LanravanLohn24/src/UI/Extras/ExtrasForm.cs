@@ -9,7 +9,7 @@ namespace Lanravan.Lohn24.UI.Extras
     /// Section 5, extras: 0 options, 1 users and their rights, 2 working times, 5 free employees.
     /// The SolvoNia of the free employees' page offers new, save and delete.
     /// </summary>
-    public class ExtrasForm : SectionForm
+    public partial class ExtrasForm : SectionForm
     {
         private FreeEmployeeForm m_FreeEmployeeForm;
 

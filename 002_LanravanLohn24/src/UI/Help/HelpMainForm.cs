@@ -6,7 +6,7 @@ namespace Lanravan.Lohn24.UI.Help
     /// Section 6, help: 0 the manual, 1 the hotline, 2 remote control, 3 the version history,
     /// 4 the bug report to the payroll office.
     /// </summary>
-    public class HelpMainForm : SectionForm
+    public partial class HelpMainForm : SectionForm
     {
         private int m_SeperatorPosition = 557;
 

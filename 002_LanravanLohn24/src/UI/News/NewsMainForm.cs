@@ -8,7 +8,7 @@ namespace Lanravan.Lohn24.UI.News
     /// Section 2, news: 0 the new documents of the payroll office (the tree and the document on
     /// the right), 1 the payments.
     /// </summary>
-    public class NewsMainForm : SectionForm
+    public partial class NewsMainForm : SectionForm
     {
         private BelegForm m_BelegForm;
 
