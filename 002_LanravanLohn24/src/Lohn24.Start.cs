@@ -113,6 +113,7 @@ namespace Lanravan.Lohn24
             m_ShutdownCheckTimer.Start();
 
             MainForm = new MainForm();
+            MainForm.FormClosed += new FormClosedEventHandler(OnSessionEnded);
             MainForm.FormClosed += new FormClosedEventHandler(OnMainFormClosed);
             if (UserOptions.StartInFullscreen)
             {
@@ -136,6 +137,13 @@ namespace Lanravan.Lohn24
             SetCurrentMonth(DateTime.Now.Year, DateTime.Now.Month, true);
             CurrentUser = User.GetUserFromLoginUser(loginUser);
             return CurrentUser != null;
+        }
+
+        private void OnSessionEnded(object sender, FormClosedEventArgs e)
+        {
+            ReleaseShutdownLocks();
+            ReleaseLock(ref m_SessionLock);
+            Util.DeleteFile(GetLockFile("Session_" + GetProcessName()));
         }
 
         #endregion

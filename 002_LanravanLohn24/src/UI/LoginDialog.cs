@@ -49,7 +49,7 @@ namespace Lanravan.Lohn24.UI
             }
             comboBoxUser.Items.Clear();
             comboBoxUser.Items.AddRange(m_LoginUsers);
-            comboBoxUser.Text = Lohn24.ComputerOptions.LastLogedInUser;
+            comboBoxUser.SelectedItem = FindLoginUser(Lohn24.ComputerOptions.LastLogedInUser);
         }
 
         private LoginUser FindLoginUser(string text)
@@ -91,7 +91,10 @@ namespace Lanravan.Lohn24.UI
                 comboBoxUser.Focus();
                 return;
             }
-            if (!string.IsNullOrEmpty(loginUser.Password) && Util.GetMD5(textBoxPassword.Text) != loginUser.Password)
+            // The program's password dialogs keep passwords in capitals; others (the initial SYS
+            // password) are kept as they were given.
+            if (!string.IsNullOrEmpty(loginUser.Password) && Util.GetMD5(textBoxPassword.Text) != loginUser.Password
+                && Util.GetMD5(textBoxPassword.Text.ToUpper()) != loginUser.Password)
             {
                 MessageBoxEx.Show(this, Resources.IDS_WRONG_PASSWORD, Resources.IDS_INPUT_ERROR, MessageBoxIcon.Hand);
                 textBoxPassword.SelectAll();
@@ -171,8 +174,6 @@ namespace Lanravan.Lohn24.UI
             labelUser.AutoSize = true;
             labelUser.Location = new Point(15, 52);
             labelUser.Text = "Benutzer:";
-            comboBoxUser.AutoCompleteMode = AutoCompleteMode.SuggestAppend;
-            comboBoxUser.AutoCompleteSource = AutoCompleteSource.ListItems;
             comboBoxUser.Location = new Point(120, 49);
             comboBoxUser.Size = new Size(280, 23);
             comboBoxUser.TabIndex = 1;
@@ -181,7 +182,6 @@ namespace Lanravan.Lohn24.UI
             labelPassword.Location = new Point(15, 86);
             labelPassword.Text = "Passwort:";
             textBoxPassword.BackColor = Color.FromArgb(239, 243, 231);
-            textBoxPassword.CharacterCasing = CharacterCasing.Upper;
             textBoxPassword.MaxLength = 20;
             textBoxPassword.Location = new Point(120, 83);
             textBoxPassword.Size = new Size(280, 21);

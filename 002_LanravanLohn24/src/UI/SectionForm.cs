@@ -52,6 +52,9 @@ namespace Lanravan.Lohn24.UI
         protected void AddPageView(ContentForm form, int column, int columnSpan, int row, int rowSpan)
         {
             AddViewToTableLayout(form, column, columnSpan, row, rowSpan, new Padding(10, 0, 10, 10));
+            // The table lays a form out only once it is shown; until then it keeps this size, so
+            // that the forms inside it are not laid out into nothing (Mono does not survive that).
+            form.Size = tableLayoutPanel.ClientSize;
             m_PageForms.Add(form);
         }
 
