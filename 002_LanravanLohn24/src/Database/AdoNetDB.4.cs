@@ -307,6 +307,7 @@ namespace Lanravan.Lohn24.Database
                                             // means true.
                                             var wasWorkingAtFirstDay = this.GetStringNull(r, fieldOffset++);
                                             (ch as IllnessAddChange).WasWorkingAtFirstDay = !String.IsNullOrEmpty(wasWorkingAtFirstDay) && wasWorkingAtFirstDay != "0"; 
+                                            (ch as IllnessAddChange).VisitDoctorDay = this.GetDateTimeNull(r, fieldOffset++);
                                             break;
                                         case ChangeType.IllnessRemoveChange:
                                             (ch as IllnessRemoveChange).StartDay = this.GetDateTime(r, fieldOffset++);
@@ -471,13 +472,15 @@ namespace Lanravan.Lohn24.Database
                                         // New-hire changes come in two storage forms. Older rows
                                         // have an empty JSON column (index 56) and keep their
                                         // fields in the Value cells. Newer rows carry the whole
-                                        // record as JSON in column 56, and their Value cells are
-                                        // not read.
+                                        // record as JSON in column 56, and of their Value cells
+                                        // only Value30 is read.
                                         case ChangeType.NewEmployeeChange:
                                             // Column 56 is read by fixed index rather than through
                                             // fieldOffset, because the JSON sits after all 30
                                             // Value cells.
                                             string newEmployeeJSONString = this.GetString(r, 56);
+                                            // The saved entry form is in Value30 (index 55) in both forms.
+                                            (ch as NewEmployeeChange).SavedXML = this.GetStringNull(r, 55);
                                             if (String.IsNullOrEmpty(newEmployeeJSONString))
                                             {
                                                 (ch as NewEmployeeChange).SalaryID = this.GetStringNull(r, fieldOffset++);

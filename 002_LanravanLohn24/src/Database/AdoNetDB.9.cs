@@ -498,7 +498,7 @@ namespace Lanravan.Lohn24.Database
                 // requested and has a date.
                 if ((action & ChangeAction.Create) == ChangeAction.Create)
                 {
-                    if (this.CheckLogEntyCriterias(ch.CreationDate, ch.CreatorLogin, ch.CreatorPersonID, ch.Type, start, end, changeTypes, loginUser))
+                    if (CheckLogEntyCriterias(ch.CreationDate, ch.CreatorLogin, ch.CreatorPersonID, ch.Type, start, end, changeTypes, loginUser))
                     {
                         LogEntry entry = new LogEntry();
                         entry.Change = ch;
@@ -512,7 +512,7 @@ namespace Lanravan.Lohn24.Database
                 {
                     if (ch.SendDate.HasValue == true)
                     {
-                        if (this.CheckLogEntyCriterias(ch.SendDate.Value, ch.SenderLogin, ch.SenderPersonID, ch.Type, start, end, changeTypes, loginUser))
+                        if (CheckLogEntyCriterias(ch.SendDate.Value, ch.SenderLogin, ch.SenderPersonID, ch.Type, start, end, changeTypes, loginUser))
                         {
                             LogEntry entry = new LogEntry();
                             entry.Change = ch;
@@ -527,7 +527,7 @@ namespace Lanravan.Lohn24.Database
                 {
                     if (ch.ReceivedDate.HasValue == true)
                     {
-                        if (this.CheckLogEntyCriterias(ch.ReceivedDate.Value, ch.ReceiverLogin, ch.ReceiverPersonID, ch.Type, start, end, changeTypes, loginUser))
+                        if (CheckLogEntyCriterias(ch.ReceivedDate.Value, ch.ReceiverLogin, ch.ReceiverPersonID, ch.Type, start, end, changeTypes, loginUser))
                         {
                             LogEntry entry = new LogEntry();
                             entry.Change = ch;
@@ -542,7 +542,7 @@ namespace Lanravan.Lohn24.Database
                 {
                     if (ch.DeleteDate.HasValue == true)
                     {
-                        if (this.CheckLogEntyCriterias(ch.DeleteDate.Value, ch.DeleterLogin, ch.DeleterPersonID, ch.Type, start, end, changeTypes, loginUser))
+                        if (CheckLogEntyCriterias(ch.DeleteDate.Value, ch.DeleterLogin, ch.DeleterPersonID, ch.Type, start, end, changeTypes, loginUser))
                         {
                             LogEntry entry = new LogEntry();
                             entry.Change = ch;

@@ -1108,7 +1108,7 @@ namespace Lanravan.Lohn24.Database
         {
             // The copy is sent, never the live file. Its changes are trimmed, and it is decrypted
             // when encryption is on, then encrypted again by Util.EnCryptFileToTempFile.
-            Util.CopyOverwriteFile(this.MandantPath + "\\Lohn24.db3", Lohn24.GetTempPath() + "\\~Lohn24.db3");
+            Util.CopyOverwriteFile(this.MandantPath + "\\lohn24.db3", Lohn24.GetTempPath() + "\\~Lohn24.db3");
             using (SQLiteConnection sqLiteConnection = (SQLiteConnection)this.OpenFileDbConnection(Lohn24.GetTempPath() + "\\~Lohn24.db3"))
             {
                 using (DbCommand newCommandObject = this.GetNewCommandObject())

@@ -63,9 +63,9 @@ namespace Lanravan.Lohn24.Database
         #endregion
 
         /// <summary>
-        /// Readonly, so derived classes can read this version number but never change it.
+        /// A constant, so derived classes can read this version number but never change it.
         /// </summary>
-        protected readonly int DBVersion = 70;
+        protected const int DBVersion = 70;
 
         #region public methods
 

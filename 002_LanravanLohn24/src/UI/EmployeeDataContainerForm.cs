@@ -98,12 +98,12 @@ namespace Lanravan.Lohn24.UI
 				return;
 			}
 
-			// A change whose status is past NotSelected can only be reopened if it is a
+			// A change that is no longer new can only be reopened if it is a
 			// SalaryChange that still reports itself editable. Every other case shows the
 			// cannot-edit text and hosts no form.
 			if (change != null
 				&&
-				change.Status != EChangeStatus.NotSelected
+				change.Status != ChangeStatus.New
 			)
 			{
 				if (!(change is SalaryChange) ||

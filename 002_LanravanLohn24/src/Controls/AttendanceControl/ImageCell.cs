@@ -41,7 +41,7 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
                 {
                     // Vacation or illness counts as paid only on a day with no attendance time.
                     // One such absence is enough.
-                    if (absence.Type == AbsenceType.Vacation || absence.Type == AbsenceType.Ill)
+                    if (absence.Type == AbsenceType.Vacation || absence.Type == AbsenceType.Illness)
                     {
                         if (employee.GetAttendanceTimeForDay(m_Owner.Date).Count <= 0)
                         {
