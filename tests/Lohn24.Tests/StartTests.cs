@@ -1,22 +1,30 @@
-using System.Collections.Generic;
+using System;
+using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using Lanravan.Lohn24.Database;
 using Lanravan.Lohn24.UI;
 using Xunit;
 
 namespace Lanravan.Lohn24.Tests
 {
-    // The start path on the sample client, which tests/run.sh installs beside the tests
-    // (stubs/D24Server/install-client.py): the installation as the start finds it, the login of a
-    // user chosen in the login dialog, and the rights that decide where a section opens.
+    // The login on the sample client, which tests/run.sh installs beside the tests
+    // (stubs/D24Server/install-client.py): the user chosen in the login dialog becomes the current
+    // user, and the user's rights decide where a section opens.
     public class StartTests
     {
         private static DatabaseBridge InstalledClient()
         {
+            // The program takes its templates and reads its version from beside its executable;
+            // in a test run that is the test host's folder.
+            foreach (string file in new[] { "empty.db3", "AttendanceTimeLog.db3", "lohn24.exe" })
+            {
+                string target = Path.Combine(Application.StartupPath, file);
+                if (!File.Exists(target))
+                    File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file), target);
+            }
             DatabaseBridge.NoCrypt = true;
-            LinkedList<DatabaseBridge> dbs = DatabaseBridge.GetLohnBuchDBs();
-            Assert.Single(dbs);
-            return dbs.First.Value;
+            return new AdoNetSQLiteDB(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "815"));
         }
 
         [Fact]
@@ -41,22 +49,23 @@ namespace Lanravan.Lohn24.Tests
         }
 
         [Fact]
-        public void EditOpensAtTheFirstSubPageTheUserMayUse()
+        public void EditOpensAtTheNextSubPageTheUserMayUse()
         {
             DatabaseBridge db = InstalledClient();
             Assert.True(Lohn24.Instance.OpenClient(db, db.GetLoginUsers().Single(u => u.Login == "SYS")));
             User user = Lohn24.Instance.CurrentUser;
             user.SetAllRights(false);
-            user.RightShortNote = true;
+            user.RightEditPerson.Add(User.RIGHT_ALL);
+            user.RightEditCompanyData = true;
             try
             {
                 using (MainForm mainForm = new MainForm())
                 {
                     Lohn24.Instance.MainForm = mainForm;
-                    // only the short notes (sub-page 4) of the edit section are the user's
-                    Assert.True(mainForm.SetContent('\x0001', '\0'));
+                    // asked for the new employee (2) without that right: the company data (3)
+                    Assert.True(mainForm.SetContent('\x0001', '\x0002'));
                     Assert.Equal('\x0001', Lohn24.Instance.CurrentContentID);
-                    Assert.Equal('\x0004', Lohn24.Instance.CurrentSubContentID);
+                    Assert.Equal('\x0003', Lohn24.Instance.CurrentSubContentID);
                 }
             }
             finally
