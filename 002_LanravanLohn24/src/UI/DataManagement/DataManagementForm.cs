@@ -9,6 +9,8 @@ namespace Lanravan.Lohn24.UI.DataManagement
     /// </summary>
     public partial class DataManagementForm : SectionForm
     {
+        private ChangesForm m_ChangesForm;
+
         protected override char SectionID
         {
             get { return '\x0004'; }
@@ -36,13 +38,29 @@ namespace Lanravan.Lohn24.UI.DataManagement
 
         protected override void ShowPage(char page)
         {
-            if (page == '\x0000')
+            // The changes in send mode beside both pages: the new ones go out, the sent ones
+            // come back done.
+            m_ChangesForm = new ChangesForm();
+            m_ChangesForm.IsSendReceiveMode = true;
+            m_ChangesForm.GroupBy = Lohn24.UserOptions.DataManagementGroupBy;
+            m_ChangesForm.FilterCurrentMonthOnly = Lohn24.UserOptions.DataManagementFilterCurrentMonthOnly;
+            m_ChangesForm.OpenChange += OnOpenChange;
+            AddPageView(m_ChangesForm, 0, 1, 1, 2);
+            AddPageView(page == '\x0000' ? (ContentForm)new SendDataForm() : new ReceiveDataForm(), 1, 1, 1, 2);
+            EnableSeperator();
+        }
+
+        /// <summary>
+        /// Keeps the list's grouping and period filter in the user's options.
+        /// </summary>
+        public override bool CanClose()
+        {
+            if (m_ChangesForm != null)
             {
-                ChangesForm changesForm = new ChangesForm();
-                changesForm.OpenChange += OnOpenChange;
-                AddPageView(changesForm, 0, 1, 1, 2);
-                EnableSeperator();
+                Lohn24.UserOptions.DataManagementGroupBy = m_ChangesForm.GroupBy;
+                Lohn24.UserOptions.DataManagementFilterCurrentMonthOnly = m_ChangesForm.FilterCurrentMonthOnly;
             }
+            return base.CanClose();
         }
 
         private void OnOpenChange(object sender, ChangeEventArg e)

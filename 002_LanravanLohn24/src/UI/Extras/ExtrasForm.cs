@@ -48,7 +48,19 @@ namespace Lanravan.Lohn24.UI.Extras
         protected override void ShowPage(char page)
         {
             m_FreeEmployeeForm = null;
-            if (page == '\x0005')
+            if (page == '\x0000')
+            {
+                AddPageView(new OptionsForm(), 0, 2, 1, 2);
+            }
+            else if (page == '\x0001')
+            {
+                AddPageView(new UserManagementForm(), 0, 2, 1, 2);
+            }
+            else if (page == '\x0002')
+            {
+                AddPageView(new WorkingTimesForm(), 0, 2, 1, 2);
+            }
+            else if (page == '\x0005')
             {
                 m_FreeEmployeeForm = new FreeEmployeeForm();
                 AddPageView(m_FreeEmployeeForm, 0, 2, 1, 2);

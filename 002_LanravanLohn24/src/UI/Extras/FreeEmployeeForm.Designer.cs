@@ -38,10 +38,6 @@ namespace Lanravan.Lohn24.UI.Extras
             tableLayoutPanel.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
             tableLayoutPanel.Dock = System.Windows.Forms.DockStyle.Fill;
             tableLayoutPanel.Location = new System.Drawing.Point(0, 0);
-            // Under Mono the list and the editor are shown while this page is still at its first
-            // tiny size; a cell of zero width or height then makes their window flip between
-            // unmapped and mapped without end. The minimum keeps both cells above zero.
-            tableLayoutPanel.MinimumSize = new System.Drawing.Size(700, 100);
             tableLayoutPanel.Name = "tableLayoutPanel";
             tableLayoutPanel.RowCount = 1;
             tableLayoutPanel.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 100F));

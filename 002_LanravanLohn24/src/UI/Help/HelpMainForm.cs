@@ -3,8 +3,8 @@ using Lanravan.Lohn24.Properties;
 namespace Lanravan.Lohn24.UI.Help
 {
     /// <summary>
-    /// Section 6, help: 0 the manual, 1 the hotline, 2 remote control, 3 the version history,
-    /// 4 the bug report to the payroll office.
+    /// Section 6, help: 0 the hotline, 1 the bug report to the payroll office. (The manual,
+    /// remote control and the version history have captions but no code behind them.)
     /// </summary>
     public partial class HelpMainForm : SectionForm
     {
@@ -18,11 +18,8 @@ namespace Lanravan.Lohn24.UI.Help
         public HelpMainForm()
         {
             Name = "HelpMainForm";
-            AddMenu(0, Resources.IDS_MENU_LOCAL_HELP, Resources.IDS_MENU_LOCAL_HELP_TOOLTIP);
-            AddMenu(1, Resources.IDS_MENU_HOTLINE_CONTROL, Resources.IDS_MENU_HOTLINE_TOOLTIP);
-            AddMenu(2, Resources.IDS_MENU_REMOTE_CONTROL, Resources.IDS_MENU_REMOTE_CONTROL_TOOLTIP);
-            AddMenu(3, Resources.IDS_MENU_VERSION_HISTORY, Resources.IDS_MENU_VERSION_HISTORY_TOOLTIP);
-            AddMenu(4, Resources.IDS_MENU_BUG_REPORT, Resources.IDS_MENU_BUG_REPORT_TOOLTIP);
+            AddMenu(0, Resources.IDS_MENU_HOTLINE_CONTROL, Resources.IDS_MENU_HOTLINE_TOOLTIP);
+            AddMenu(1, Resources.IDS_MENU_BUG_REPORT, Resources.IDS_MENU_BUG_REPORT_TOOLTIP);
         }
 
         protected override string GetRightError(char page)
@@ -32,10 +29,7 @@ namespace Lanravan.Lohn24.UI.Help
 
         protected override void ShowPage(char page)
         {
-            if (page == '\x0004')
-            {
-                Program.SendBugReport(false);
-            }
+            AddPageView(page == '\x0001' ? (ContentForm)new BugReportForm() : new HotlineForm(), 0, 2, 1, 2);
         }
 
         protected override void SaveSeperatorPostition(int seperatorPostition)
