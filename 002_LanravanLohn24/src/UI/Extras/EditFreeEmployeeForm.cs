@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using System.Windows.Forms;
 using Lanravan.Lohn24.Properties;
@@ -101,6 +102,13 @@ namespace Lanravan.Lohn24.UI.Extras
             employee.Sex = (Employee.SexEnum)comboBoxSex.SelectedIndex;
             employee.OnlyEmerg = checkBoxOnlyEmerg.Checked;
             employee.Entrance = dateTextBoxEntrance.Value;
+            // A free employee's entrance is the date of its one condition, as the database layer
+            // reads it; the condition is a copy, since the read shares one among them all.
+            if (dateTextBoxEntrance.Value.HasValue)
+            {
+                Employee.Condition condition = employee.Conditions != null && employee.Conditions.Count > 0 ? employee.Conditions.First.Value : new Employee.Condition();
+                employee.Conditions = new LinkedList<Employee.Condition>(new[] { new Employee.Condition { Date = dateTextBoxEntrance.Value.Value, Name = condition.Name, Description = condition.Description, MainGroup = condition.MainGroup, SubGroup = condition.SubGroup } });
+            }
             Lohn24.Instance.SaveFreeEmployee(employee);
             SelectedEmployee(employee);
             return true;

@@ -1,0 +1,250 @@
+using System;
+using System.Collections.Generic;
+using System.Data.SQLite;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Windows.Forms;
+using Lanravan.Lohn24.Changes;
+using Lanravan.Lohn24.Database;
+using Lanravan.Lohn24.UI;
+using Xunit;
+
+namespace Lanravan.Lohn24.Tests
+{
+    // The data exchange with the D24 server's stand-in (tests/run.sh starts it with the sample
+    // client 40711/815 and its next delivery waiting, and installs the client beside the tests):
+    // the download of a delivery, its unpacking into the client's folders, the changes it reports
+    // done, and the bug report's upload in pieces.
+    [Collection(ExchangeTests.Alone)]
+    public class ExchangeTests : IDisposable
+    {
+        // Lohn24.Instance is one for all tests: these run alone, after the tests that run side by side.
+        public const string Alone = "Exchange, alone";
+
+        readonly string m_Folder;
+        readonly List<string> m_Leftovers = new List<string>();
+
+        public ExchangeTests()
+        {
+            foreach (string template in new[] { "empty.db3", "AttendanceTimeLog.db3" })
+            {
+                string target = Path.Combine(Application.StartupPath, template);
+                if (!File.Exists(target))
+                    File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, template), target);
+            }
+            DatabaseBridge.NoCrypt = true;
+            m_Folder = Path.Combine(Path.GetTempPath(), "l24-exchange-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(m_Folder);
+            foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "815"), "*.db3"))
+                File.Copy(file, Path.Combine(m_Folder, Path.GetFileName(file)));
+        }
+
+        public void Dispose()
+        {
+            if (Lohn24.Instance.DB != null)
+                Lohn24.Instance.DB.Dispose();
+            foreach (string path in m_Leftovers)
+            {
+                if (Directory.Exists(path))
+                    Directory.Delete(path, true);
+                else if (File.Exists(path))
+                    File.Delete(path);
+            }
+            Directory.Delete(m_Folder, true);
+        }
+
+        void OpenClient()
+        {
+            DatabaseBridge db = new AdoNetSQLiteDB(m_Folder);
+            Assert.True(Lohn24.Instance.OpenClient(db, db.GetLoginUsers().Single(u => u.Login == "SYS")));
+        }
+
+        /// <summary>
+        /// The sample client's folder in the stand-in's storage.
+        /// </summary>
+        static string ServerFolder()
+        {
+            DirectoryInfo dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            while (!Directory.Exists(Path.Combine(dir.FullName, "stubs", "D24Server")))
+                dir = dir.Parent;
+            return Path.Combine(dir.FullName, "stubs", "D24Server", "storage", "clients", "40711", "815");
+        }
+
+        static object Call(string method, params object[] args)
+        {
+            MethodInfo info = typeof(Lohn24).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+            return info.Invoke(Lohn24.Instance, args);
+        }
+
+        /// <summary>
+        /// Runs the action and closes the message boxes it shows (their answer is Cancel).
+        /// </summary>
+        static void ClosingMessageBoxes(Action action)
+        {
+            using (Timer timer = new Timer { Interval = 250 })
+            {
+                timer.Tick += delegate
+                {
+                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                        form.Close();
+                };
+                timer.Start();
+                action();
+            }
+        }
+
+        [Fact]
+        public void TheDownloadResumesAtTheHeaderAndEndsWithTheWholeDelivery()
+        {
+            OpenClient();
+            if (!Directory.Exists(Lohn24.Instance.DbPath))
+            {
+                Directory.CreateDirectory(Lohn24.Instance.DbPath);
+                m_Leftovers.Add(Lohn24.Instance.DbPath);
+            }
+
+            object[] list = { false, null, true, null };
+            Assert.True((bool)Call("GetOnlineAvailableLohnFiles", list));
+            string[] available = (string[])list[1];
+            int[] headerLengths = new int[available.Length / 3];
+            Assert.True((bool)Call("GetOnlineFibuDataHeaders", null, headerLengths, null));
+            string[] files = new string[headerLengths.Length];
+            Assert.True((bool)Call("DownloadLohnFiles", headerLengths, available, files, Convert.ToInt32(available[1])));
+            m_Leftovers.AddRange(files);
+
+            // The first request starts behind the header, the next ones where the bytes so far
+            // end, until the server has nothing more: the part file is the delivery's zip.
+            byte[] delivery = File.ReadAllBytes(Path.Combine(ServerFolder(), "lohn", available[0]));
+            int header = int.Parse(Encoding.ASCII.GetString(delivery, 0, 5).Trim());
+            Assert.Equal(header, headerLengths[0]);
+            Assert.Equal(delivery.Skip(header).ToArray(), File.ReadAllBytes(files[0]));
+        }
+
+        [Fact]
+        public void TheDeliveryZipUnpacksIntoTheClientFolders()
+        {
+            OpenClient();
+            // A client folder of its own, so that the installed client stays as it is.
+            Lohn24.Instance.MandantID = "98765";
+            m_Leftovers.Add(Lohn24.Instance.DbPath);
+            Directory.CreateDirectory(Lohn24.Instance.ArchivPath);
+            string zip = Path.Combine(m_Folder, "delivery.zip");
+            using (ZipArchive archive = ZipFile.Open(zip, ZipArchiveMode.Create))
+            {
+                foreach (string entry in new[] { "lohn2031.db3", "Archiv/2031/12345678-001.pdf", "Auswertungen/2031/07/Kostenstellen.pdf", "Bilder/101.png", "Listen/Hinweis.txt" })
+                {
+                    using (StreamWriter writer = new StreamWriter(archive.CreateEntry(entry).Open()))
+                        writer.Write("content of " + entry);
+                }
+            }
+
+            LinkedList<int> years = new LinkedList<int>();
+            object[] args = { new[] { zip }, years, null };
+            Assert.True((bool)Call("ExtractAndMoveLohnData", args));
+
+            string db = Lohn24.Instance.DbPath, archiv = Lohn24.Instance.ArchivPath;
+            Assert.Equal("content of lohn2031.db3", File.ReadAllText(db + "lohn2031.db3"));
+            Assert.Equal("content of Archiv/2031/12345678-001.pdf", File.ReadAllText(archiv + "2031\\12345678-001.pdf"));
+            Assert.Equal("content of Auswertungen/2031/07/Kostenstellen.pdf", File.ReadAllText(archiv + "Auswertungen\\2031\\~07\\Kostenstellen.pdf"));
+            Assert.Equal("content of Bilder/101.png", File.ReadAllText(archiv + "Bilder\\101.png"));
+            Assert.Equal("content of Listen/Hinweis.txt", File.ReadAllText(db + "Hinweis.txt"));
+            Assert.Equal(new[] { 2031 }, years);
+            Dictionary<int, List<int>> newArchivFiles = (Dictionary<int, List<int>>)args[2];
+            Assert.Equal(new[] { 12345678 }, newArchivFiles[2031]);
+            Assert.False(File.Exists(zip));
+        }
+
+        [Fact]
+        public void ChangesTheDeliveryReportsDoneAreMarkedReceived()
+        {
+            int year = DateTime.Now.Year;
+            object[] done;
+            using (SQLiteConnection lohn = new SQLiteConnection("Data Source=" + Path.Combine(m_Folder, "lohn" + year + ".db3")))
+            {
+                lohn.Open();
+                using (SQLiteCommand command = new SQLiteCommand("SELECT ID, Type, Employee, Value1, Value2, Value3, Value4, Value5, CreationDate, DoneDate, LohnUser FROM D24_Changes WHERE DoneDate IS NOT NULL ORDER BY ID LIMIT 1", lohn))
+                using (SQLiteDataReader reader = command.ExecuteReader())
+                {
+                    Assert.True(reader.Read());
+                    done = new object[reader.FieldCount];
+                    reader.GetValues(done);
+                }
+            }
+            // Two sent changes: the one the delivery reports done, and a later one it does not.
+            using (SQLiteConnection client = new SQLiteConnection("Data Source=" + Path.Combine(m_Folder, "lohn24.db3")))
+            {
+                client.Open();
+                foreach (object[] change in new[] { done, new object[] { 900, done[1], done[2], done[3], done[4], done[5], done[6], done[7], DateTime.Now.ToString("s") } })
+                {
+                    using (SQLiteCommand command = new SQLiteCommand("INSERT INTO Changes (ID, Type, YearValue, MonthValue, DocumentsCount, Creator, CreatorLogin, CreationDate, Sender, SenderLogin, SendDate, Employee, Value1, Value2, Value3, Value4, Value5) " +
+                        "VALUES (@id, @type, @year, 1, 0, 'Systemadministrator', 'SYS', @created, 'Systemadministrator', 'SYS', @created, @employee, @v1, @v2, @v3, @v4, @v5)", client))
+                    {
+                        string[] names = { "@id", "@type", "@employee", "@v1", "@v2", "@v3", "@v4", "@v5", "@created" };
+                        for (int i = 0; i < names.Length; i++)
+                            command.Parameters.AddWithValue(names[i], change[i]);
+                        command.Parameters.AddWithValue("@year", year);
+                        command.ExecuteNonQuery();
+                    }
+                }
+            }
+            OpenClient();
+
+            Call("MarkChangesAsReceived", year);
+
+            LinkedList<Change> stored = Lohn24.Instance.DB.GetChanges(false);
+            Change reported = stored.Single(c => c.ID == Convert.ToInt32(done[0]));
+            Assert.Equal(ChangeStatus.Received, reported.Status);
+            Assert.Equal(done[10], reported.LohnUser);
+            Assert.Equal((DateTime?)Convert.ToDateTime(done[9]), reported.DoneDate);
+            Assert.Equal("Systemadministrator", reported.Receiver);
+            Assert.Equal(ChangeStatus.Send, stored.Single(c => c.ID == 900).Status);
+        }
+
+        [Fact]
+        public void TheBugReportGoesUpInPiecesAtTheirOffsets()
+        {
+            OpenClient();
+            string logs = Path.Combine(m_Folder, "log");
+            Directory.CreateDirectory(logs);
+            string oldLogPath = Util.Log.Path;
+            Util.Log.Path = logs;
+            try
+            {
+                // Logs that do not compress, so that the report takes more than two pieces of
+                // UploadBlocks bytes.
+                Random random = new Random(24);
+                for (int day = 1; day <= 3; day++)
+                {
+                    byte[] noise = new byte[Properties.Settings.Default.UploadBlocks];
+                    random.NextBytes(noise);
+                    File.WriteAllText(Path.Combine(logs, "log_2030-01-0" + day + ".log"), Convert.ToBase64String(noise));
+                }
+                string reports = Path.Combine(ServerFolder(), "bugreports");
+                string[] before = Directory.Exists(reports) ? Directory.GetFiles(reports, "*.zip") : new string[0];
+
+                using (ExceptionDialog form = new ExceptionDialog(false))
+                    ClosingMessageBoxes(() => Assert.Equal(true, Program.SendBugReportDelegate(new object[] { form })));
+
+                string sent = Directory.GetFiles(reports, "*.zip").Except(before).Single();
+                byte[] report = File.ReadAllBytes(Path.Combine(logs, "report.zip"));
+                Assert.True(report.Length > 2 * Properties.Settings.Default.UploadBlocks);
+                Assert.Equal(report, File.ReadAllBytes(sent));
+                Assert.Contains("Fehlerbericht", File.ReadAllText(Path.ChangeExtension(sent, ".txt")));
+                m_Leftovers.Add(sent);
+                m_Leftovers.Add(Path.ChangeExtension(sent, ".txt"));
+            }
+            finally
+            {
+                Util.Log.Path = oldLogPath;
+            }
+        }
+    }
+
+    [CollectionDefinition(ExchangeTests.Alone, DisableParallelization = true)]
+    public class ExchangeTestsCollection
+    {
+    }
+}
