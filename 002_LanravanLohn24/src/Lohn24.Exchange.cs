@@ -26,13 +26,7 @@ namespace Lanravan.Lohn24
         /// <returns>fehlerfrei?</returns>
         public bool CheckForDataOnline(bool isInitialDownload)
         {
-            return CheckForDataOnline(isInitialDownload, false);
-        }
-
-        /// <param name="silent">no message when nothing waits on the server</param>
-        public bool CheckForDataOnline(bool isInitialDownload, bool silent)
-        {
-            return IncludeLohnData(isInitialDownload, false, null, silent);
+            return IncludeLohnData(isInitialDownload, false, null, false);
         }
 
         /// <summary>

@@ -97,6 +97,36 @@ namespace Lanravan.Lohn24.Tests
         }
 
         [Fact]
+        public void TheNewChangesGoUpToTheServerAndAreMarkedSent()
+        {
+            OpenClient();
+            ShortNoteChange note = new ShortNoteChange("Bitte die Adresse prüfen");
+            Lohn24.Instance.AddChange(note);
+            string received = Path.Combine(ServerFolder(), "received");
+            string[] before = Directory.Exists(received) ? Directory.GetFiles(received, "*.dat") : new string[0];
+
+            object result = null;
+            ClosingMessageBoxes(() => result = Call("SendLohn24DataDelegate", new object[] { new object[] { "Notiz zum Versand", null } }));
+
+            Assert.Equal(0, Convert.ToInt32(result));
+            string sent = Directory.GetFiles(received, "*.dat").Except(before).Single();
+            m_Leftovers.Add(sent);
+            m_Leftovers.Add(Path.ChangeExtension(sent, ".txt"));
+            Assert.Equal("Notiz zum Versand", File.ReadAllText(Path.ChangeExtension(sent, ".txt")));
+            // The upload is the encrypted copy of the client's database with the change in it.
+            string copy = Util.DeCryptFileToTempFile(sent, ".db3");
+            m_Leftovers.Add(copy);
+            using (SQLiteConnection connection = new SQLiteConnection("Data Source=" + copy))
+            {
+                connection.Open();
+                using (SQLiteCommand command = new SQLiteCommand("SELECT Message FROM Changes WHERE ID = " + note.ID, connection))
+                    Assert.Equal("Bitte die Adresse prüfen", command.ExecuteScalar());
+            }
+            Assert.Equal(ChangeStatus.Send, note.Status);
+            Assert.Equal(ChangeStatus.Send, Lohn24.Instance.DB.GetChanges(false).Single(c => c.ID == note.ID).Status);
+        }
+
+        [Fact]
         public void TheDownloadResumesAtTheHeaderAndEndsWithTheWholeDelivery()
         {
             OpenClient();
