@@ -316,9 +316,9 @@ public abstract partial class AdoNetDB : DatabaseBridge
     /// </summary>
     public override List<TreeNode> GetAllArchivTreeNodes(bool filterUnallowed, System.ComponentModel.BackgroundWorker? worker)
     {
-        // With filterUnallowed false a NoView user still gets the tree. Pruning below only runs
+        // With filterUnallowed false a user without archive right still gets the tree. Pruning below only runs
         // when the right is not All.
-        if (filterUnallowed && Lohn24.Instance.CurrentUser.GetRightArchivType() == User.RightArchivType.NoView)
+        if (filterUnallowed && Lohn24.Instance.CurrentUser.GetRightArchivType() == User.RightArchivType.None)
         {
             return new List<TreeNode>();
         }
@@ -535,7 +535,7 @@ public abstract partial class AdoNetDB : DatabaseBridge
 
     public override List<TreeNode> GetAllArchivTreeNodes(int year, bool filterUnallowed, System.ComponentModel.BackgroundWorker? worker)
     {
-        if (filterUnallowed && Lohn24.Instance.CurrentUser.GetRightArchivType() == User.RightArchivType.NoView)
+        if (filterUnallowed && Lohn24.Instance.CurrentUser.GetRightArchivType() == User.RightArchivType.None)
         {
             return new List<TreeNode>();
         }
@@ -594,7 +594,7 @@ public abstract partial class AdoNetDB : DatabaseBridge
     /// </summary>
     public override List<TreeNode> GetArchivTreeNodes(System.ComponentModel.BackgroundWorker? worker)
     {
-        if (Lohn24.Instance.CurrentUser.GetRightArchivType() == User.RightArchivType.NoView)
+        if (Lohn24.Instance.CurrentUser.GetRightArchivType() == User.RightArchivType.None)
         {
             return new List<TreeNode>();
         }

@@ -262,7 +262,7 @@ namespace Lanravan.Lohn24.Database {
 		/// Flattens all payments of every receiver type into one table for the transfer forms. The
 		/// values in each row must keep the same order as the columns added here.
 		/// </summary>
-		public override DataSet CreatePaymentDataSet(Dictionary<Payment.ReceiverType, LinkedList<Database.Payment>> payments) {
+		public override DataSet CreatePaymentDataSet(Dictionary<Payment.ReceiverType, LinkedList<Payment>> payments) {
 			DataSet ds = new DataSet();
 			DataTable table = new DataTable("OPZahlungHilfstabelle");
 			table.Columns.Add("ID", typeof(int));

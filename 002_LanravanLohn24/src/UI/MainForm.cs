@@ -545,13 +545,13 @@ namespace Lanravan.Lohn24.UI
                             m_SetContentInProgress = false;
                             return false;
                         }
-                        // Sub-page 0 needs an archive right and sub-page 1 needs the log right.
-                        // Without the log right the page falls back to '\0'.
+                        // Sub-page 0 needs an archive right and sub-page 2, ArchivForm's log, needs the log
+                        // right. Without the log right the page falls back to '\0'.
                         if (subMenuNr == 0 && Lohn24.Instance.CurrentUser.HasNoRightArchiv())
                         {
-                            subMenuNr = '\x0001';
+                            subMenuNr = '\x0002';
                         }
-                        if (subMenuNr == 1 && !Lohn24.Instance.CurrentUser.RightLog)
+                        if (subMenuNr == 2 && !Lohn24.Instance.CurrentUser.RightLog)
                         {
                             subMenuNr = '\0';
                         }

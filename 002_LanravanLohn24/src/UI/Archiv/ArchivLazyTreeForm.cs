@@ -59,13 +59,13 @@ namespace Lanravan.Lohn24.UI.Archiv
         }
 
         /// <summary>
-        /// Users whose archive right is Keine get an empty tree.
+        /// Users whose archive right is None get an empty tree.
         /// </summary>
         protected override void ArchivTreeForm_Load(object sender, System.EventArgs e)
         {
             base.ArchivTreeForm_Load(sender, e);
 
-            if (Lohn24.Instance.CurrentUser.GetRightArchivType() == ArchivType.Keine)
+            if (Lohn24.Instance.CurrentUser.GetRightArchivType() == User.RightArchivType.None)
             {
                 return;
             }

@@ -72,13 +72,13 @@ namespace Lanravan.Lohn24.UI.News
             filter.ReceiverType = null;
             // Checked boxes are ORed together, which assumes each ReceiverType value has its own
             // bit. If no box is checked, ReceiverType stays null.
-            if(checkBoxType0.Checked) filter.ReceiverType = filter.ReceiverType == null ? Payment.ReceiverType.Employee : filter.ReceiverType | Payment.ReceiverType.Employee;
+            if(checkBoxType0.Checked) filter.ReceiverType = filter.ReceiverType == null ? Payment.ReceiverType.Employed : filter.ReceiverType | Payment.ReceiverType.Employed;
             if(checkBoxType1.Checked) filter.ReceiverType = filter.ReceiverType == null ? Payment.ReceiverType.Worker : filter.ReceiverType | Payment.ReceiverType.Worker;
-            if(checkBoxType2.Checked) filter.ReceiverType = filter.ReceiverType == null ? Payment.ReceiverType.Others : filter.ReceiverType | Payment.ReceiverType.Others;
-            if(checkBoxType3.Checked) filter.ReceiverType = filter.ReceiverType == null ? Payment.ReceiverType.Insurance : filter.ReceiverType | Payment.ReceiverType.Insurance;
-            if(checkBoxType4.Checked) filter.ReceiverType = filter.ReceiverType == null ? Payment.ReceiverType.Tax : filter.ReceiverType | Payment.ReceiverType.Tax;
-            if(checkBoxType5.Checked) filter.ReceiverType = filter.ReceiverType == null ? Payment.ReceiverType.Authority : filter.ReceiverType | Payment.ReceiverType.Authority;
-            if(checkBoxType6.Checked) filter.ReceiverType = filter.ReceiverType == null ? Payment.ReceiverType.Legal : filter.ReceiverType | Payment.ReceiverType.Legal;
+            if(checkBoxType2.Checked) filter.ReceiverType = filter.ReceiverType == null ? Payment.ReceiverType.Assistend : filter.ReceiverType | Payment.ReceiverType.Assistend;
+            if(checkBoxType3.Checked) filter.ReceiverType = filter.ReceiverType == null ? Payment.ReceiverType.HealthInsurance : filter.ReceiverType | Payment.ReceiverType.HealthInsurance;
+            if(checkBoxType4.Checked) filter.ReceiverType = filter.ReceiverType == null ? Payment.ReceiverType.TaxOffice : filter.ReceiverType | Payment.ReceiverType.TaxOffice;
+            if(checkBoxType5.Checked) filter.ReceiverType = filter.ReceiverType == null ? Payment.ReceiverType.Other : filter.ReceiverType | Payment.ReceiverType.Other;
+            if(checkBoxType6.Checked) filter.ReceiverType = filter.ReceiverType == null ? Payment.ReceiverType.Manual : filter.ReceiverType | Payment.ReceiverType.Manual;
 
             // send to parent window
             if (PaymentFilterSelected!=null)
