@@ -246,23 +246,31 @@ namespace Lanravan.Lohn24
 				doc.SetTextFormula("Erstellungsdatum", dtZahltag.ToString("d"));
 				doc.SetTextFormula("AusfDatum", dtAusfuehrungstag.ToString("d"));
 
-				ManagementObjectSearcher searcher = new ManagementObjectSearcher(
-					new SelectQuery("SELECT VolumeName FROM Win32_LogicalDisk WHERE DeviceID = \"" +
-									Directory.GetDirectoryRoot(strFileName).Substring(0, 2) + "\""));
 				string szVolNummer = "NO NAME";
-				foreach (ManagementObject share in searcher.Get())
+				// Without a drive letter ("/") the root is the device, and without WMI (Mono)
+				// the label stays "NO NAME".
+				try
 				{
-					if (share["VolumeName"] != null)
+					ManagementObjectSearcher searcher = new ManagementObjectSearcher(
+						new SelectQuery("SELECT VolumeName FROM Win32_LogicalDisk WHERE DeviceID = \"" +
+										Directory.GetDirectoryRoot(strFileName).TrimEnd('\\') + "\""));
+					foreach (ManagementObject share in searcher.Get())
 					{
-						if (!string.IsNullOrEmpty(share["VolumeName"].ToString()))
-							szVolNummer = share["VolumeName"].ToString();
-						if (szVolNummer.Length > 8)
+						if (share["VolumeName"] != null)
 						{
-							// Drops the ninth character, e.g. "ABCD-EFGH-1" becomes "ABCDEFGH1".
-							szVolNummer = szVolNummer.Substring(0, 8) + szVolNummer.Substring(9); // remove '-'
+							if (!string.IsNullOrEmpty(share["VolumeName"].ToString()))
+								szVolNummer = share["VolumeName"].ToString();
+							if (szVolNummer.Length > 8)
+							{
+								// Drops the ninth character, e.g. "ABCD-EFGH-1" becomes "ABCDEFGH1".
+								szVolNummer = szVolNummer.Substring(0, 8) + szVolNummer.Substring(9); // remove '-'
+							}
+							break;
 						}
-						break;
 					}
+				}
+				catch (NotImplementedException)
+				{
 				}
 				doc.SetTextFormula("Volnummer", szVolNummer);
 				doc.SetTextFormula("FirmaStrasse", Lohn24.Instance.Mandant.Street + " " + Lohn24.Instance.Mandant.StreetNumber);
