@@ -29,14 +29,14 @@ namespace Lanravan.Lohn24.UI.News
         {
             m_NewsTreeForm = new NewsTreeForm();
             m_NewsTreeForm.ArchivFileSelected += NewsTreeForm_ArchivFileSelected;
-            AddViewToTableLayout(m_NewsTreeForm, 0, 1, 1, 2, new Padding(10, 0, 10, 10));
+            AddPageView(m_NewsTreeForm, 0, 1, 1, 2);
 
             // The news documents are shown without move or delete; printing one of them asks to
             // archive or mark it, as printing from the tree does.
             m_BelegForm = new BelegForm();
             m_BelegForm.AllowMoveAndDelete = false;
             m_BelegForm.DocumentPrinted += BelegForm_DocumentPrinted;
-            AddViewToTableLayout(m_BelegForm, 1, 1, 1, 2, new Padding(10, 0, 10, 10));
+            AddPageView(m_BelegForm, 1, 1, 1, 2);
             EnableSeperator();
         }
 
@@ -71,12 +71,11 @@ namespace Lanravan.Lohn24.UI.News
             m_PaymentSelectionForm = new PaymentSelectionForm();
             m_PaymentSelectionForm.PaymentFilterSelected += PaymentFilterSelected;
             m_PaymentSelectionForm.PaymentExecuteRequest += PaymentExecuteRequest;
-            AddViewToTableLayout(m_PaymentSelectionForm, 0, 1, 1, 1, new Padding(10, 0, 10, 10));
+            AddPageView(m_PaymentSelectionForm, 0, 1, 1, 1);
 
             m_PaymentListForm = new PaymentListForm();
             m_PaymentListForm.PaymentExecuteRequest += PaymentExecuteRequest;
-            AddViewToTableLayout(m_PaymentListForm, 0, 2, 2, 1, new Padding(10, 0, 10, 10));
-            DisableSeperator();
+            AddPageView(m_PaymentListForm, 0, 2, 2, 1);
 
             ShowPayments();
         }
