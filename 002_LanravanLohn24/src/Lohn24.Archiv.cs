@@ -27,14 +27,6 @@ namespace Lanravan.Lohn24
             set { m_CachedArchivChildCount = value; }
         }
 
-        /// <summary>
-        /// The years of the lohn databases, as a list of their own.
-        /// </summary>
-        public List<int> GetAllLohnYears()
-        {
-            return new List<int>(m_DB.GetAllLohnYears());
-        }
-
         public List<TreeNode> GetAllArchivTreeNodes(BackgroundWorker worker)
         {
             return m_DB.GetAllArchivTreeNodes(true, worker);

@@ -4,7 +4,6 @@ namespace Lanravan.Lohn24
     using System.Collections.Generic;
     using System.ComponentModel;
     using System.Data;
-    using System.IO;
     using System.Windows.Forms;
 
     /// <summary>
@@ -25,31 +24,6 @@ namespace Lanravan.Lohn24
         {
             get { return m_CachedNewsChildCount; }
             set { m_CachedNewsChildCount = value; }
-        }
-
-        /// <summary>
-        /// Folder of the copies of the DTA files written; ends with a separator.
-        /// </summary>
-        public string DTAArchivPath
-        {
-            get { return GetArchivFolder("DTA"); }
-        }
-
-        public string SEPAArchivPath
-        {
-            get { return GetArchivFolder("SEPA"); }
-        }
-
-        private string GetArchivFolder(string name)
-        {
-            string folder = Path.Combine(DbPath, name + "Archiv") + Path.DirectorySeparatorChar;
-            Util.CreateDirectory(folder);
-            return folder;
-        }
-
-        public List<ArchivFile> GetNewsArchivFiles(int year)
-        {
-            return m_DB.GetNewsArchivFiles(year);
         }
 
         public List<TreeNode> GetAllArchivTreeNodes(int year, bool filterUnallowed, BackgroundWorker worker)
