@@ -5,9 +5,6 @@ using System.Data.Common;
 using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
-using Lanravan.Lohn24.Archive;
-using Lanravan.Lohn24.Personal;
-using Lanravan.Lohn24.Users;
 
 namespace Lanravan.Lohn24.Database;
 
