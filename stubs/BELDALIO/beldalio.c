@@ -28,13 +28,18 @@ static void join(char *out, const char *name)
 }
 
 /* The caller writes Windows separators; this side reads them as folders. */
-static void set_path(const char *path)
+static void unix_path(char *out, const char *path)
 {
     size_t i;
-    snprintf(g_path, sizeof g_path, "%s", path ? path : ".");
-    for (i = 0; g_path[i]; i++)
-        if (g_path[i] == '\\')
-            g_path[i] = '/';
+    snprintf(out, LINE, "%s", path ? path : ".");
+    for (i = 0; out[i]; i++)
+        if (out[i] == '\\')
+            out[i] = '/';
+}
+
+static void set_path(const char *path)
+{
+    unix_path(g_path, path);
     mkdir(g_path, 0777);
 }
 
@@ -141,12 +146,13 @@ void ContactList(char *result, intptr_t *resLength)
  */
 int32_t TransferSEPA(const char *contact, const char *bankCode, const char *account, const char *pin, const char *xmlSepa)
 {
-    char file[LINE], line[LINE], stamp[32], *data, *name;
+    char path[LINE], file[LINE], line[LINE], stamp[32], *data, *name;
     long size;
     time_t now = time(NULL);
     FILE *in, *out;
 
-    if (!xmlSepa || !(in = fopen(xmlSepa, "rb")))
+    unix_path(path, xmlSepa);
+    if (!xmlSepa || !(in = fopen(path, "rb")))
         return -1;
     fseek(in, 0, SEEK_END);
     size = ftell(in);
@@ -177,10 +183,8 @@ int32_t TransferSEPA(const char *contact, const char *bankCode, const char *acco
     }
 
     strftime(stamp, sizeof stamp, "%Y%m%d-%H%M%S", localtime(&now));
-    name = strrchr(xmlSepa, '/');
-    if (strrchr(xmlSepa, '\\') > name)
-        name = strrchr(xmlSepa, '\\');
-    name = name ? name + 1 : (char *)xmlSepa;
+    name = strrchr(path, '/');
+    name = name ? name + 1 : path;
     join(line, "transfers");
     mkdir(line, 0777);
     snprintf(file, sizeof file, "%s/%s-%s", line, stamp, name);

@@ -31,7 +31,7 @@ namespace Lanravan.Lohn24.UI.Archiv
             checkBoxDelete.Text = Lohn24.ResManager.GetString("LogActionDelete");
         }
 
-        public override void SetStartFocus()
+        private void LogForm_Load(object sender, System.EventArgs e)
         {
             ShowLog();
         }
@@ -318,6 +318,7 @@ namespace Lanravan.Lohn24.UI.Archiv
             this.Controls.Add(this.blockHeader);
             this.Name = "LogForm";
             this.Text = "LogForm";
+            this.Load += new System.EventHandler(this.LogForm_Load);
             this.panelFilter.ResumeLayout(false);
             this.panelFilter.PerformLayout();
             ((System.ComponentModel.ISupportInitialize)(this.dataGridView)).EndInit();

@@ -711,11 +711,12 @@ namespace Lanravan.Lohn24.UI.News
 						toolStripDropDownButtonArchiv.ShowDropDownArrow = false;
 						toolStripDropDownButtonMark.ShowDropDownArrow = false;
 						toolStripDropDownButtonUnMark.ShowDropDownArrow = false;
-						toolStripDropDownButtonPrint.DropDown = null;
-						toolStripDropDownButtonExport.DropDown = null;
-						toolStripDropDownButtonArchiv.DropDown = null;
-						toolStripDropDownButtonMark.DropDown = null;
-						toolStripDropDownButtonUnMark.DropDown = null;
+						// An empty drop-down, not null, which Mono's setter does not take.
+						toolStripDropDownButtonPrint.DropDown = new ToolStripDropDown();
+						toolStripDropDownButtonExport.DropDown = new ToolStripDropDown();
+						toolStripDropDownButtonArchiv.DropDown = new ToolStripDropDown();
+						toolStripDropDownButtonMark.DropDown = new ToolStripDropDown();
+						toolStripDropDownButtonUnMark.DropDown = new ToolStripDropDown();
 						break;
 					default:
 						toolStripDropDownButtonPrint.ShowDropDownArrow = true;
