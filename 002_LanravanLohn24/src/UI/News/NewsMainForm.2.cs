@@ -18,7 +18,6 @@ namespace Lanravan.Lohn24.UI.News
     public partial class NewsMainForm
     {
         private NewsTreeForm m_NewsTreeForm;
-        private BelegForm m_BelegForm;
         private PaymentSelectionForm m_PaymentSelectionForm;
         private PaymentListForm m_PaymentListForm;
         private PaymentSelectionForm.PaymentFilter m_PaymentFilter;
@@ -28,7 +27,7 @@ namespace Lanravan.Lohn24.UI.News
         private void AddNewsPage()
         {
             m_NewsTreeForm = new NewsTreeForm();
-            m_NewsTreeForm.ArchivFileSelected += NewsTreeForm_ArchivFileSelected;
+            m_NewsTreeForm.ArchivFileSelected += OnArchivFileSelected;
             AddPageView(m_NewsTreeForm, 0, 1, 1, 2);
 
             // The news documents are shown without move or delete; printing one of them asks to
@@ -38,22 +37,6 @@ namespace Lanravan.Lohn24.UI.News
             m_BelegForm.DocumentPrinted += BelegForm_DocumentPrinted;
             AddPageView(m_BelegForm, 1, 1, 1, 2);
             EnableSeperator();
-        }
-
-        private void NewsTreeForm_ArchivFileSelected(object sender, ArchivFileEventArg e)
-        {
-            if (e.ArchivFile == null)
-            {
-                m_BelegForm.ShowDocuments(null, false);
-                return;
-            }
-            if (e.ArchivFile.Files == null || e.ArchivFile.Files.Length == 0)
-            {
-                MessageBoxEx.Show(Resources.IDS_FILE_NOT_FOUND, Resources.IDS_ERROR, MessageBoxIcon.Error);
-                return;
-            }
-            m_BelegForm.ShowDocuments(e.ArchivFile.Files, false);
-            m_BelegForm.Note = e.ArchivFile.Memo;
         }
 
         private void BelegForm_DocumentPrinted(object sender, EventArgs<string> e)

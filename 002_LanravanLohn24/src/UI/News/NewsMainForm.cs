@@ -10,6 +10,8 @@ namespace Lanravan.Lohn24.UI.News
     /// </summary>
     public partial class NewsMainForm : SectionForm
     {
+        private BelegForm m_BelegForm;
+
         protected override char SectionID
         {
             get { return '\x0002'; }
@@ -46,6 +48,22 @@ namespace Lanravan.Lohn24.UI.News
                     AddPaymentPage();
                     break;
             }
+        }
+
+        private void OnArchivFileSelected(object sender, ArchivFileEventArg e)
+        {
+            if (e.ArchivFile == null)
+            {
+                m_BelegForm.ShowDocuments(null, false);
+                return;
+            }
+            if (e.ArchivFile.Files == null || e.ArchivFile.Files.Length == 0)
+            {
+                MessageBoxEx.Show(Resources.IDS_FILE_NOT_FOUND, Resources.IDS_ERROR, System.Windows.Forms.MessageBoxIcon.Error);
+                return;
+            }
+            m_BelegForm.ShowDocuments(e.ArchivFile.Files, false);
+            m_BelegForm.Note = e.ArchivFile.Memo;
         }
 
         protected override void SaveSeperatorPostition(int seperatorPostition)
