@@ -31,14 +31,9 @@ namespace Lanravan.Lohn24
             return m_DB.GetAllArchivTreeNodes(year, filterUnallowed, worker);
         }
 
-        /// <summary>
-        /// Archived news files leave the news, so the count of news changes.
-        /// </summary>
         public void ArchivNewsFiles(List<ArchivFile> archivFiles)
         {
             m_DB.ArchivNewsFiles(archivFiles);
-            if (NewsCountChanged != null)
-                NewsCountChanged(this, System.EventArgs.Empty);
         }
 
         public void UpdateNewsFiles(List<ArchivFile> archivFiles)
