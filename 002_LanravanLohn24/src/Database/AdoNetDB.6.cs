@@ -313,8 +313,8 @@ public abstract partial class AdoNetDB : DatabaseBridge
     /// </summary>
     public override List<TreeNode> GetAllArchivTreeNodes(bool filterUnallowed, System.ComponentModel.BackgroundWorker? worker)
     {
-        // With filterUnallowed false a user without archive right still gets the tree. Pruning below only runs
-        // when the right is not All.
+        // With filterUnallowed false a user without archive right still gets the tree. Pruning
+        // below only runs when the right is not All.
         if (filterUnallowed && Lohn24.Instance.CurrentUser.GetRightArchivType() == User.RightArchivType.None)
         {
             return new List<TreeNode>();
