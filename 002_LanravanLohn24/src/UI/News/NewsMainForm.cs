@@ -42,18 +42,10 @@ namespace Lanravan.Lohn24.UI.News
             switch (page)
             {
                 case '\x0000':
-                    NewsTreeForm newsTreeForm = new NewsTreeForm();
-                    newsTreeForm.ArchivFileSelected += OnArchivFileSelected;
-                    AddPageView(newsTreeForm, 0, 1, 1, 2);
-                    m_BelegForm = new BelegForm();
-                    m_BelegForm.AllowMoveAndDelete = false;
-                    AddPageView(m_BelegForm, 1, 1, 1, 2);
-                    EnableSeperator();
+                    AddNewsPage();
                     break;
                 case '\x0001':
-                    AddPageView(new PaymentSelectionForm(), 0, 1, 1, 2);
-                    AddPageView(new PaymentListForm(), 1, 1, 1, 2);
-                    EnableSeperator();
+                    AddPaymentPage();
                     break;
             }
         }
