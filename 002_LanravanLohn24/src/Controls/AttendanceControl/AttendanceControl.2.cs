@@ -537,11 +537,10 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
 
         private void menuItemDayAbsenceTime_Click(object sender, EventArgs e)
         {
-            // A short absence is refused on days that already hold a vacation or UrlaubSave100
-            // absence.
+            // A short absence is refused on days that already hold a vacation absence.
             foreach (Absence a in CurrentEmployees[m_SelectedCells.First.Value.Y].GetAbsences(Date))
             {
-                if (a.Type == AbsenceType.Vacation || a.Type == AbsenceType.UrlaubSave100)
+                if (a.Type == AbsenceType.Vacation)
                 {
                     MessageBoxEx.Show("Sie können kein 'kurzfristige Abwesenheit' hinzufügen ",
                         "Eintrag nicht möglich", MessageBoxButtons.OK, MessageBoxIcon.Warning);

@@ -44,7 +44,7 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
                 {
                     // All attendance times of the day are removed, not only those from a bulk
                     // entry.
-                    List<AttendanceTime> attendanceTimes = empl.GetAttendanceTimeForDay(Date);
+                    LinkedList<AttendanceTime> attendanceTimes = empl.GetAttendanceTimeForDay(Date);
                     foreach (AttendanceTime attendanceTime in attendanceTimes)
                     {
                         Lohn24.Instance.RemoveAttendanceTime(empl, attendanceTime);

@@ -297,7 +297,7 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
             if (!CellsAreSelected())
                 return System.Drawing.Rectangle.Empty;
             System.Drawing.Rectangle selectedCellArea = System.Drawing.Rectangle.Empty;
-            foreach (AttendanceControl.Cell selectedCell in this.m_SelectedCells) {
+            foreach (Cell selectedCell in this.m_SelectedCells) {
                 System.Drawing.Rectangle cellLoc = GetCellLocation(selectedCell);
                 if (inArrayNotOnScreen) {
                     // This converts screen coordinates into coordinates inside the whole array by
@@ -327,7 +327,7 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
                         List<Attendance> attendances = new List<Attendance>();
                         for (int y = 0; y < width; y++) {
                             if (this.m_ArrayElement.Cells[y, cell.Y].Values != null) {
-                                foreach (AttendanceControl.CellValue cellValue in this.m_ArrayElement.Cells[y, cell.Y].Values) {
+                                foreach (CellValue cellValue in this.m_ArrayElement.Cells[y, cell.Y].Values) {
                                     // Only plain attendance and school cell values are collected;
                                     // the *Time variants are excluded. The From and To values are
                                     // divided by 24 before they are stored.
@@ -382,7 +382,7 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
             }
             // If a reload from the database happened, the selection and the row indexes may no
             // longer match the employee list. Nothing is added, and the user is asked to retry.
-            if (this.ReloadDataFromDB()) {
+            if (ReloadDataFromDB()) {
                 Lanravan.UI.MessageBoxEx.Show(Resources.IDS_RELOAD_FROM_DB_OCCURED_RETRY, Resources.IDS_ERROR, System.Windows.Forms.MessageBoxIcon.Asterisk);
                 return;
             }
@@ -452,7 +452,7 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
                         }
                     }
                     else {
-                        foreach (AttendanceControl.Cell cell in this.m_SelectedCells) {
+                        foreach (Cell cell in this.m_SelectedCells) {
                             cell.SetValue(cv);
                             this.m_ArrayElement.DrawCell(cell.X, cell.Y);
                         }

@@ -34,7 +34,7 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
             }
 
             #region Ill absence
-            if (absence.Type == AbsenceType.SickNote)
+            if (absence.Type == AbsenceType.Illness)
             {
                 bool prevDayHasAbsence = false;
                 Holidays holidays = Holidays.GetInstance(absence.StartDay.Year);
@@ -124,10 +124,10 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
             }
             #endregion
 
-            if (absence.Type == AbsenceType.Vacation || absence.Type == AbsenceType.SickNote)
+            if (absence.Type == AbsenceType.Vacation || absence.Type == AbsenceType.Illness)
             {
                 #region Vacation However && SickNote
-                if (absence.Type == AbsenceType.SickNote && absence.FirstDayAtWorkIllness)
+                if (absence.Type == AbsenceType.Illness && absence.FirstDayAtWorkIllness)
                 {
                     // Falling ill at work makes the first day count as half a sick day.
                     absence.StartDayPart = new Decimal(0.5);
@@ -282,7 +282,7 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
 
                 foreach (Absence abs in list)
                 {
-                    if (abs.Type == AbsenceType.SickNote)
+                    if (abs.Type == AbsenceType.Illness)
                     {
                         oldIllnessExists = true;
                     }
@@ -414,7 +414,7 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
                             // Sick notes, vacation and absences with a payroll state may fall in a
                             // closed period. One hit is enough to ask whether to cancel, so all
                             // three loops stop there.
-                            if (ab.Type == AbsenceType.SickNote || ab.Type == AbsenceType.Vacation || !string.IsNullOrWhiteSpace(ab.LohnAbsenceState))
+                            if (ab.Type == AbsenceType.Illness || ab.Type == AbsenceType.Vacation || !string.IsNullOrWhiteSpace(ab.LohnAbsenceState))
                             {
                                 hasIllnessAbsence = true;
                                 break;

@@ -10,6 +10,7 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using Log = Lanravan.Util.Log;
 
 namespace Lanravan.Lohn24.Controls.AttendanceControl
 {

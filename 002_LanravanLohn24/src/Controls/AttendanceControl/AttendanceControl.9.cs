@@ -354,6 +354,8 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
             // dialog.
             if (dlg.ChangedAnwesenheitsliste)
             {
+                SetStartEndHour(Lohn24.UserOptions.AttendanceStartHour, Lohn24.UserOptions.AttendanceEndHour);
+                SetStartEndWeekday(Lohn24.UserOptions.AttendanceStartDay, Lohn24.UserOptions.AttendanceEndDay);
                 RecreateEverything();
             }
         }

@@ -609,9 +609,9 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
 
 			DateTime firstDayOfMonth = new DateTime(Date.Year, Date.Month, 1);
 			DateTime lastDayOfMonth = new DateTime(Date.Year, Date.Month, DateTime.DaysInMonth(Date.Year, Date.Month));
-			// Times are normalized, and the flag is true for employees subject to minimum wage or
-			// paid by the hour. Foreign shifts are left out.
-			DataSet pDataSet = Lohn24.Instance.GetAttendanceTimeDataSet(new List<Employee>() { m_RightClickedOnEmployee }, firstDayOfMonth, lastDayOfMonth, normalizeTimes: true, m_RightClickedOnEmployee.IsMindLohnPflichtig || m_RightClickedOnEmployee.PayedInHours, includeForeignShifts: false);
+			// Absences are included, hours only for employees subject to minimum wage or paid by
+			// the hour, and holiday times are not shown.
+			DataSet pDataSet = Lohn24.Instance.GetAttendanceTimeDataSet(new List<Employee>() { m_RightClickedOnEmployee }, firstDayOfMonth, lastDayOfMonth, withAbsence: true, m_RightClickedOnEmployee.IsMindLohnPflichtig || m_RightClickedOnEmployee.PayedInHours, withHoliday: false);
 
 			try
 			{

@@ -22,7 +22,7 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
   using EventArgs = System.EventArgs;
   [DefaultProperty("Date")]
   [DefaultEvent("DateChanged")]
-  public sealed partial class AttendanceControl : UserControl, SolvoNia.SolvoNiaable
+  public sealed partial class AttendanceControl : UserControl, Lanravan.Lohn24.UI.SolvoNia.SolvoNiaable
   {
     private Bitmap m_PrintBitmapArray = null;
     private Bitmap m_PrintBitmapHeader = null;

@@ -441,7 +441,7 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
 			if (cv is CellValueIllness || cv is CellValueVacation || cv is CellValueVacationPlanned)
 			{
 				//XDC3-3651 Krank/Urlaub-Rahmen : halbe Feiertage 
-				if (m_Owner.DateMode == Lohn24.DateMode.Day)
+				if (m_Owner.DateMode == AttendanceControl.DateModes.Day)
 				{
 					// In Day mode the date is CurrentFirstDate itself, not offset by X.
 					drawUpper = !m_Owner.CurrentEmployees[Y].HasToWork(m_Owner.CurrentFirstDate);

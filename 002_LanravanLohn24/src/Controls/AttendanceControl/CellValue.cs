@@ -253,8 +253,8 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
         /// Both fields start from the user's saved custom colour. The colour-taking constructors
         /// overwrite the static m_Color for every custom cell.
         /// </summary>
-        protected static Color m_DefaultColor = UserOptions.CellValueCustomColor;
-        protected static Color m_Color = UserOptions.CellValueCustomColor;
+        protected static Color m_DefaultColor = Lohn24.UserOptions.CellValueCustomColor;
+        protected static Color m_Color = Lohn24.UserOptions.CellValueCustomColor;
 
         public CellValueCustom()
         {
@@ -289,8 +289,8 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
             {
                 // Setting the default persists it to the user options and also resets the current
                 // shared colour.
-                UserOptions.CellValueCustomColor = value;
-                UserOptions.Save();
+                Lohn24.UserOptions.CellValueCustomColor = value;
+                Lohn24.UserOptions.Save();
                 m_Color = value;
                 m_DefaultColor = value;
             }

@@ -622,7 +622,7 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
                         }
                     }
 
-                    int attFrom1 = cellValueAttendanceTime.From;
+                    int attFrom1 = (int)cellValueAttendanceTime.From;
                     int attTo1 = (int)cellValueAttendanceTime.To;
                     // With a single entry that has a recorded break touching this hour, a break
                     // rectangle is built. The attendance bar is then split around it.

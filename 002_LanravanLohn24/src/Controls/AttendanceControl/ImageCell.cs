@@ -27,21 +27,21 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
 			g.FillRectangle(new SolidBrush(Color.White),Location);
 
             // In day mode, free employees get an "FM" mark instead of a status icon.
-            if (employee.IsFreeEmployee && m_Owner.DateMode == AttendanceControl.DateModeEnum.Days)
+            if (employee.IsFreeEmployee && m_Owner.DateMode == AttendanceControl.DateModes.Day)
             {
                 Font font = new Font("Microsoft Sans Serif", 8, FontStyle.Bold);
                 Brush brush = new SolidBrush(Color.FromArgb(255, 171, 171));
                 g.DrawString("FM", font, brush, Location.X + 5, Location.Y + 5);
                 return;
             }
-            else if (m_Owner.DateMode == AttendanceControl.DateModeEnum.Days)
+            else if (m_Owner.DateMode == AttendanceControl.DateModes.Day)
             {
                 bool absenceIsPaid = false;
                 foreach (var absence in employee.GetAbsences(m_Owner.Date))
                 {
                     // Vacation or illness counts as paid only on a day with no attendance time.
                     // One such absence is enough.
-                    if (absence.Type == AbsenceType.Vacation || absence.Type == AbsenceType.Ill)
+                    if (absence.Type == AbsenceType.Vacation || absence.Type == AbsenceType.Illness)
                     {
                         if (employee.GetAttendanceTimeForDay(m_Owner.Date).Count <= 0)
                         {

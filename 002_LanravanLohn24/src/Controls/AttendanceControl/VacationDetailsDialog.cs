@@ -58,7 +58,7 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
                     Item.Group = urlaub;
                     urlaubList.Add(Item);
                 }
-                else if (absence.Type == AbsenceType.Sickness)
+                else if (absence.Type == AbsenceType.Illness)
                 {
                     Item.Group = krank;
                     krankList.Add(Item);

@@ -1,0 +1,288 @@
+namespace Lanravan.Lohn24
+{
+    using Lanravan.Lohn24.Database;
+    using Lanravan.Lohn24.Objekte;
+    using Lanravan.UI;
+    using Newtonsoft.Json;
+    using System;
+    using System.Collections.Generic;
+    using System.IO;
+    using System.Text;
+    using System.Windows.Forms;
+
+    /// <summary>
+    /// The members of Lohn24 that only the attendance screen uses: reading and writing attendance
+    /// and absences, watching the database for changes made elsewhere, the online attendance and
+    /// the calendar export.
+    /// </summary>
+    internal sealed partial class Lohn24
+    {
+        #region Attendance and absences in the database
+
+        public void ReplaceAbsences(int employeeID, SortedList<DateTime, Absence> absenceList)
+        {
+            m_DB.ReplaceAbsences(employeeID, absenceList);
+        }
+
+        public void UpdateAbsenceValue(int employeeID, Absence absence)
+        {
+            m_DB.UpdateAbsenceValue(employeeID, absence);
+        }
+
+        public void SaveAttendance(int employeeID, DateTime day, List<Attendance> attendanceList)
+        {
+            m_DB.SaveAttendance(employeeID, day, attendanceList);
+        }
+
+        public Dictionary<DayOfWeek, int> GetVacationDays(int employeeID, int year)
+        {
+            return m_DB.GetVacationDays(employeeID, year);
+        }
+
+        public List<AttendanceTime> GetAttendanceTimeForCurrentMonth(int year, int month)
+        {
+            return m_DB.GetAttendanceTimeForCurrentMonth(year, month);
+        }
+
+        public List<AttendanceTime> GetAttendanceTimeForCurrentYear(int year)
+        {
+            return m_DB.GetAttendanceTimeForCurrentYear(year);
+        }
+
+        public List<DayAbsenceInfo> GetAbsenceForCurrentMonth(int year, int month)
+        {
+            return m_DB.GetAbsenceForCurrentMonth(year, month);
+        }
+
+        public List<DayAbsenceInfo> GetAbsenceForCurrentYear(int year)
+        {
+            return m_DB.GetAbsenceForCurrentYear(year);
+        }
+
+        /// <summary>
+        /// The employees of the given year as the database holds them, read anew; version is the
+        /// time of the last attendance change.
+        /// </summary>
+        public List<Employee> GetEmployeesByYear(int year, out DateTime? version)
+        {
+            return m_DB.GetEmployees(year, out version);
+        }
+
+        #endregion
+
+        #region Changes made by other sessions
+
+        /// <summary>
+        /// Checks whether another program has changed absences or attendance since the employees
+        /// were loaded. If so, the employees are dropped to be loaded again, EmployeesRefreshed is
+        /// raised and true returned. Changes of this program only move the mark on.
+        /// </summary>
+        public bool CheckForAttendanceChange()
+        {
+            if (m_DB == null || m_Employees == null)
+                return false;
+            if (IsOffMainFormThread)
+                return (bool)MainForm.Invoke(new Func<bool>(CheckForAttendanceChange));
+
+            DateTime? time;
+            string processName;
+            CheckForDbChangeMutex.WaitOne();
+            try
+            {
+                m_DB.GetLastChangeMade(out time, out processName, DatabaseBridge.DbWatchType.Attendance);
+                if (time == null || time == m_LastAttendanceReload)
+                    return false;
+                if (processName == GetProcessName())
+                {
+                    m_LastAttendanceReload = time;
+                    return false;
+                }
+                m_Employees = null;
+                m_AttendanceTimes = null;
+                m_DayAbsenceInfos = null;
+            }
+            finally
+            {
+                CheckForDbChangeMutex.ReleaseMutex();
+            }
+            EmployeesRefreshed?.Invoke(this, System.EventArgs.Empty);
+            return true;
+        }
+
+        /// <summary>
+        /// Loads the attendance times and the short absences of the year again when the database
+        /// holds a newer state of them than the one loaded.
+        /// </summary>
+        public void CheckForAttendanceTimeAndDayAbsenceInfoChange()
+        {
+            if (m_DB == null || m_Employees == null)
+                return;
+            if (IsOffMainFormThread)
+            {
+                MainForm.Invoke(new Action(CheckForAttendanceTimeAndDayAbsenceInfoChange));
+                return;
+            }
+
+            CheckForDbChangeMutex.WaitOne();
+            try
+            {
+                DateTime? time;
+                string processName;
+                m_DB.GetLastChangeMade(out time, out processName, DatabaseBridge.DbWatchType.AttendanceTime);
+                if (m_AttendanceTimes != null && (time != m_LastAttendanceTimeReload || m_LastAttendanceTimeReload == null))
+                    ReloadAttendanceTime();
+                m_DB.GetLastChangeMade(out time, out processName, DatabaseBridge.DbWatchType.DayAbsenceInfo);
+                if (m_DayAbsenceInfos != null && (time != m_LastDayAbsenceInfosReload || m_LastDayAbsenceInfosReload == null))
+                    ReloadDayAbsenceInfo();
+            }
+            finally
+            {
+                CheckForDbChangeMutex.ReleaseMutex();
+            }
+        }
+
+        /// <summary>
+        /// The checks above are also called by a timer on a pool thread; the employees and their
+        /// lists belong to the main window's thread, so such calls are handed over to it.
+        /// </summary>
+        private bool IsOffMainFormThread
+        {
+            get { return MainForm != null && MainForm.IsHandleCreated && !MainForm.IsDisposed && MainForm.InvokeRequired; }
+        }
+
+        #endregion
+
+        #region Online attendance
+
+        /// <summary>
+        /// The times the client's staff booked online (shown while StundenTEST is set), read from
+        /// the D24 server once and kept until ResetOnlineAttendanceCache.
+        /// </summary>
+        public IEnumerable<OnlineAttendanceTime> OnlineAttendance
+        {
+            get
+            {
+                if (_cachedOnlineAttendance == null)
+                {
+                    List<OnlineAttendanceTime> times = new List<OnlineAttendanceTime>();
+                    Dictionary<string, string> values = new Dictionary<string, string>();
+                    values.Add("account", OfficeID);
+                    values.Add("mandant", MandantID);
+                    values.Add("accessCode", MandantCode);
+                    string response;
+                    if (Util.GetResponseStringFromURL("getOnlineAttendance.php", values, out response) && !string.IsNullOrWhiteSpace(response))
+                    {
+                        try
+                        {
+                            times = JsonConvert.DeserializeObject<List<OnlineAttendanceTime>>(response) ?? times;
+                        }
+                        catch (JsonException ex)
+                        {
+                            Util.LogException(ex, false);
+                        }
+                    }
+                    _cachedOnlineAttendance = times;
+                }
+                return _cachedOnlineAttendance;
+            }
+        }
+
+        #endregion
+
+        #region Calendar export
+
+        /// <summary>
+        /// Writes the short absences, and with createWork also the attendance times, as an
+        /// iCalendar file (RFC 5545) whose place the user chooses; the file name carries name.
+        /// </summary>
+        public void ExportCalendarToICS(List<AttendanceTime> attendanceTimes, List<DayAbsenceInfo> dayAbsenceInfos, bool createWork, string name)
+        {
+            using (SaveFileDialog dialog = new SaveFileDialog())
+            {
+                dialog.Filter = "Kalenderdatei (*.ics)|*.ics";
+                dialog.FileName = "Anwesenheit_" + name + ".ics";
+                dialog.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
+                if (dialog.ShowDialog() != DialogResult.OK)
+                    return;
+                try
+                {
+                    WriteCalendar(dialog.FileName, attendanceTimes, dayAbsenceInfos, createWork);
+                }
+                catch (Exception ex)
+                {
+                    Util.LogException(ex);
+                    MessageBoxEx.Show("Die Kalenderdatei konnte nicht geschrieben werden: " + ex.Message, "Export", MessageBoxIcon.Error);
+                    return;
+                }
+                MessageBoxEx.Show("Der Kalender wurde nach " + dialog.FileName + " exportiert.", "Export", MessageBoxIcon.Information);
+            }
+        }
+
+        private void WriteCalendar(string file, List<AttendanceTime> attendanceTimes, List<DayAbsenceInfo> dayAbsenceInfos, bool createWork)
+        {
+            string stamp = DateTime.UtcNow.ToString("yyyyMMdd'T'HHmmss'Z'");
+            StringBuilder ics = new StringBuilder();
+            AppendIcsLine(ics, "BEGIN:VCALENDAR");
+            AppendIcsLine(ics, "VERSION:2.0");
+            AppendIcsLine(ics, "PRODID:-//Lanravan//Lohn24 Anwesenheit//DE");
+            AppendIcsLine(ics, "CALSCALE:GREGORIAN");
+            if (dayAbsenceInfos != null)
+            {
+                foreach (DayAbsenceInfo info in dayAbsenceInfos)
+                {
+                    AppendIcsEvent(ics, "abs-" + info.ID, stamp, info.From, info.To,
+                        GetEmployeeName(info.EmployeeID) + ": " + (string.IsNullOrEmpty(info.Info) ? "Abwesend" : info.Info));
+                }
+            }
+            if (createWork && attendanceTimes != null)
+            {
+                foreach (AttendanceTime time in attendanceTimes)
+                {
+                    AppendIcsEvent(ics, "att-" + time.ID, stamp, time.FromTime, time.ToTime.Value,
+                        GetEmployeeName(time.Employee_ID) + ": " + time.Activity);
+                }
+            }
+            AppendIcsLine(ics, "END:VCALENDAR");
+            File.WriteAllText(file, ics.ToString(), new UTF8Encoding(false));
+        }
+
+        private string GetEmployeeName(int employeeID)
+        {
+            Employee employee = GetEmployee(employeeID);
+            return employee != null ? employee.Name : employeeID.ToString();
+        }
+
+        private void AppendIcsEvent(StringBuilder ics, string id, string stamp, DateTime from, DateTime to, string summary)
+        {
+            AppendIcsLine(ics, "BEGIN:VEVENT");
+            AppendIcsLine(ics, "UID:" + id + "-" + MandantID + "@lohn24");
+            AppendIcsLine(ics, "DTSTAMP:" + stamp);
+            AppendIcsLine(ics, "DTSTART:" + from.ToString("yyyyMMdd'T'HHmmss"));
+            AppendIcsLine(ics, "DTEND:" + to.ToString("yyyyMMdd'T'HHmmss"));
+            AppendIcsLine(ics, "SUMMARY:" + summary.Replace("\\", "\\\\").Replace(";", "\\;").Replace(",", "\\,").Replace("\r", "").Replace("\n", "\\n"));
+            AppendIcsLine(ics, "END:VEVENT");
+        }
+
+        /// <summary>
+        /// Ends each line with CRLF and folds lines longer than 75 octets, as iCalendar wants.
+        /// </summary>
+        private static void AppendIcsLine(StringBuilder ics, string line)
+        {
+            int octets = 0;
+            foreach (char c in line)
+            {
+                int size = Encoding.UTF8.GetByteCount(c.ToString());
+                if (octets + size > 75)
+                {
+                    ics.Append("\r\n ");
+                    octets = 1;
+                }
+                ics.Append(c);
+                octets += size;
+            }
+            ics.Append("\r\n");
+        }
+
+        #endregion
+    }
+}
