@@ -194,7 +194,7 @@ namespace Lanravan.Lohn24.UI.SolvoNia
     /// </summary>
     public class ActionSolvoNiaEntry : SolvoNiaEntry
     {
-        public ActionSolvoNiaEntry(string name, int Index, EventHandler handler = null, int inGroup = -1)
+        public ActionSolvoNiaEntry(string name, int Index, EventHandler handler, int inGroup)
             : base(name, Index, handler, true, inGroup)
         {
 
@@ -206,7 +206,7 @@ namespace Lanravan.Lohn24.UI.SolvoNia
     /// </summary>
     public class OptionSolvoNiaEntry : SolvoNiaEntry
     {
-        public OptionSolvoNiaEntry(string name, int Index, EventHandler handler = null, int inGroup = -1)
+        public OptionSolvoNiaEntry(string name, int Index, EventHandler handler, int inGroup)
             : base(name, Index, handler, false, inGroup)
         {
         }
