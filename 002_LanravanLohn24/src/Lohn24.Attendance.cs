@@ -1,6 +1,5 @@
 namespace Lanravan.Lohn24
 {
-    using Lanravan.Lohn24.Database;
     using Lanravan.Lohn24.Objekte;
     using Lanravan.UI;
     using Newtonsoft.Json;
@@ -11,28 +10,12 @@ namespace Lanravan.Lohn24
     using System.Windows.Forms;
 
     /// <summary>
-    /// The members of Lohn24 that only the attendance screen uses: reading and writing attendance
-    /// and absences, watching the database for changes made elsewhere, the online attendance and
-    /// the calendar export.
+    /// The members of Lohn24 that only the attendance screen uses: reading attendance and
+    /// absences for its output, the online attendance and the calendar export.
     /// </summary>
     internal sealed partial class Lohn24
     {
-        #region Attendance and absences in the database
-
-        public void ReplaceAbsences(int employeeID, SortedList<DateTime, Absence> absenceList)
-        {
-            m_DB.ReplaceAbsences(employeeID, absenceList);
-        }
-
-        public void UpdateAbsenceValue(int employeeID, Absence absence)
-        {
-            m_DB.UpdateAbsenceValue(employeeID, absence);
-        }
-
-        public void SaveAttendance(int employeeID, DateTime day, List<Attendance> attendanceList)
-        {
-            m_DB.SaveAttendance(employeeID, day, attendanceList);
-        }
+        #region Attendance and absences for the output
 
         public Dictionary<DayOfWeek, int> GetVacationDays(int employeeID, int year)
         {
@@ -70,89 +53,9 @@ namespace Lanravan.Lohn24
 
         #endregion
 
-        #region Changes made by other sessions
-
-        /// <summary>
-        /// Checks whether another program has changed absences or attendance since the employees
-        /// were loaded. If so, the employees are dropped to be loaded again, EmployeesRefreshed is
-        /// raised and true returned. Changes of this program only move the mark on.
-        /// </summary>
-        public bool CheckForAttendanceChange()
-        {
-            if (m_DB == null || m_Employees == null)
-                return false;
-            if (IsOffMainFormThread)
-                return (bool)MainForm.Invoke(new Func<bool>(CheckForAttendanceChange));
-
-            DateTime? time;
-            string processName;
-            CheckForDbChangeMutex.WaitOne();
-            try
-            {
-                m_DB.GetLastChangeMade(out time, out processName, DatabaseBridge.DbWatchType.Attendance);
-                if (time == null || time == m_LastAttendanceReload)
-                    return false;
-                if (processName == GetProcessName())
-                {
-                    m_LastAttendanceReload = time;
-                    return false;
-                }
-                m_Employees = null;
-                m_AttendanceTimes = null;
-                m_DayAbsenceInfos = null;
-            }
-            finally
-            {
-                CheckForDbChangeMutex.ReleaseMutex();
-            }
-            EmployeesRefreshed?.Invoke(this, System.EventArgs.Empty);
-            return true;
-        }
-
-        /// <summary>
-        /// Loads the attendance times and the short absences of the year again when the database
-        /// holds a newer state of them than the one loaded.
-        /// </summary>
-        public void CheckForAttendanceTimeAndDayAbsenceInfoChange()
-        {
-            if (m_DB == null || m_Employees == null)
-                return;
-            if (IsOffMainFormThread)
-            {
-                MainForm.Invoke(new Action(CheckForAttendanceTimeAndDayAbsenceInfoChange));
-                return;
-            }
-
-            CheckForDbChangeMutex.WaitOne();
-            try
-            {
-                DateTime? time;
-                string processName;
-                m_DB.GetLastChangeMade(out time, out processName, DatabaseBridge.DbWatchType.AttendanceTime);
-                if (m_AttendanceTimes != null && (time != m_LastAttendanceTimeReload || m_LastAttendanceTimeReload == null))
-                    ReloadAttendanceTime();
-                m_DB.GetLastChangeMade(out time, out processName, DatabaseBridge.DbWatchType.DayAbsenceInfo);
-                if (m_DayAbsenceInfos != null && (time != m_LastDayAbsenceInfosReload || m_LastDayAbsenceInfosReload == null))
-                    ReloadDayAbsenceInfo();
-            }
-            finally
-            {
-                CheckForDbChangeMutex.ReleaseMutex();
-            }
-        }
-
-        /// <summary>
-        /// The checks above are also called by a timer on a pool thread; the employees and their
-        /// lists belong to the main window's thread, so such calls are handed over to it.
-        /// </summary>
-        private bool IsOffMainFormThread
-        {
-            get { return MainForm != null && MainForm.IsHandleCreated && !MainForm.IsDisposed && MainForm.InvokeRequired; }
-        }
-
-        #endregion
-
         #region Online attendance
+
+        private IEnumerable<OnlineAttendanceTime> _cachedOnlineAttendance;
 
         /// <summary>
         /// The times the client's staff booked online (shown while StundenTEST is set), read from

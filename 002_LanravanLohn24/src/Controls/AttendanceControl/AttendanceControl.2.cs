@@ -537,10 +537,11 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
 
         private void menuItemDayAbsenceTime_Click(object sender, EventArgs e)
         {
-            // A short absence is refused on days that already hold a vacation absence.
+            // A short absence is refused on days that already hold a vacation or a planned
+            // vacation.
             foreach (Absence a in CurrentEmployees[m_SelectedCells.First.Value.Y].GetAbsences(Date))
             {
-                if (a.Type == AbsenceType.Vacation)
+                if (a.Type == AbsenceType.Vacation || a.Type == AbsenceType.VacationPlanned)
                 {
                     MessageBoxEx.Show("Sie können kein 'kurzfristige Abwesenheit' hinzufügen ",
                         "Eintrag nicht möglich", MessageBoxButtons.OK, MessageBoxIcon.Warning);
