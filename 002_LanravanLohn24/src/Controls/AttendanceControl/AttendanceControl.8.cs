@@ -50,6 +50,8 @@ using EventArgs = System.EventArgs;
 					panel.Hide();
 				}
 				panel.RaisedByMouse = byMouse;
+				// The entries depend on the selection, so the panel builds them anew each time.
+				panel.currentForm = null;
 				return panel.CreateShowSolvoNia(this);
 			}
 			else
@@ -74,6 +76,8 @@ using EventArgs = System.EventArgs;
 					panel.Hide();
 				}
 				panel.RaisedByMouse = byMouse;
+				// The entries depend on the selection, so the panel builds them anew each time.
+				panel.currentForm = null;
 				return panel.CreateShowSolvoNia(this,preselectIndex);
 			}
 			else
