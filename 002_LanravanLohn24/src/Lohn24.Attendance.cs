@@ -95,21 +95,22 @@ namespace Lanravan.Lohn24
         #region Calendar export
 
         /// <summary>
-        /// Writes the short absences, and with createWork also the attendance times, as an
-        /// iCalendar file (RFC 5545) whose place the user chooses; the file name carries name.
+        /// Writes the absences (as the database hands them over: the absence type in ID, first
+        /// and last day in From and To) and, with createWork, the attendance times as an iCalendar
+        /// file (RFC 5545) whose place the user chooses; the file name carries name.
         /// </summary>
-        public void ExportCalendarToICS(List<AttendanceTime> attendanceTimes, List<DayAbsenceInfo> dayAbsenceInfos, bool createWork, string name)
+        public void ExportCalendarToICS(List<AttendanceTime> attendanceTimes, List<DayAbsenceInfo> absences, bool createWork, string name)
         {
             using (SaveFileDialog dialog = new SaveFileDialog())
             {
                 dialog.Filter = "Kalenderdatei (*.ics)|*.ics";
-                dialog.FileName = "Anwesenheit_" + name + ".ics";
+                dialog.FileName = "Kalender_" + name + ".ics";
                 dialog.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
                 if (dialog.ShowDialog() != DialogResult.OK)
                     return;
                 try
                 {
-                    WriteCalendar(dialog.FileName, attendanceTimes, dayAbsenceInfos, createWork);
+                    File.WriteAllText(dialog.FileName, CreateCalendar(attendanceTimes, absences, createWork), new UTF8Encoding(false));
                 }
                 catch (Exception ex)
                 {
@@ -121,7 +122,7 @@ namespace Lanravan.Lohn24
             }
         }
 
-        private void WriteCalendar(string file, List<AttendanceTime> attendanceTimes, List<DayAbsenceInfo> dayAbsenceInfos, bool createWork)
+        private string CreateCalendar(List<AttendanceTime> attendanceTimes, List<DayAbsenceInfo> absences, bool createWork)
         {
             string stamp = DateTime.UtcNow.ToString("yyyyMMdd'T'HHmmss'Z'");
             StringBuilder ics = new StringBuilder();
@@ -129,24 +130,29 @@ namespace Lanravan.Lohn24
             AppendIcsLine(ics, "VERSION:2.0");
             AppendIcsLine(ics, "PRODID:-//Lanravan//Lohn24 Anwesenheit//DE");
             AppendIcsLine(ics, "CALSCALE:GREGORIAN");
-            if (dayAbsenceInfos != null)
+            foreach (DayAbsenceInfo absence in absences ?? new List<DayAbsenceInfo>())
             {
-                foreach (DayAbsenceInfo info in dayAbsenceInfos)
-                {
-                    AppendIcsEvent(ics, "abs-" + info.ID, stamp, info.From, info.To,
-                        GetEmployeeName(info.EmployeeID) + ": " + (string.IsNullOrEmpty(info.Info) ? "Abwesend" : info.Info));
-                }
+                string title = new Absence { Type = (AbsenceType)absence.ID }.Title;
+                string summary = GetEmployeeName(absence.EmployeeID) + ": " + (string.IsNullOrEmpty(title) ? "Abwesenheit" : title);
+                string uid = "abs-" + absence.EmployeeID + "-" + absence.ID + "-" + absence.From.ToString("yyyyMMddHHmm");
+                // Whole days become all-day events (the end day is exclusive), part days timed ones.
+                if (absence.StartDayPart == 0 && absence.EndDayPart == 1)
+                    AppendIcsEvent(ics, uid, stamp, "DTSTART;VALUE=DATE:" + absence.From.ToString("yyyyMMdd"),
+                        "DTEND;VALUE=DATE:" + absence.To.Date.AddDays(1).ToString("yyyyMMdd"), summary);
+                else
+                    AppendIcsEvent(ics, uid, stamp, "DTSTART:" + absence.From.Date.AddHours((double)(absence.StartDayPart * 24)).ToString("yyyyMMdd'T'HHmmss"),
+                        "DTEND:" + absence.To.Date.AddHours((double)(absence.EndDayPart * 24)).ToString("yyyyMMdd'T'HHmmss"), summary);
             }
             if (createWork && attendanceTimes != null)
             {
                 foreach (AttendanceTime time in attendanceTimes)
                 {
-                    AppendIcsEvent(ics, "att-" + time.ID, stamp, time.FromTime, time.ToTime.Value,
-                        GetEmployeeName(time.Employee_ID) + ": " + time.Activity);
+                    AppendIcsEvent(ics, "att-" + time.ID, stamp, "DTSTART:" + time.FromTime.ToString("yyyyMMdd'T'HHmmss"),
+                        "DTEND:" + time.ToTime.Value.ToString("yyyyMMdd'T'HHmmss"), GetEmployeeName(time.Employee_ID) + ": " + time.Activity);
                 }
             }
             AppendIcsLine(ics, "END:VCALENDAR");
-            File.WriteAllText(file, ics.ToString(), new UTF8Encoding(false));
+            return ics.ToString();
         }
 
         private string GetEmployeeName(int employeeID)
@@ -155,13 +161,13 @@ namespace Lanravan.Lohn24
             return employee != null ? employee.Name : employeeID.ToString();
         }
 
-        private void AppendIcsEvent(StringBuilder ics, string id, string stamp, DateTime from, DateTime to, string summary)
+        private void AppendIcsEvent(StringBuilder ics, string id, string stamp, string start, string end, string summary)
         {
             AppendIcsLine(ics, "BEGIN:VEVENT");
             AppendIcsLine(ics, "UID:" + id + "-" + MandantID + "@lohn24");
             AppendIcsLine(ics, "DTSTAMP:" + stamp);
-            AppendIcsLine(ics, "DTSTART:" + from.ToString("yyyyMMdd'T'HHmmss"));
-            AppendIcsLine(ics, "DTEND:" + to.ToString("yyyyMMdd'T'HHmmss"));
+            AppendIcsLine(ics, start);
+            AppendIcsLine(ics, end);
             AppendIcsLine(ics, "SUMMARY:" + summary.Replace("\\", "\\\\").Replace(";", "\\;").Replace(",", "\\,").Replace("\r", "").Replace("\n", "\\n"));
             AppendIcsLine(ics, "END:VEVENT");
         }
@@ -174,7 +180,7 @@ namespace Lanravan.Lohn24
             int octets = 0;
             foreach (char c in line)
             {
-                int size = Encoding.UTF8.GetByteCount(c.ToString());
+                int size = Encoding.UTF8.GetByteCount(new[] { c });
                 if (octets + size > 75)
                 {
                     ics.Append("\r\n ");

@@ -74,10 +74,12 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
                     if (!dayMode)
                     {
                         m_Cells[x, y] = new DayCell(m_Owner, location, x, y);
+                        FillDayValues(m_Cells[x, y], m_Owner.CurrentEmployees[y], m_Owner.CurrentFirstDate.AddDays(x));
                     }
                     else if (x < columns - 1)
                     {
                         m_Cells[x, y] = new HourCell(m_Owner, location, x, y);
+                        FillHourValues(m_Cells[x, y], m_Owner.CurrentEmployees[y], m_Owner.Date.Date, m_Owner.StartHour + x);
                     }
                     else
                     {
@@ -86,6 +88,41 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// A day cell shows the day's attendance times and short absences, as minutes of the day.
+        /// </summary>
+        private static void FillDayValues(Cell cell, Employee employee, DateTime day)
+        {
+            foreach (AttendanceTime time in employee.GetAttendanceTimeForDay(day))
+            {
+                cell.AddValue(new CellValueAttendanceTime(MinuteOfDay(time.FromTime, day), MinuteOfDay(time.ToTime.Value, day), time.Activity));
+            }
+            foreach (DayAbsenceInfo info in employee.GetDayAbsenceInfo(day))
+            {
+                cell.AddValue(new CellValueDayAbsenceTime(MinuteOfDay(info.From, day), MinuteOfDay(info.To, day)));
+            }
+        }
+
+        /// <summary>
+        /// An hour cell shows the part of the day's short absences within its hour, on the cell's
+        /// scale of 1440 for the whole hour (the hour cell draws the attendance times itself).
+        /// </summary>
+        private static void FillHourValues(Cell cell, Employee employee, DateTime day, int hour)
+        {
+            foreach (DayAbsenceInfo info in employee.GetDayAbsenceInfo(day))
+            {
+                int from = Math.Max(0, MinuteOfDay(info.From, day) - hour * 60);
+                int to = Math.Min(60, MinuteOfDay(info.To, day) - hour * 60);
+                if (to > from)
+                    cell.AddValue(new CellValueDayAbsenceTime(from * 24, to * 24));
+            }
+        }
+
+        private static int MinuteOfDay(DateTime time, DateTime day)
+        {
+            return Math.Max(0, Math.Min(CellValue.Granularity, (int)(time - day).TotalMinutes));
         }
 
         public override void Draw()

@@ -164,7 +164,7 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
                 }
 
                 // Anwesenheitszeit Tag: Heimarbeitsplatz
-                if ((Lohn24.Instance.CurrentUser.RightCreateUser || Lohn24.Instance.CurrentUser.HasRightAttendance(ids)) && allowAbsence && isWorker && AbsencesByID.Count <= 0 && DateMode == DateModes.Month && m_RightClickedOnEmployee != null && m_RightClickedOnEmployee.HomeOffice)
+                if ((Lohn24.Instance.CurrentUser.RightCreateUser || Lohn24.Instance.CurrentUser.HasRightAttendance(ids)) && allowAbsence && isWorker && AbsencesByID.Count <= 0 && DateMode == DateModes.Day && m_RightClickedOnEmployee != null && m_RightClickedOnEmployee.HomeOffice)
                 {
                     ActionSolvoNiaEntry menuitemHomeofc = new ActionSolvoNiaEntry("Heimarbeitsplatz", indexes++, new EventHandler(this.menuitemDayHomeOfficeTime_Click), -1);
                     menuitemHomeofc.AddSecondBitmapIcon(m_IconAttendanceTimeFull);
@@ -172,7 +172,7 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
                 }
 
                 // Abwesenheitszeit Tag
-                if ((Lohn24.Instance.CurrentUser.RightCreateUser || Lohn24.Instance.CurrentUser.HasRightVacationPlanned(ids)) && allowAbsence && isWorker && AbsencesByID.Count <= 0 && DateMode == DateModes.Month && dayAbsenceInfos.Count <= 0)
+                if ((Lohn24.Instance.CurrentUser.RightCreateUser || Lohn24.Instance.CurrentUser.HasRightVacationPlanned(ids)) && allowAbsence && isWorker && AbsencesByID.Count <= 0 && DateMode == DateModes.Day && dayAbsenceInfos.Count <= 0)
                 {
                     ActionSolvoNiaEntry menuItemDayAbsTime = new ActionSolvoNiaEntry("kurzfristige Abwesenheit", indexes++, new EventHandler(this.menuItemDayAbsenceTime_Click), -1);
                     menuItemDayAbsTime.AddSecondBitmapIcon(m_IconDayAbsenceTime);
@@ -306,7 +306,7 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
 
                 // Anwesenheitszeit entfernen
 
-                if ((Lohn24.Instance.CurrentUser.RightCreateUser || Lohn24.Instance.CurrentUser.HasRightVacationPlanned(ids)) && allowAbsence && isWorker && DateMode == DateModes.Month && attTimes.Count > 0)
+                if ((Lohn24.Instance.CurrentUser.RightCreateUser || Lohn24.Instance.CurrentUser.HasRightVacationPlanned(ids)) && allowAbsence && isWorker && DateMode == DateModes.Day && attTimes.Count > 0)
                 {
                     ActionSolvoNiaEntry menuItemAbsent = new ActionSolvoNiaEntry("Anwesenheitszeit entfernen", indexes++, new EventHandler(this.menuItemAbsent_Click), -1);
                     menuItemAbsent.AddSecondBitmapIcon(m_IconNoStatus);
@@ -314,7 +314,7 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
                 }
 
                 // TAGESABWESENHEIT ENTFERNEN
-                if ((Lohn24.Instance.CurrentUser.RightCreateUser || Lohn24.Instance.CurrentUser.HasRightVacationPlanned(ids)) && allowAbsence && isWorker && DateMode == DateModes.Month && dayAbsenceInfos.Count > 0)
+                if ((Lohn24.Instance.CurrentUser.RightCreateUser || Lohn24.Instance.CurrentUser.HasRightVacationPlanned(ids)) && allowAbsence && isWorker && DateMode == DateModes.Day && dayAbsenceInfos.Count > 0)
                 {
                     ActionSolvoNiaEntry menuItemDayAbsence = new ActionSolvoNiaEntry("kurzfristige Abwesenheit entfernen", indexes++, new EventHandler(this.menuItemDayAbsenceTimeRemove_Click), -1);
                     menuItemDayAbsence.AddSecondBitmapIcon(m_IconNoStatus);

@@ -231,17 +231,20 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
 
         /// <summary>
         /// A left click selects the employee and the whole row of the array; Ctrl adds the
-        /// employee to the chosen ones.
+        /// employee to the chosen ones. A right click selects an employee not chosen yet, so the
+        /// employee panel is about the clicked one.
         /// </summary>
         public bool MouseDown(object sender, MouseEventArgs e, ref Rectangle rectToInvalidate)
         {
             int row = GetRowAt(e.Location);
             int index = GetEmployeeOfRow(row);
-            if (index < 0 || e.Button != MouseButtons.Left)
+            if (index < 0 || (e.Button != MouseButtons.Left && e.Button != MouseButtons.Right))
                 return false;
 
             Employee employee = m_CurrentEmployees[index];
-            if ((Control.ModifierKeys & Keys.Control) != Keys.Control)
+            if (e.Button == MouseButtons.Right && m_SelectedEmployees.Contains(employee))
+                return false;
+            if (e.Button == MouseButtons.Right || (Control.ModifierKeys & Keys.Control) != Keys.Control)
             {
                 m_SelectedEmployees.Clear();
                 m_Owner.SelectFullRow(row, false);
