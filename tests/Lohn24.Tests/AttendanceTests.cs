@@ -12,9 +12,12 @@ namespace Lanravan.Lohn24.Tests
     // Absences and attendance times entered as the attendance screen enters them (through the
     // employee and Lohn24), in a copy of the sample client that tests/run.sh installs beside the
     // tests, and read back from its database.
-    [Collection("Lohn24")]
+    [Collection(AttendanceTests.Sequential)]
     public class AttendanceTests : IDisposable
     {
+        // Lohn24.Instance is one for all tests: these run alone, after the tests that run side by side.
+        public const string Sequential = "Attendance, alone";
+
         readonly string m_Folder;
         readonly int m_Year;
         readonly Employee m_Employee;
@@ -160,5 +163,10 @@ namespace Lanravan.Lohn24.Tests
             Assert.Empty(Lohn24.Instance.DB.GetAttendanceTimeForYear(m_Year, out version));
             Assert.Empty(m_Employee.GetAttendanceTimeForDay(day));
         }
+    }
+
+    [CollectionDefinition(AttendanceTests.Sequential, DisableParallelization = true)]
+    public class AttendanceTestsCollection
+    {
     }
 }
