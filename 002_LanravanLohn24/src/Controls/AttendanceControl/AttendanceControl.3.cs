@@ -560,8 +560,9 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
             //...check whether given mouse position (based on the ABSOLUTE position of the control as the coordinates of the mouse are absolute) is within the specified area
             Point cp = PointToClient(Cursor.Position);
 
-            // On Daily view, double-clicking a cell with an absence block switches to Day view.
-            if (DateMode == DateModes.Day && m_ArrayLocationVisible.Contains(cp)) //for daily view, only treat clicks inside the array
+            // In the week and month views a double click on a day shows that day (or the document
+            // or memo of the absence clicked on); its column is the day (the day view's are hours).
+            if (DateMode != DateModes.Day && m_ArrayLocationVisible.Contains(cp)) //only treat clicks inside the array
             {
                 Point cellIndex = GetCellIndexFromPosition(cp);
 
@@ -665,16 +666,16 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
                 }
             }
 
-            // Wochen- (2) und Monatsansicht (4)
-            // Go into attendance details of the day on double click
-            if (DateMode == DateModes.Week || DateMode == DateModes.Month)
+            // Day view: a double click on an attendance time opens its pause dialog (the column is
+            // the hour). Else: a double click above has just switched to the day view.
+            else if (DateMode == DateModes.Day)
             {
                 Point cp2 = PointToClient(Cursor.Position);
                 if (m_ArrayLocationVisible.Contains(cp2)) //for daily view, only treat clicks inside the array
                 {
                     Point cellIndex = GetCellIndexFromPosition(cp2);
 
-                    // In week and month view the rows include group headers. The highest valid row
+                    // The rows include group headers. The highest valid row
                     // is therefore employees + headers - 1.
                     if (cellIndex.Y > m_CurrentEmployees.Count + GroupIndex.Count - 1) //Can be max number of employees + number of group headers (because dates are not within ci.Y)
                         return;
