@@ -11,6 +11,7 @@
 //   clients/<account>/<mandant>/hotline.txt     hotline registrations
 //   clients/<account>/<mandant>/newAccount.txt  a customer-ID change the office has ordered
 //   outbox/                                     mails from sendMailD24.php, one file each
+// checkForUpdate.php answers that no update is there.
 // Activation belongs to the licence server and is refused: checkForUsedLicenseCode.php says the
 // code is in use, checkForLohnInit.php has no initial data, and the checkForLohn.php that follows
 // a licence check of the same client within ten minutes is refused as a wrong code.
@@ -70,6 +71,8 @@ namespace D24ServerStandIn
                         return CheckForChangeCustomer(f);
                     case "changeCustomerID.php":
                         return ChangeCustomerID(f);
+                    case "checkForUpdate.php":
+                        return CheckForUpdate(f);
                     default:
                         return Reply.Error(404, "no such page");
                 }
@@ -292,6 +295,14 @@ namespace D24ServerStandIn
             File.AppendAllText(Path.Combine(dir, "hotline.txt"),
                 DateTime.Now.ToString("s") + " mode=" + f["mode"] + " d24customer=" + f["d24customer"] + "\n");
             return Reply.Text("1");
+        }
+
+        /// <summary>
+        /// The payroll office offers no program update here: "" is the reply for none.
+        /// </summary>
+        Reply CheckForUpdate(Form f)
+        {
+            return Reply.Text(Client(f, null, out string refusal) == null ? refusal : "");
         }
 
         Reply CheckForChangeCustomer(Form f)

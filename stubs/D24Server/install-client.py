@@ -11,11 +11,15 @@ directly.
     <MandantID>\\Archiv\\);
   - in lohn24.db3 the Codes row (SetIdsAndCode), the users SYS (password: the MD5 text of
     D24_FILIALEN.SYSPasswort) and "0" with their rights as EnterLicenceDialog saves them, the news
-    entries of the archive documents (InserNewNewsFiles) and the payments (UpdatePayments).
+    entries of the archive documents (InserNewNewsFiles), the payments (UpdatePayments), the
+    payroll office's contact data for the hotline page (Hotline, HOTLINE below: an activation's
+    part) and, as the client's earlier use leaves them, the changes it has sent that a waiting
+    delivery reports done (D24_Changes rows that the first delivery does not hold) with their
+    absences, so that receiving marks them received and new changes get the IDs after them.
 Usage: python3 install-client.py [lohn24.exe folder (002_LanravanLohn24/bin/Debug/net48)]
                                  [storage (stubs/D24Server/storage)] [--replace]
 """
-import datetime, glob, hashlib, io, os, shutil, sqlite3, subprocess, sys, zipfile
+import datetime, glob, hashlib, io, os, shutil, sqlite3, subprocess, sys, tempfile, zipfile
 
 HERE = os.path.dirname(os.path.abspath(__file__))
 ARCHIV = 'Archiv'
@@ -26,6 +30,11 @@ RIGHTS = [('CreateUser', 1), ('Attendance', '-1'), ('Illness', '-1'), ('Vacation
           ('WorkingHours', 1), ('CompanyData', 1), ('Archiv', '-1'), ('SendData', 1), ('ReceiveData', 1), ('Pay', 1),
           ('ViewBirthdays', 1), ('ViewAge', 1), ('NewEmployee', 1), ('News', 1), ('Log', 1), ('BookingVoucher', 1),
           ('QuickAttendance', '-1')]
+# The sample payroll office, which runs the hotline: Hotline's columns Name1 ... AccountOwner; the
+# hotline code (LANRAVANCustomerNumber) is left for the hotline page.
+HOTLINE = ('Lohnbüro Lohmann', 'Lohn- und Gehaltsabrechnung', 'Weender Straße', '25', 'Göttingen', '37073',
+           '0551 987650', 'lohnbuero@lohmann.example', 'Sparkasse Göttingen', 'DE66260500010000654321', 'NOLADE21GOE',
+           'Lohnbüro Lohmann')
 
 
 def decrypt(data):
@@ -43,6 +52,26 @@ def write(path, data):
     os.makedirs(os.path.dirname(path), exist_ok=True)
     with open(path, 'wb') as f:
         f.write(data)
+
+
+def waiting_done_changes(client, year, known):
+    """The D24_Changes rows of year, done and not deleted, that the deliveries waiting in lohn/
+    report and whose IDs are not in known."""
+    rows = []
+    for path in sorted(glob.glob(os.path.join(client, 'lohn', '*'))):
+        with open(path, 'rb') as f:
+            data = f.read()
+        with zipfile.ZipFile(io.BytesIO(data[int(data[:5]):])) as z:
+            if 'lohn%d.db3' % year not in z.namelist():
+                continue
+            with tempfile.TemporaryDirectory() as work:
+                write(os.path.join(work, 'lohn.db3'), decrypt(z.read('lohn%d.db3' % year)))
+                lohn = sqlite3.connect(os.path.join(work, 'lohn.db3'))
+                rows += [r for r in lohn.execute('SELECT ID, Type, Employee, Value1, Value2, Value3, Value4, Value5, CreationDate '
+                                                 'FROM D24_Changes WHERE DoneDate IS NOT NULL AND DeleteDate IS NULL ORDER BY ID')
+                         if r[0] not in known]
+                lohn.close()
+    return rows
 
 
 def main():
@@ -102,6 +131,8 @@ def main():
                    (login, password, name))
         db.execute('INSERT INTO UserRights (UserLogin, %s) VALUES (?%s)' % (', '.join(c for c, _ in RIGHTS), ', ?' * len(RIGHTS)),
                    [login] + [value if rights else (0 if value == 1 else '') for _, value in RIGHTS])
+    db.execute('INSERT INTO Hotline (Name1, Name2, Street, StreetNumber, City, Postcode, Phone, Mail, Bank, IBAN, BIC, AccountOwner) '
+               'VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?)', HOTLINE)
     db.commit()
     db.execute('DETACH DATABASE lohn')
     now = datetime.datetime.now().strftime('%Y-%m-%dT%H:%M:%S')
@@ -116,6 +147,20 @@ def main():
                    'SELECT ?, Monat, Betrag / 100.0, Zahlungsart, Konto, BLZ, Bank, Empf_nger, Verwendung, F_llig, Empf_nger_ID, '
                    'Empf_nger_Typ, LK, Name1, Name2, Ort, PLZ, Stra_e, Schecknummer, Nummer, CASE WHEN Bezahlt THEN ? END, '
                    'DTA_Schl_ssel, IBAN, BIC FROM lohn.Zahlungen', (year, now))
+        known = {r[0] for r in db.execute('SELECT ID FROM lohn.D24_Changes')}
+        for row in waiting_done_changes(client, year, known):
+            created = datetime.datetime.strptime(row[8], '%Y-%m-%dT%H:%M:%S')
+            sent = (created + datetime.timedelta(minutes=20)).strftime('%Y-%m-%dT%H:%M:%S')
+            db.execute('INSERT INTO Changes (ID, Type, YearValue, MonthValue, DocumentsCount, Creator, CreatorLogin, CreationDate, '
+                       'Sender, SenderLogin, SendDate, Employee, Value1, Value2, Value3, Value4, Value5) '
+                       "VALUES (?, ?, ?, ?, 0, 'Systemadministrator', 'SYS', ?, 'Systemadministrator', 'SYS', ?, ?, ?, ?, ?, ?, ?)",
+                       (row[0], row[1], year, created.month, row[8], sent) + tuple(row[2:8]))
+            if row[1] in (2, 3):
+                # the vacation (Type 2) or illness (3) as the attendance list saved it (AbsenceType 1 or 0)
+                db.execute('INSERT INTO Absence (EmployeeID, Type, StartDay, StartYear, StartDayPart, EndDay, EndYear, EndDayPart, '
+                           "Memo, Title, Color, Value, FromLohn) VALUES (?, ?, ?, ?, ?, ?, ?, ?, '', '', '', ?, 0)",
+                           (row[2], 1 if row[1] == 2 else 0, row[3], int(row[3][:4]), row[4], row[5], int(row[5][:4]), row[6],
+                            row[7] if row[1] == 2 else None))
         db.commit()
         db.execute('DETACH DATABASE lohn')
     db.close()
