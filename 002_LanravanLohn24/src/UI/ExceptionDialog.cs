@@ -35,7 +35,8 @@ namespace Lanravan.Lohn24.UI
             FlowLayoutPanel layout = new FlowLayoutPanel { AutoSize = true, FlowDirection = FlowDirection.TopDown, WrapContents = false };
             if (showErrorText)
                 layout.Controls.Add(new Label { Text = "Im Programm ist ein unerwarteter Fehler aufgetreten.", AutoSize = true, Font = new Font(Font, FontStyle.Bold) });
-            layout.Controls.Add(new Label { Text = Resources.IDS_BUG_REPORT_INFO, AutoSize = true, MaximumSize = new Size(440, 0) });
+            // Two lines of fixed height: Mono sizes the panel before such a label wraps, which cut off its last row.
+            layout.Controls.Add(new Label { Text = Resources.IDS_BUG_REPORT_INFO, Size = new Size(440, 2 * Font.Height + 4) });
             layout.Controls.Add(new Label { Text = "Ihre Nachricht:", AutoSize = true, Margin = new Padding(0, 8, 0, 0) });
             layout.Controls.Add(m_Message);
             layout.Controls.Add(m_SystemLog);
