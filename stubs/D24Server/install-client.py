@@ -15,7 +15,9 @@ directly.
     payroll office's contact data for the hotline page (Hotline, HOTLINE below: an activation's
     part) and, as the client's earlier use leaves them, the changes it has sent that a waiting
     delivery reports done (D24_Changes rows that the first delivery does not hold) with their
-    absences, so that receiving marks them received and new changes get the IDs after them.
+    absences, so that receiving marks them received and new changes get the IDs after them;
+  - HBCI/contacts.txt, the house banks' online-banking contacts as the admin program of the
+    banking library leaves them (stubs/BELDALIO).
 Usage: python3 install-client.py [lohn24.exe folder (002_LanravanLohn24/bin/Debug/net48)]
                                  [storage (stubs/D24Server/storage)] [--replace]
 """
@@ -133,6 +135,9 @@ def main():
                    [login] + [value if rights else (0 if value == 1 else '') for _, value in RIGHTS])
     db.execute('INSERT INTO Hotline (Name1, Name2, Street, StreetNumber, City, Postcode, Phone, Mail, Bank, IBAN, BIC, AccountOwner) '
                'VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?)', HOTLINE)
+    # the online-banking contacts of the client's house banks, as its admin program sets them up (stubs/BELDALIO)
+    write(os.path.join(target, 'HBCI', 'contacts.txt'), ''.join(
+        '%s;%s;%s\n' % r for r in db.execute('SELECT Name, BIC, IBAN FROM lohn.Hausbanken')).encode('utf-8'))
     db.commit()
     db.execute('DETACH DATABASE lohn')
     now = datetime.datetime.now().strftime('%Y-%m-%dT%H:%M:%S')
