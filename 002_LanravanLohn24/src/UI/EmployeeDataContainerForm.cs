@@ -249,6 +249,9 @@ namespace Lanravan.Lohn24.UI
 				// Row 2 is the same cell that holds labelInfo. Row 1 is fixed at 0 height and row
 				// 0 holds the header.
 				tableData.Controls.Add(m_CurrentForm, 0, 2);
+				// First in the table, so that the cell is the form's and not the hidden labelInfo's
+				// (Mono's table gives hidden controls their cells too).
+				tableData.Controls.SetChildIndex(m_CurrentForm, 0);
 				// Kept in step with the removal above so that only the hosted form stays in
 				// m_ChildForms.
 				m_ChildForms.Add(m_CurrentForm);

@@ -26,7 +26,7 @@ namespace Lanravan.Lohn24.Controls.ChangesControl
     /// Binding list that rebuilds its visible order on every sort, inserting GroupHeaderDummy rows
     /// between groups and PaymentHeaderDummy rows before payment journal entries.
     /// </summary>
-    public class ChangesBindingList : BindingList<Change>, IBindingListView
+    public class ChangesBindingList : BindingList<Change>, IBindingListView, ITypedList
     {
         #region Fields
         readonly ListSortDescriptionCollection m_Sorts =
@@ -692,6 +692,20 @@ namespace Lanravan.Lohn24.Controls.ChangesControl
                 }
                 index++;
             }
+        }
+
+        /// <summary>
+        /// The rows' columns are those of Change: Mono takes a list's item type from its first
+        /// row (a header or one kind of change), whose accessors fail on the other kinds.
+        /// </summary>
+        public PropertyDescriptorCollection GetItemProperties(PropertyDescriptor[] listAccessors)
+        {
+            return TypeDescriptor.GetProperties(typeof(Change));
+        }
+
+        public string GetListName(PropertyDescriptor[] listAccessors)
+        {
+            return typeof(Change).Name;
         }
         #endregion
     }
