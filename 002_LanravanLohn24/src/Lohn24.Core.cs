@@ -508,16 +508,16 @@ namespace Lanravan.Lohn24
         }
 
         /// <summary>
-        /// Marks the change record deleted in the database and takes it out of the loaded changes
-        /// and its employee.
+        /// Marks the change record deleted in the database and in the loaded changes (the lists
+        /// show it as deleted), and takes it from its employee.
         /// </summary>
         public void DeleteChange(Change change)
         {
             m_DB.DeleteChange(change);
-            if (m_Changes != null)
-            {
-                m_Changes.Remove(change);
-            }
+            change.DeleteDate = DateTime.Now;
+            change.Deleter = CurrentUser.Name;
+            change.DeleterLogin = CurrentUser.Login;
+            change.DeleterPersonID = CurrentUser.PersonID;
             Employee employee = change.EmployeeID.HasValue ? GetEmployee(change.EmployeeID.Value) : null;
             if (employee != null)
             {

@@ -580,8 +580,12 @@ namespace Lanravan.Lohn24.Controls.ChangesControl
             }
             set
             {
-                // Only the string is stored here; GetFilterParts turns it into names and values.
+                // GetFilterParts turns the string into names and values, which decide the groups.
                 this.m_Filter = value;
+                this.m_FilterPropertyNameValues = null;
+                if (!string.IsNullOrEmpty(value))
+                    GetFilterParts();
+                ApplyFilter();
             }
         }
 

@@ -27,9 +27,9 @@ namespace Lanravan.Lohn24.Controls.ChangesControl
 		private bool m_FilterCurrentMonthOnly;
 		private bool m_FilterToCurrentMonth;
 		private bool m_IsSendReceiveMode;
-		private bool m_FilterNewChanges = true;
-		private bool m_FilterSendChanges = true;
-		private bool m_FilterDoneChanges = true;
+		private bool m_FilterNewChanges;
+		private bool m_FilterSendChanges;
+		private bool m_FilterDoneChanges;
 		private bool m_Loading;
 
 		private DataGridView dataGridViewChanges;
@@ -122,22 +122,26 @@ namespace Lanravan.Lohn24.Controls.ChangesControl
 			set { m_IsSendReceiveMode = value; columnDelete.Visible = !value; }
 		}
 
+		/// <summary>
+		/// The new (and deleted) changes are filtered out; as the user's options, which start
+		/// false, the list starts with all of them.
+		/// </summary>
 		public bool FilterNewChanges
 		{
 			get { return m_FilterNewChanges; }
-			set { m_FilterNewChanges = value; SetCheck(checkBoxNew, value); ReloadChanges(); }
+			set { m_FilterNewChanges = value; SetCheck(checkBoxNew, !value); ReloadChanges(); }
 		}
 
 		public bool FilterSendChanges
 		{
 			get { return m_FilterSendChanges; }
-			set { m_FilterSendChanges = value; SetCheck(checkBoxSend, value); ReloadChanges(); }
+			set { m_FilterSendChanges = value; SetCheck(checkBoxSend, !value); ReloadChanges(); }
 		}
 
 		public bool FilterDoneChanges
 		{
 			get { return m_FilterDoneChanges; }
-			set { m_FilterDoneChanges = value; SetCheck(checkBoxDone, value); ReloadChanges(); }
+			set { m_FilterDoneChanges = value; SetCheck(checkBoxDone, !value); ReloadChanges(); }
 		}
 
 		public int ToolTipTimeout
@@ -195,11 +199,11 @@ namespace Lanravan.Lohn24.Controls.ChangesControl
 			{
 				case ChangeStatus.New:
 				case ChangeStatus.Deleted:
-					return m_FilterNewChanges;
+					return !m_FilterNewChanges;
 				case ChangeStatus.Send:
-					return m_FilterSendChanges;
+					return !m_FilterSendChanges;
 				default:
-					return m_FilterDoneChanges;
+					return !m_FilterDoneChanges;
 			}
 		}
 
@@ -211,6 +215,8 @@ namespace Lanravan.Lohn24.Controls.ChangesControl
 			}
 
 			Change selected = SelectedChange;
+			// The period filter, named in the list's filter: a month's list gets its payment journals.
+			m_Changes.Filter = m_FilterCurrentMonthOnly ? "[Year]=" + Lohn24.Instance.CurrentYear + " && [Month]=" + Lohn24.Instance.CurrentMonth : null;
 			m_Changes.RaiseListChangedEvents = false;
 			m_Changes.Clear();
 			foreach (Change change in Lohn24.Instance.Changes)
@@ -344,9 +350,9 @@ namespace Lanravan.Lohn24.Controls.ChangesControl
 			{
 				return;
 			}
-			m_FilterNewChanges = checkBoxNew.Checked;
-			m_FilterSendChanges = checkBoxSend.Checked;
-			m_FilterDoneChanges = checkBoxDone.Checked;
+			m_FilterNewChanges = !checkBoxNew.Checked;
+			m_FilterSendChanges = !checkBoxSend.Checked;
+			m_FilterDoneChanges = !checkBoxDone.Checked;
 			m_FilterCurrentMonthOnly = checkBoxCurrentMonth.Checked;
 			ReloadChanges();
 			RaiseFilterChanged();
@@ -456,7 +462,8 @@ namespace Lanravan.Lohn24.Controls.ChangesControl
 				}
 				else
 				{
-					e.Value = null;
+					// An empty image: Mono draws its error image for null.
+					e.Value = NoImage;
 				}
 				e.FormattingApplied = true;
 				return;
@@ -527,6 +534,8 @@ namespace Lanravan.Lohn24.Controls.ChangesControl
 					Resources.IDS_PAYMENT_HEADER_ADD_PERCENT, Resources.IDS_PAYMENT_HEADER_SUM });
 			}
 		}
+
+		private static readonly Image NoImage = new Bitmap(1, 1);
 
 		private static Image StatusImage(ChangeStatus status)
 		{

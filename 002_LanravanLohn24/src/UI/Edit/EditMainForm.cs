@@ -13,6 +13,8 @@ namespace Lanravan.Lohn24.UI.Edit
     {
         private EmployeesListForm m_EmployeesListForm;
         private EmployeeDataContainerForm m_EmployeeDataForm;
+        private ChangesForm m_ChangesForm;
+        private NewEmployeeForm m_NewEmployeeForm;
 
         /// <summary>
         /// The SolvoNia's save, scan, import and show actions, for the page forms that leave
@@ -61,18 +63,35 @@ namespace Lanravan.Lohn24.UI.Edit
         {
             m_EmployeesListForm = null;
             m_EmployeeDataForm = null;
+            m_ChangesForm = null;
+            m_NewEmployeeForm = null;
             switch (page)
             {
                 case '\x0000':
                     m_EmployeesListForm = new EmployeesListForm();
                     m_EmployeesListForm.DataTypeChanged += OnEmployeeDataTypeChanged;
                     AddPageView(m_EmployeesListForm, 0, 1, 1, 1);
-                    ChangesForm changesForm = new ChangesForm();
-                    changesForm.OpenChange += OnOpenChange;
-                    AddPageView(changesForm, 0, 1, 2, 1);
+                    m_ChangesForm = new ChangesForm();
+                    m_ChangesForm.GroupBy = Lohn24.UserOptions.EditGroupBy;
+                    m_ChangesForm.FilterCurrentMonthOnly = Lohn24.UserOptions.EditFilterCurrentMonthOnly;
+                    m_ChangesForm.FilterNewChanges = Lohn24.UserOptions.EditFilterNew;
+                    m_ChangesForm.FilterSendChanges = Lohn24.UserOptions.EditFilterSend;
+                    m_ChangesForm.FilterDoneChanges = Lohn24.UserOptions.EditFilterDone;
+                    m_ChangesForm.OpenChange += OnOpenChange;
+                    AddPageView(m_ChangesForm, 0, 1, 2, 1);
                     m_EmployeeDataForm = new EmployeeDataContainerForm();
                     AddPageView(m_EmployeeDataForm, 1, 1, 1, 2);
                     EnableSeperator();
+                    break;
+                case '\x0001':
+                    AddPageView(new BulkEditForm(), 0, 2, 1, 2);
+                    break;
+                case '\x0002':
+                    m_NewEmployeeForm = new NewEmployeeForm();
+                    AddPageView(m_NewEmployeeForm, 0, 2, 1, 2);
+                    break;
+                case '\x0003':
+                    AddPageView(new CompanyDataForm(), 0, 2, 1, 2);
                     break;
                 case '\x0004':
                     AddPageView(new ShortNoteForm(), 0, 2, 1, 2);
@@ -108,6 +127,10 @@ namespace Lanravan.Lohn24.UI.Edit
         public void OpenEditEmployee(Change change)
         {
             Lohn24.Instance.SetCurrentMonth(change.Year, change.Month);
+            if (m_EmployeesListForm != null)
+            {
+                m_EmployeesListForm.SelectNode(change.Employee, EmployeeDataTypeHelper.GetCorrespondingDataType(change.Type));
+            }
             if (m_EmployeeDataForm != null)
             {
                 m_EmployeeDataForm.ShowForm(change);
@@ -120,6 +143,27 @@ namespace Lanravan.Lohn24.UI.Edit
         public void OpenEditNewEmployee(Change change)
         {
             Lohn24.Instance.SetCurrentMonth(change.Year, change.Month);
+            if (m_NewEmployeeForm != null && change is NewEmployeeChange)
+            {
+                m_NewEmployeeForm.LoadChange((NewEmployeeChange)change);
+            }
+        }
+
+        /// <summary>
+        /// Keeps the change list's grouping and filters in the user's options.
+        /// </summary>
+        public override bool CanClose()
+        {
+            if (m_ChangesForm != null)
+            {
+                Lohn24.UserOptions.EditGroupBy = m_ChangesForm.GroupBy;
+                Lohn24.UserOptions.EditFilterCurrentMonthOnly = m_ChangesForm.FilterCurrentMonthOnly;
+                Lohn24.UserOptions.EditFilterNew = m_ChangesForm.FilterNewChanges;
+                Lohn24.UserOptions.EditFilterSend = m_ChangesForm.FilterSendChanges;
+                Lohn24.UserOptions.EditFilterDone = m_ChangesForm.FilterDoneChanges;
+                Lohn24.UserOptions.Save();
+            }
+            return base.CanClose();
         }
 
         protected override void SaveSeperatorPostition(int seperatorPostition)
