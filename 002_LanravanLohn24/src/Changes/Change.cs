@@ -486,21 +486,55 @@ namespace Lanravan.Lohn24.Changes
         }
 
         /// <summary>
-        /// A changed value for the texts; an emptied value reads "(gelöscht)".
+        /// A changed value for the texts; an emptied value reads "(gelöscht)". While the change is
+        /// new, the employee's value before it follows ("(bisher: ...)").
         /// </summary>
         protected string GetPropertyValueString(string value)
         {
-            return string.IsNullOrEmpty(value) ? Resources.IDS_DELETED : value;
+            return (string.IsNullOrEmpty(value) ? Resources.IDS_DELETED : value) + GetOldValueString(value);
         }
 
         protected string GetPropertyValueString(decimal? value)
         {
-            return value.HasValue ? value.Value.ToString("0.##") : Resources.IDS_DELETED;
+            return (value.HasValue ? value.Value.ToString("0.##") : Resources.IDS_DELETED) + GetOldValueString(value);
         }
 
         protected string GetPropertyValueString(DateTime? value)
         {
-            return value.HasValue ? value.Value.ToString("dd.MM.yyyy") : Resources.IDS_DELETED;
+            return (value.HasValue ? value.Value.ToString("dd.MM.yyyy") : Resources.IDS_DELETED) + GetOldValueString(value);
+        }
+
+        /// <summary>
+        /// " (bisher: ...)" with the employee's value without the new changes (Employee's
+        /// Get...(PropertyType.Old)) of this change's property that holds the value (the texts pass
+        /// the value alone); "" when the change is not new or the employee has no such value.
+        /// </summary>
+        private string GetOldValueString(object value)
+        {
+            Employee employee = Employee;
+            if (value == null || employee == null || Status != ChangeStatus.New)
+            {
+                return "";
+            }
+            foreach (System.Reflection.PropertyInfo property in GetType().GetProperties())
+            {
+                object own = property.DeclaringType == typeof(Change) || property.GetIndexParameters().Length > 0 ? null : property.GetValue(this, null);
+                if (own == null || !(value is string ? ReferenceEquals(own, value) : own.Equals(value)))
+                {
+                    continue;
+                }
+                System.Reflection.MethodInfo getter = typeof(Employee).GetMethods()
+                    .Where(m => m.Name.StartsWith("Get") && m.Name.EndsWith(property.Name) && m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType == typeof(Employee.PropertyType))
+                    .OrderBy(m => m.Name.Length).FirstOrDefault();
+                if (getter == null)
+                {
+                    return "";
+                }
+                object old = getter.Invoke(employee, new object[] { Employee.PropertyType.Old });
+                string text = old is decimal ? ((decimal)old).ToString("0.##") : old is DateTime ? ((DateTime)old).ToString("dd.MM.yyyy") : Convert.ToString(old);
+                return " (" + Resources.IDS_OLD_VALUE + (string.IsNullOrEmpty(text) ? Resources.IDS_OLDVALUE_EMPTY : text) + ")";
+            }
+            return "";
         }
 
         /// <summary>

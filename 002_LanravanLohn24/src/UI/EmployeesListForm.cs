@@ -263,6 +263,9 @@ namespace Lanravan.Lohn24.UI
                         node.Nodes.Add(new EmployeeSubNode(Resources.IDS_EDIT_PAYMENT, EmployeeDataType.EditPayment));
                         node.Nodes.Add(new EmployeeSubNode(Resources.IDS_EDIT_SALARY_TEXT, EmployeeDataType.EditSalaryPaymentText));
                         node.Nodes.Add(new EmployeeSubNode(Resources.IDS_EDIT_PAYMENT_DATA, EmployeeDataType.EditPaymentData));
+                        // The tax card has its form and change, and no other way in (the attendance
+                        // list's menu that offers it is not shown).
+                        node.Nodes.Add(new EmployeeSubNode(Resources.IDS_EDIT_TAX_CARD, EmployeeDataType.EditTaxCard));
                         empNode.Nodes.Add(node);
 
                         if (Lohn24.StundenTEST)

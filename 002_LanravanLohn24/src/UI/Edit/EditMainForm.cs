@@ -118,6 +118,8 @@ namespace Lanravan.Lohn24.UI.Edit
             if (m_EmployeesListForm != null)
             {
                 m_EmployeesListForm.SelectNode(employee, type);
+                // Some kinds (tax card, salary lines) have no leaf of their own in the tree.
+                m_EmployeeDataForm.ShowForm(employee, type);
             }
         }
 
