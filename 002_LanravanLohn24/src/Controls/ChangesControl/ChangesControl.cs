@@ -604,7 +604,7 @@ namespace Lanravan.Lohn24.Controls.ChangesControl
 			this.columnCreator.Width = 80;
 			this.columnDate.DataPropertyName = "CreationDate";
 			this.columnDate.HeaderText = "Erstellt am";
-			this.columnDate.Width = 100;
+			this.columnDate.Width = 110;
 			this.columnDate.DefaultCellStyle.Format = "g";
 			this.columnStatus.HeaderText = "";
 			this.columnStatus.Width = 24;

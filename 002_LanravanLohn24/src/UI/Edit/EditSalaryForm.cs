@@ -100,6 +100,14 @@ namespace Lanravan.Lohn24.UI.Edit
 			return column;
 		}
 
+		/// <summary>
+		/// The item a choice cell holds: Mono's cells keep the chosen item's text, not the item.
+		/// </summary>
+		private static T CellItem<T>(object value, List<T> items) where T : class
+		{
+			return value as T ?? items.Find(i => value != null && i.ToString() == value.ToString());
+		}
+
 		protected override bool CanSave
 		{
 			get { return m_Employee != null && Lohn24.Instance.CurrentUser.HasRightEditSallary(m_Employee.ID); }
@@ -224,7 +232,7 @@ namespace Lanravan.Lohn24.UI.Edit
 				{
 					decimal amount;
 					decimal.TryParse(System.Convert.ToString(row.Cells[2].Value), out amount);
-					change.KsKt.Add(new KSKTPartitionAbsolute(row.Cells[0].Value as Kostenstelle, row.Cells[1].Value as Kostentraeger, amount));
+					change.KsKt.Add(new KSKTPartitionAbsolute(CellItem(row.Cells[0].Value, Lohn24.Instance.GetKostenstellen()), CellItem(row.Cells[1].Value, Lohn24.Instance.GetKostentraeger()), amount));
 				}
 			}
 
