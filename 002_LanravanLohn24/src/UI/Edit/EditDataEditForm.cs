@@ -432,6 +432,8 @@ namespace Lanravan.Lohn24.UI.Edit
 		private void InitializeComponent()
 		{
 			TableLayoutPanel tableForm = new TableLayoutPanel();
+			// The fields scroll above the buttons when they are more than the page holds.
+			Panel panelFields = new Panel() { Dock = DockStyle.Fill, AutoScroll = true, Margin = new Padding(0) };
 			FlowLayoutPanel panelButtons = new FlowLayoutPanel();
 			this.tableFields = new TableLayoutPanel();
 			this.buttonScan = NewButton("Scannen", "Dokument scannen [F8]", toolTip, buttonScan_Click);
@@ -479,7 +481,8 @@ namespace Lanravan.Lohn24.UI.Edit
 			tableForm.BackColor = Color.White;
 			tableForm.ColumnCount = 1;
 			tableForm.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
-			tableForm.Controls.Add(this.tableFields, 0, 0);
+			panelFields.Controls.Add(this.tableFields);
+			tableForm.Controls.Add(panelFields, 0, 0);
 			tableForm.Controls.Add(panelButtons, 0, 1);
 			tableForm.Dock = DockStyle.Fill;
 			tableForm.RowCount = 2;
