@@ -1,9 +1,17 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Windows.Forms;
+using Lanravan.Lohn24.Changes;
+using Lanravan.Lohn24.Controls.ChangesControl;
+using Lanravan.Lohn24.Database;
+using Lanravan.Lohn24.UI.Edit;
 using Lanravan.Lohn24.UI.Import.Formate;
 using Xunit;
 
@@ -127,6 +135,265 @@ namespace Lanravan.Lohn24.Tests
             {
                 writer.Write(text);
             }
+        }
+    }
+
+    // The Edit section's pages on a copy of the sample client that tests/run.sh installs beside
+    // the tests, logged in as SYS: what a page saves is read back from the database.
+    public class EditPagesTests : IDisposable
+    {
+        readonly string m_Folder;
+        readonly Employee m_Employee;
+
+        public EditPagesTests()
+        {
+            foreach (string template in new[] { "empty.db3", "AttendanceTimeLog.db3" })
+            {
+                string target = Path.Combine(Application.StartupPath, template);
+                if (!File.Exists(target))
+                    File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, template), target);
+            }
+            DatabaseBridge.NoCrypt = true;
+            m_Folder = Path.Combine(Path.GetTempPath(), "l24-edit-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(m_Folder);
+            foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "815"), "*.db3"))
+                File.Copy(file, Path.Combine(m_Folder, Path.GetFileName(file)));
+            DatabaseBridge db = new AdoNetSQLiteDB(m_Folder);
+            Assert.True(Lohn24.Instance.OpenClient(db, db.GetLoginUsers().Single(u => u.Login == "SYS")));
+            m_Employee = Lohn24.Instance.Employees.Single(e => e.LastName == "Berger");
+        }
+
+        public void Dispose()
+        {
+            Lohn24.Instance.DB.Dispose();
+            Directory.Delete(m_Folder, true);
+        }
+
+        static T Field<T>(object form, string name)
+        {
+            return (T)form.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+        }
+
+        // Calls the page's own method (its button's work) by name.
+        static object Call(object form, string name, params object[] args)
+        {
+            for (Type type = form.GetType(); ; type = type.BaseType)
+            {
+                MethodInfo method = type.GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+                if (method != null)
+                    return method.Invoke(form, args);
+            }
+        }
+
+        static Change Reload(Change change)
+        {
+            DateTime? version;
+            return Lohn24.Instance.DB.GetChanges(out version).Single(c => c.ID == change.ID);
+        }
+
+        // A page of each kind of change, filled as a user fills it, and what must come back.
+        public static IEnumerable<object[]> Pages()
+        {
+            yield return new object[] { "texts", (Func<Employee, Form>)(e =>
+            {
+                EditAddressForm form = new EditAddressForm(e);
+                Field<Control>(form, "textBoxStreet").Text = "Ahornweg";
+                Field<Control>(form, "textBoxState").Text = "";
+                return form;
+            }), (Action<Change>)(c =>
+            {
+                AddressChange a = (AddressChange)c;
+                // Emptied is "", untouched is null ("not changed").
+                Assert.Equal(new[] { "Ahornweg", "", null }, new[] { a.Address1Street, a.Address1State, a.Address1City });
+            }) };
+            yield return new object[] { "numbers", (Func<Employee, Form>)(e =>
+            {
+                EditTaxCardForm form = new EditTaxCardForm(e);
+                Field<Control>(form, "textBoxTaxClass").Text = "4";
+                Field<Lanravan.UI.Controls.UnitTextBox>(form, "textBoxChildrenExemption").Value = 1.5m;
+                return form;
+            }), (Action<Change>)(c =>
+            {
+                TaxCardChange t = (TaxCardChange)c;
+                Assert.Equal("4", t.TaxClass);
+                Assert.Equal(1.5m, t.ChildrenExemption);
+                Assert.Null(t.Factor);
+            }) };
+            yield return new object[] { "salary line split over cost centres", (Func<Employee, Form>)(e =>
+            {
+                EditSalaryForm form = new EditSalaryForm(e, null);
+                Call(form, "ShowLine", (object)null);
+                Field<Control>(form, "textBoxWageType").Text = "2100";
+                Field<Lanravan.UI.Controls.UnitTextBox>(form, "textBoxCount").Value = 10;
+                Field<Lanravan.UI.Controls.UnitTextBox>(form, "textBoxAmountPerUnit").Value = 18.5m;
+                DataGridView split = Field<DataGridView>(form, "dataGridViewKSKT");
+                List<Kostenstelle> centres = Lohn24.Instance.GetKostenstellen();
+                split.Rows.Add(centres[0], null, "100");
+                // Mono's choice cell keeps the chosen item's text.
+                split.Rows.Add(centres[1].ToString(), null, "85");
+                return form;
+            }), (Action<Change>)(c =>
+            {
+                SalaryChange s = (SalaryChange)c;
+                Assert.Equal(new decimal?[] { 2100, 10, 18.5m }, new decimal?[] { s.WageType, s.Count, s.AmountPerUnit });
+                List<Kostenstelle> centres = Lohn24.Instance.GetKostenstellen();
+                Assert.Equal(new[] { centres[0].ID + ":100", centres[1].ID + ":85" },
+                    s.KsKt.OrderBy(p => p.KS.ID).Select(p => p.KS.ID + ":" + p.Amount.ToString("0")));
+            }) };
+            yield return new object[] { "short note with a document", (Func<Employee, Form>)(e =>
+            {
+                ShortNoteForm form = new ShortNoteForm(e, true);
+                Field<Control>(form, "textBoxMessage").Text = "Beleg beachten";
+                string picture = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".png");
+                using (Bitmap bitmap = new Bitmap(20, 10))
+                    bitmap.Save(picture);
+                Call(form, "ImportFiles", (object)new[] { picture });
+                return form;
+            }), (Action<Change>)(c =>
+            {
+                Assert.Equal("Beleg beachten", c.Message);
+                Assert.Equal(1, c.DocumentsCount);
+                Assert.True(File.Exists(Assert.Single(c.DocumentFiles)));
+            }) };
+            yield return new object[] { "company data", (Func<Employee, Form>)(e =>
+            {
+                CompanyDataForm form = new CompanyDataForm();
+                Field<Control[]>(form, "m_CompanyBoxes")[1].Text = "Filiale Bahnhof";
+                return form;
+            }), (Action<Change>)(c =>
+            {
+                CompanyDataChange d = (CompanyDataChange)c;
+                Assert.Equal("Filiale Bahnhof", d.Name2);
+                Assert.Null(d.Name1);
+            }) };
+        }
+
+        [Theory]
+        [MemberData(nameof(Pages))]
+        public void AChangeSavedOnItsPageIsReadBack(string kind, Func<Employee, Form> fill, Action<Change> check)
+        {
+            Assert.NotNull(kind);
+            using (Form form = fill(m_Employee))
+            {
+                Assert.NotEqual(false, Call(form, "Save"));
+            }
+            Change saved = Lohn24.Instance.Changes.Last.Value;
+            Change reloaded = Reload(saved);
+            Assert.Equal(ChangeStatus.New, reloaded.Status);
+            Assert.Equal(saved.GetType(), reloaded.GetType());
+            check(reloaded);
+        }
+
+        [Fact]
+        public void APendingChangeOverlaysTheEmployeesValueUntilItIsDeleted()
+        {
+            string street = m_Employee.Address1Street;
+            using (EditAddressForm form = new EditAddressForm(m_Employee))
+            {
+                Field<Control>(form, "textBoxStreet").Text = "Ahornweg";
+                Call(form, "Save");
+            }
+            Change change = Lohn24.Instance.Changes.Last.Value;
+
+            Assert.Equal("Ahornweg", m_Employee.Address1Street);
+            Assert.Equal(street, m_Employee.GetAddress1Street(Employee.PropertyType.Old));
+            // The list shows the new value with the one before it.
+            Assert.Contains("Ahornweg (bisher: " + street + ")", change.ChangedValuesText);
+
+            Lohn24.Instance.DeleteChange(change);
+            Assert.Equal(street, m_Employee.Address1Street);
+            // It stays in the list, marked deleted, as the database has it.
+            Assert.Equal(ChangeStatus.Deleted, change.Status);
+            Assert.Contains(change, Lohn24.Instance.Changes);
+            Assert.Equal(ChangeStatus.Deleted, Lohn24.Instance.DB.GetChanges(true).Single(c => c.ID == change.ID).Status);
+        }
+
+        [Fact]
+        public void TheListGroupsByEmployeeAndHidesTheKindsAndStatesFilteredOut()
+        {
+            Lohn24.Instance.AddChange(new AddressChange { EmployeeID = m_Employee.ID, Address1City = "Kassel" });
+            Lohn24.Instance.AddChange(new SalaryChange { EmployeeID = m_Employee.ID, PaymentID = -1, WageType = 2100, Count = 1, AmountPerUnit = 10 });
+            Lohn24.Instance.AddChange(new ShortNoteChange("Bitte anrufen"));
+
+            using (ChangesControl list = new ChangesControl())
+            {
+                // A month's list: the employee's salary lines under their journal header.
+                list.FilterCurrentMonthOnly = true;
+                Assert.Equal(new[] { typeof(GroupHeaderDummy), typeof(ShortNoteChange), typeof(GroupHeaderDummy), typeof(AddressChange), typeof(PaymentHeaderDummy), typeof(SalaryChange) },
+                    list.ShownChanges.Select(c => c.GetType()));
+                Assert.StartsWith(m_Employee.SalaryNumber.PadLeft(4, '0') + " " + m_Employee.Name, list.ShownChanges[2].Message);
+                // Every row gives the grid its columns, whatever kind the first row is.
+                PropertyDescriptorCollection columns = ListBindingHelper.GetListItemProperties(list.ShownChanges);
+                foreach (Change row in list.ShownChanges)
+                    Assert.Null(Record.Exception(() => new[] { "IconNonStatic", "TypeName", "Creator" }.Select(n => columns[n].GetValue(row)).ToList()));
+
+                list.VisibleChanges = new List<ChangeType> { ChangeType.AddressChange };
+                Assert.Equal(new[] { typeof(GroupHeaderDummy), typeof(AddressChange) }, list.ShownChanges.Select(c => c.GetType()));
+                list.FilterNewChanges = true;
+                Assert.Empty(list.ShownChanges);
+            }
+        }
+
+        [Fact]
+        public void BulkEntriesAreTransferredOnceIntoSalaryLines()
+        {
+            int year = Lohn24.Instance.CurrentYear, month = Lohn24.Instance.CurrentMonth;
+            Kostenstelle centre = Lohn24.Instance.GetKostenstellen().First();
+            Lohn24.Instance.AddBulkEditEntries(new List<BulkEditEntry> { new BulkEditEntry
+            {
+                Year = year, Month = month, Creator = "SYS", CreationDate = DateTime.Now, Employee = m_Employee, Date = new DateTime(year, month, 1),
+                WageType = 2100, Description = "Überstunden", Count = 4, Unit = "Std.", AmountPerUnit = 20, AdditionPercentage = 25, KS = centre, FromImport = true,
+            } });
+
+            SalaryChange line = Assert.Single(Lohn24.Instance.TransferBulkEditEntries(Lohn24.Instance.GetBulkEditEntries(year, month)));
+            SalaryChange stored = (SalaryChange)Reload(line);
+            Assert.Equal(m_Employee.ID, stored.EmployeeID);
+            Assert.Equal(new decimal?[] { 2100, 4, 20, 25 }, new decimal?[] { stored.WageType, stored.Count, stored.AmountPerUnit, stored.AdditionalPercent });
+            KSKTPartitionAbsolute part = Assert.Single(stored.KsKt);
+            Assert.Equal(centre.ID, part.KS.ID);
+            Assert.Equal(100m, part.Amount);
+
+            // The entry now names its salary line and is not transferred again.
+            List<BulkEditEntry> after = Lohn24.Instance.GetBulkEditEntries(year, month);
+            Assert.Equal(line.ID, Assert.Single(after).TransferChangeID);
+            Assert.Empty(Lohn24.Instance.TransferBulkEditEntries(after));
+        }
+
+        [Fact]
+        public void ANewEmployeeReopensWithItsValues()
+        {
+            NewEmployeeChange saved;
+            using (NewEmployeeForm form = new NewEmployeeForm())
+            {
+                Fill(form, "textBoxFirstName", "Lena");
+                Fill(form, "textBoxName", "Fischer");
+                Field<ComboBox>(form, "comboBoxSex").SelectedIndex = 1;
+                Field<List<KeyValuePair<Control, string>>>(form, "m_Fields").Single(f => f.Key.Name == "textBoxEntrance").Key.Text = "01.02.2027";
+                // Save asks the user to confirm; then it stores what CreateChange makes.
+                saved = (NewEmployeeChange)Call(form, "CreateChange");
+                Lohn24.Instance.AddChange(saved);
+            }
+
+            NewEmployeeChange stored = (NewEmployeeChange)Reload(saved);
+            Assert.Equal(new[] { "Lena", "Fischer", "W" }, new[] { stored.newEmployee.FirstName, stored.newEmployee.Name, stored.newEmployee.Sex });
+            Assert.Equal(new DateTime(2027, 2, 1), stored.newEmployee.EntryDate);
+            using (NewEmployeeForm form = new NewEmployeeForm())
+            {
+                form.LoadChange(stored);
+                Assert.Equal("Fischer", Text(form, "textBoxName"));
+                Assert.Equal("01.02.2027", Text(form, "textBoxEntrance"));
+                Assert.Equal(1, Field<ComboBox>(form, "comboBoxSex").SelectedIndex);
+            }
+        }
+
+        static void Fill(NewEmployeeForm form, string name, string text)
+        {
+            Field<List<KeyValuePair<Control, string>>>(form, "m_Fields").Single(f => f.Key.Name == name).Key.Text = text;
+        }
+
+        static string Text(NewEmployeeForm form, string name)
+        {
+            return Field<List<KeyValuePair<Control, string>>>(form, "m_Fields").Single(f => f.Key.Name == name).Key.Text;
         }
     }
 }
