@@ -254,7 +254,7 @@ namespace Lanravan.Lohn24
         protected object GetLastSendChangeProperty(ChangeType type, string property)
         {
             // Sent changes are read for the employee's own month, and the last matching change
-            // wins. A change type without the property returns null.
+            // that holds the value wins. A change type without the property returns null.
             if (!m_Changes.ContainsKey(Lohn24.Instance.CurrentYear))
             {
                 return null; // no changes known for the current year..
@@ -269,7 +269,9 @@ namespace Lanravan.Lohn24
                     if (Util.Assert(pi != null) || pi == null)
                         return null;
 
-                    result = pi.GetValue(test, null);
+                    // A change holds only the values it changes (null: unchanged), so an earlier
+                    // change's value stays unless a later one changes it again.
+                    result = pi.GetValue(test, null) ?? result;
                 }
             }
             return result;
@@ -299,7 +301,9 @@ namespace Lanravan.Lohn24
                     if (Util.Assert(pi != null) || pi == null)
                         return null;
 
-                    result = pi.GetValue(test, null);
+                    // A change holds only the values it changes (null: unchanged), so an earlier
+                    // change's value stays unless a later one changes it again.
+                    result = pi.GetValue(test, null) ?? result;
                 }
             }
             return result;

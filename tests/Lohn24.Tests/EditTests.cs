@@ -294,8 +294,15 @@ namespace Lanravan.Lohn24.Tests
                 Call(form, "Save");
             }
             Change change = Lohn24.Instance.Changes.Last.Value;
+            // A later change of another field leaves the street as changed.
+            using (EditAddressForm form = new EditAddressForm(m_Employee))
+            {
+                Field<Control>(form, "textBoxStreetNumber").Text = "14";
+                Call(form, "Save");
+            }
 
             Assert.Equal("Ahornweg", m_Employee.Address1Street);
+            Assert.Equal("14", m_Employee.Address1StreetNumber);
             Assert.Equal(street, m_Employee.GetAddress1Street(Employee.PropertyType.Old));
             // The list shows the new value with the one before it.
             Assert.Contains("Ahornweg (bisher: " + street + ")", change.ChangedValuesText);

@@ -237,9 +237,9 @@ namespace Lanravan.Lohn24.UI
 				}
 
 				// TopLevel must be false before the form is added to the table, since a top-level
-				// form cannot be a child control. Dock Fill then sizes it to the cell, so the zero
-				// size only serves as a start value.
-				m_CurrentForm.Size = new Size(0, 0);
+				// form cannot be a child control. Dock Fill then sizes it to the cell; it starts at
+				// the table's size, as Mono's scrolling fields fail at a zero size.
+				m_CurrentForm.Size = tableData.ClientSize;
 				m_CurrentForm.Margin = new Padding(0);
 				m_CurrentForm.Dock = DockStyle.Fill;
 				m_CurrentForm.TopLevel = false;
@@ -308,6 +308,8 @@ namespace Lanravan.Lohn24.UI
 
 		private void CurrentForm_ChangeSaved(object sender, System.EventArgs e)
 		{
+			// The header shows the employee's current values, the saved change's included.
+			this.blockHeaderData.Text = m_Employee.LongName;
 			if (this.ChangeSaved != null)
 			{
 				// The flag is set only when someone is subscribed to ChangeSaved.

@@ -101,7 +101,7 @@ namespace Lanravan.Lohn24.Controls.ChangesControl
 		public bool FilterCurrentMonthOnly
 		{
 			get { return m_FilterCurrentMonthOnly; }
-			set { m_FilterCurrentMonthOnly = value; SetCheck(checkBoxCurrentMonth, value); ReloadChanges(); }
+			set { m_FilterCurrentMonthOnly = value; SetCheck(checkBoxCurrentMonth, value); ReloadChanges(); RaiseFilterChanged(); }
 		}
 
 		/// <summary>
@@ -110,7 +110,7 @@ namespace Lanravan.Lohn24.Controls.ChangesControl
 		public bool FilterToCurrentMonth
 		{
 			get { return m_FilterToCurrentMonth; }
-			set { m_FilterToCurrentMonth = value; ReloadChanges(); }
+			set { m_FilterToCurrentMonth = value; ReloadChanges(); RaiseFilterChanged(); }
 		}
 
 		/// <summary>
