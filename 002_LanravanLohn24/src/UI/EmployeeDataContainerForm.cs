@@ -237,9 +237,9 @@ namespace Lanravan.Lohn24.UI
 				}
 
 				// TopLevel must be false before the form is added to the table, since a top-level
-				// form cannot be a child control. Dock Fill then sizes it to the cell, so the zero
-				// size only serves as a start value.
-				m_CurrentForm.Size = new Size(0, 0);
+				// form cannot be a child control. Dock Fill then sizes it to the cell; it starts at
+				// the table's size, as Mono's scrolling fields fail at a zero size.
+				m_CurrentForm.Size = tableData.ClientSize;
 				m_CurrentForm.Margin = new Padding(0);
 				m_CurrentForm.Dock = DockStyle.Fill;
 				m_CurrentForm.TopLevel = false;
@@ -249,6 +249,9 @@ namespace Lanravan.Lohn24.UI
 				// Row 2 is the same cell that holds labelInfo. Row 1 is fixed at 0 height and row
 				// 0 holds the header.
 				tableData.Controls.Add(m_CurrentForm, 0, 2);
+				// First in the table, so that the cell is the form's and not the hidden labelInfo's
+				// (Mono's table gives hidden controls their cells too).
+				tableData.Controls.SetChildIndex(m_CurrentForm, 0);
 				// Kept in step with the removal above so that only the hosted form stays in
 				// m_ChildForms.
 				m_ChildForms.Add(m_CurrentForm);
@@ -305,6 +308,8 @@ namespace Lanravan.Lohn24.UI
 
 		private void CurrentForm_ChangeSaved(object sender, System.EventArgs e)
 		{
+			// The header shows the employee's current values, the saved change's included.
+			this.blockHeaderData.Text = m_Employee.LongName;
 			if (this.ChangeSaved != null)
 			{
 				// The flag is set only when someone is subscribed to ChangeSaved.
