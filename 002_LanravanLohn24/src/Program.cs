@@ -31,8 +31,6 @@ namespace Lanravan.Lohn24
 			// Registered before Application.Run so that exceptions raised on the UI thread during
 			// the message loop reach the handler below instead of the default dialog.
 			Application.ThreadException += new ThreadExceptionEventHandler(Application_ThreadException);
-			// A right click opens the SolvoNia of the form registered at globalClick.
-			Application.AddMessageFilter(Lohn24.globalClick);
 
 			Application.Run(new StartApplication(args));
 		}
