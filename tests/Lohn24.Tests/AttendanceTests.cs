@@ -1,24 +1,15 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Windows.Forms;
 using Lanravan.Lohn24.Changes;
-using Lanravan.Lohn24.Database;
 using Xunit;
 
 namespace Lanravan.Lohn24.Tests
 {
     // Absences and attendance times entered as the attendance screen enters them (through the
-    // employee and Lohn24), in a copy of the sample client that tests/run.sh installs beside the
-    // tests, and read back from its database.
-    [Collection(AttendanceTests.Sequential)]
-    public class AttendanceTests : IDisposable
+    // employee and Lohn24) on the sample client (ProgramFolder), and read back from its database.
+    public class AttendanceTests
     {
-        // Lohn24.Instance is one for all tests: these run alone, after the tests that run side by side.
-        public const string Sequential = "Attendance, alone";
-
-        readonly string m_Folder;
         readonly int m_Year;
         readonly Employee m_Employee;
         // Monday to Wednesday of the first full week of February: working days without holidays.
@@ -26,31 +17,12 @@ namespace Lanravan.Lohn24.Tests
 
         public AttendanceTests()
         {
-            foreach (string template in new[] { "empty.db3", "AttendanceTimeLog.db3" })
-            {
-                string target = Path.Combine(Application.StartupPath, template);
-                if (!File.Exists(target))
-                    File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, template), target);
-            }
-            DatabaseBridge.NoCrypt = true;
-            m_Folder = Path.Combine(Path.GetTempPath(), "l24-attendance-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(m_Folder);
-            foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "815"), "*.db3"))
-                File.Copy(file, Path.Combine(m_Folder, Path.GetFileName(file)));
-
-            DatabaseBridge db = new AdoNetSQLiteDB(m_Folder);
-            Assert.True(Lohn24.Instance.OpenClient(db, db.GetLoginUsers().Single(u => u.Login == "SYS")));
+            ProgramFolder.Login("SYS");
             m_Year = Lohn24.Instance.CurrentYear;
             m_Employee = Lohn24.Instance.Employees.First();
             m_Monday = new DateTime(m_Year, 2, 2);
             while (m_Monday.DayOfWeek != DayOfWeek.Monday)
                 m_Monday = m_Monday.AddDays(1);
-        }
-
-        public void Dispose()
-        {
-            Lohn24.Instance.DB.Dispose();
-            Directory.Delete(m_Folder, true);
         }
 
         Absence NewAbsence(AbsenceType type, DateTime start, DateTime end)
@@ -163,10 +135,5 @@ namespace Lanravan.Lohn24.Tests
             Assert.Empty(Lohn24.Instance.DB.GetAttendanceTimeForYear(m_Year, out version));
             Assert.Empty(m_Employee.GetAttendanceTimeForDay(day));
         }
-    }
-
-    [CollectionDefinition(AttendanceTests.Sequential, DisableParallelization = true)]
-    public class AttendanceTestsCollection
-    {
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Windows.Forms;
 using Lanravan.Lohn24.Changes;
 using Lanravan.Lohn24.Database;
 using Xunit;
@@ -10,7 +9,7 @@ using Xunit;
 namespace Lanravan.Lohn24.Tests
 {
     // Change records and absences stored through AdoNetSQLiteDB in a client folder made from the
-    // template empty.db3 (the build puts it beside the tests), as the program keeps them.
+    // program's template empty.db3 (ProgramFolder), as the program keeps them.
     public class ChangeRecordsTests : IDisposable
     {
         readonly string m_Folder;
@@ -18,16 +17,7 @@ namespace Lanravan.Lohn24.Tests
 
         public ChangeRecordsTests()
         {
-            // The program takes its templates from beside its executable; in a test run that is
-            // the test host's folder, so the templates the build put beside the tests go there.
-            foreach (string template in new[] { "empty.db3", "AttendanceTimeLog.db3" })
-            {
-                string target = Path.Combine(Application.StartupPath, template);
-                if (!File.Exists(target))
-                    File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, template), target);
-                Assert.True(File.Exists(target));
-            }
-            DatabaseBridge.NoCrypt = true;
+            ProgramFolder.Prepare();
             Lohn24.Instance.SetCurrentMonth(2024, 3, true);
             m_Folder = Path.Combine(Path.GetTempPath(), "l24-changes-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(m_Folder);

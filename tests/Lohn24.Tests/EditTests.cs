@@ -1,95 +1,70 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
-using System.Reflection;
+using System.Linq;
 using System.Text;
 using Lanravan.Lohn24.UI.Import.Formate;
 using Xunit;
 
 namespace Lanravan.Lohn24.Tests
 {
-    // The wage file import of the bulk entry page: each format reads a small .xlsx made here
-    // into bulk-edit entries of the program's period and employees.
+    // The wage file import of the bulk entry page on the sample client (ProgramFolder): each format
+    // reads a small .xlsx made here into bulk-edit entries of the program's period and employees
+    // (Anna Berger, staff number 101; wage type 2010 Stundenlohn; cost centre 300).
     public class EditTests
     {
-        private static readonly Type ProgramType = typeof(Employee).Assembly.GetType("Lanravan.Lohn24.Lohn24");
-        private static readonly object Program = ProgramType.GetField("Instance").GetValue(null);
-
-        private static void Set(string member, object value)
-        {
-            FieldInfo field = ProgramType.GetField(member, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-            if (field != null)
-                field.SetValue(Program, value);
-            else
-                ProgramType.GetProperty(member).SetValue(Program, value, null);
-        }
-
-        // The program's state the parsers read: period 03/2025, a user, employee 7, wage type
-        // 100 and cost centre 5.
-        private static Employee SetUpProgram()
-        {
-            Set("m_CurrentYear", 2025);
-            Set("m_CurrentMonth", 3);
-            Employee employee = new Employee(2025) { CurrentEmployeeMonth = 3 };
-            employee.SalaryNumber = "7";
-            employee.LastName = "Muster";
-            Set("m_Employees", new List<Employee> { employee });
-            Set("m_EmployeesYear", 2025);
-            Set("CurrentUser", new User { Name = "Test", Login = "test" });
-            Set("m_WageTypes", new List<WageType> { new WageType { Number = 100, Description = "Stundenlohn", Unit = "Std" } });
-            Set("m_KSList", new List<Kostenstelle> { new Kostenstelle { ID = 5, Name = "Halle" } });
-            Set("m_KTList", new List<Kostentraeger>());
-            return employee;
-        }
-
         [Fact]
         public void BruttoLohnFileFindsColumnsByTheirTitles()
         {
-            Employee employee = SetUpProgram();
+            ProgramFolder.Login("SYS");
+            Employee employee = Lohn24.Instance.Employees.Single(e => e.SalaryNumber == "101");
             // Columns moved from their default places: the header names them.
             string file = MakeXlsx(
                 new object[] { "Lohnart-Nr.", "Stunden", "Preis", "Prozent", "Fremdlohn-Nr." },
-                new object[] { 100, 12.5, "15,50", 25, 7 },
-                new object[] { 999, 3, 10, 0, 8 },
+                new object[] { 2010, 12.5, "15,50", 25, 101 },
+                new object[] { 999, 3, 10, 0, 108 },
                 new object[] { "", "", "", "", "" });
 
             BruttoLohnParser parser = new BruttoLohnParser();
             Assert.True(parser.ReadFile(file));
+            File.Delete(file);
 
             Assert.Equal(2, parser.Entries.Count);
             BulkEditEntry known = parser.Entries[0];
             Assert.Same(employee, known.Employee);
-            Assert.Equal(100, known.WageType);
+            Assert.Equal(2010, known.WageType);
             Assert.Equal("Stundenlohn", known.Description);
             Assert.Equal(12.5m, known.Count);
             Assert.Equal(15.5m, known.AmountPerUnit);
             Assert.Equal(25m, known.AdditionPercentage);
-            Assert.Equal(new DateTime(2025, 3, 1), known.Date);
+            Assert.Equal(new DateTime(Lohn24.Instance.CurrentYear, Lohn24.Instance.CurrentMonth, 1), known.Date);
             Assert.True(known.FromImport);
             // An unknown staff number is kept for the user to assign.
             Assert.Null(parser.Entries[1].Employee);
-            Assert.Equal(8, parser.Entries[1].EmployeeID);
+            Assert.Equal(108, parser.Entries[1].EmployeeID);
         }
 
         [Fact]
         public void LanvitraFileReadsDateAndCostCentrePerRow()
         {
-            Employee employee = SetUpProgram();
+            ProgramFolder.Login("SYS");
+            Employee employee = Lohn24.Instance.Employees.Single(e => e.SalaryNumber == "101");
+            int year = Lohn24.Instance.CurrentYear;
             string file = MakeXlsx(
                 new object[] { "Personalnummer", "Datum", "Lohnartnummer", "Lohnartergänzung", "Stundensatz", "Stunden", "Zuschlag", "KST", "KT" },
-                new object[] { 7, "04.03.2025", 100, "Nacht", 14, 8, 10, 5, "" });
+                new object[] { 101, "04.03." + year, 2010, "Nacht", 14, 8, 10, 300, "" });
 
             LANVITRALohnParser parser = new LANVITRALohnParser();
             Assert.True(parser.ReadFile(file));
+            File.Delete(file);
 
             BulkEditEntry entry = Assert.Single(parser.Entries);
             Assert.Same(employee, entry.Employee);
-            Assert.Equal(new DateTime(2025, 3, 4), entry.Date);
+            Assert.Equal(new DateTime(year, 3, 4), entry.Date);
             Assert.Equal("Stundenlohn Nacht", entry.Description);
             Assert.Equal(8m, entry.Count);
             Assert.Equal(14m, entry.AmountPerUnit);
-            Assert.Equal(5, entry.KS.ID);
+            Assert.Equal(300, entry.KS.ID);
             Assert.Null(entry.KT);
         }
 

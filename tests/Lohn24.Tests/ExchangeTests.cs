@@ -15,37 +15,15 @@ using Xunit;
 namespace Lanravan.Lohn24.Tests
 {
     // The data exchange with the D24 server's stand-in (tests/run.sh starts it with the sample
-    // client 40711/815 and its next delivery waiting, and installs the client beside the tests):
-    // the download of a delivery, its unpacking into the client's folders, the changes it reports
+    // client 40711/815 and its next delivery waiting) on the sample client (ProgramFolder): the
+    // download of a delivery, its unpacking into the client's folders, the changes it reports
     // done, and the bug report's upload in pieces.
-    [Collection(ExchangeTests.Alone)]
     public class ExchangeTests : IDisposable
     {
-        // Lohn24.Instance is one for all tests: these run alone, after the tests that run side by side.
-        public const string Alone = "Exchange, alone";
-
-        readonly string m_Folder;
         readonly List<string> m_Leftovers = new List<string>();
-
-        public ExchangeTests()
-        {
-            foreach (string template in new[] { "empty.db3", "AttendanceTimeLog.db3" })
-            {
-                string target = Path.Combine(Application.StartupPath, template);
-                if (!File.Exists(target))
-                    File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, template), target);
-            }
-            DatabaseBridge.NoCrypt = true;
-            m_Folder = Path.Combine(Path.GetTempPath(), "l24-exchange-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(m_Folder);
-            foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "815"), "*.db3"))
-                File.Copy(file, Path.Combine(m_Folder, Path.GetFileName(file)));
-        }
 
         public void Dispose()
         {
-            if (Lohn24.Instance.DB != null)
-                Lohn24.Instance.DB.Dispose();
             foreach (string path in m_Leftovers)
             {
                 if (Directory.Exists(path))
@@ -53,13 +31,6 @@ namespace Lanravan.Lohn24.Tests
                 else if (File.Exists(path))
                     File.Delete(path);
             }
-            Directory.Delete(m_Folder, true);
-        }
-
-        void OpenClient()
-        {
-            DatabaseBridge db = new AdoNetSQLiteDB(m_Folder);
-            Assert.True(Lohn24.Instance.OpenClient(db, db.GetLoginUsers().Single(u => u.Login == "SYS")));
         }
 
         /// <summary>
@@ -79,34 +50,17 @@ namespace Lanravan.Lohn24.Tests
             return info.Invoke(Lohn24.Instance, args);
         }
 
-        /// <summary>
-        /// Runs the action and closes the message boxes it shows (their answer is Cancel).
-        /// </summary>
-        static void ClosingMessageBoxes(Action action)
-        {
-            using (Timer timer = new Timer { Interval = 250 })
-            {
-                timer.Tick += delegate
-                {
-                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
-                        form.Close();
-                };
-                timer.Start();
-                action();
-            }
-        }
-
         [Fact]
         public void TheNewChangesGoUpToTheServerAndAreMarkedSent()
         {
-            OpenClient();
+            ProgramFolder.Login("SYS");
             ShortNoteChange note = new ShortNoteChange("Bitte die Adresse prüfen");
             Lohn24.Instance.AddChange(note);
             string received = Path.Combine(ServerFolder(), "received");
             string[] before = Directory.Exists(received) ? Directory.GetFiles(received, "*.dat") : new string[0];
 
             object result = null;
-            ClosingMessageBoxes(() => result = Call("SendLohn24DataDelegate", new object[] { new object[] { "Notiz zum Versand", null } }));
+            MessageBoxes.Closing(() => result = Call("SendLohn24DataDelegate", new object[] { new object[] { "Notiz zum Versand", null } }));
 
             Assert.Equal(0, Convert.ToInt32(result));
             string sent = Directory.GetFiles(received, "*.dat").Except(before).Single();
@@ -129,12 +83,7 @@ namespace Lanravan.Lohn24.Tests
         [Fact]
         public void TheDownloadResumesAtTheHeaderAndEndsWithTheWholeDelivery()
         {
-            OpenClient();
-            if (!Directory.Exists(Lohn24.Instance.DbPath))
-            {
-                Directory.CreateDirectory(Lohn24.Instance.DbPath);
-                m_Leftovers.Add(Lohn24.Instance.DbPath);
-            }
+            ProgramFolder.Login("SYS");
 
             object[] list = { false, null, true, null };
             Assert.True((bool)Call("GetOnlineAvailableLohnFiles", list));
@@ -156,12 +105,13 @@ namespace Lanravan.Lohn24.Tests
         [Fact]
         public void TheDeliveryZipUnpacksIntoTheClientFolders()
         {
-            OpenClient();
+            ProgramFolder.Login("SYS");
             // A client folder of its own, so that the installed client stays as it is.
             Lohn24.Instance.MandantID = "98765";
             m_Leftovers.Add(Lohn24.Instance.DbPath);
             Directory.CreateDirectory(Lohn24.Instance.ArchivPath);
-            string zip = Path.Combine(m_Folder, "delivery.zip");
+            string zip = Path.Combine(Path.GetTempPath(), "l24-delivery-" + Guid.NewGuid().ToString("N") + ".zip");
+            m_Leftovers.Add(zip);
             using (ZipArchive archive = ZipFile.Open(zip, ZipArchiveMode.Create))
             {
                 foreach (string entry in new[] { "lohn2031.db3", "Archiv/2031/12345678-001.pdf", "Auswertungen/2031/07/Kostenstellen.pdf", "Bilder/101.png", "Listen/Hinweis.txt" })
@@ -190,9 +140,11 @@ namespace Lanravan.Lohn24.Tests
         [Fact]
         public void ChangesTheDeliveryReportsDoneAreMarkedReceived()
         {
+            ProgramFolder.Login("SYS");
+            string folder = Path.Combine(Application.StartupPath, "815");
             int year = DateTime.Now.Year;
             object[] done;
-            using (SQLiteConnection lohn = new SQLiteConnection("Data Source=" + Path.Combine(m_Folder, "lohn" + year + ".db3")))
+            using (SQLiteConnection lohn = new SQLiteConnection("Data Source=" + Path.Combine(folder, "lohn" + year + ".db3")))
             {
                 lohn.Open();
                 using (SQLiteCommand command = new SQLiteCommand("SELECT ID, Type, Employee, Value1, Value2, Value3, Value4, Value5, CreationDate, DoneDate, LohnUser FROM D24_Changes WHERE DoneDate IS NOT NULL ORDER BY ID LIMIT 1", lohn))
@@ -204,7 +156,7 @@ namespace Lanravan.Lohn24.Tests
                 }
             }
             // Two sent changes: the one the delivery reports done, and a later one it does not.
-            using (SQLiteConnection client = new SQLiteConnection("Data Source=" + Path.Combine(m_Folder, "lohn24.db3")))
+            using (SQLiteConnection client = new SQLiteConnection("Data Source=" + Path.Combine(folder, "lohn24.db3")))
             {
                 client.Open();
                 foreach (object[] change in new[] { done, new object[] { 900, done[1], done[2], done[3], done[4], done[5], done[6], done[7], DateTime.Now.ToString("s") } })
@@ -220,7 +172,6 @@ namespace Lanravan.Lohn24.Tests
                     }
                 }
             }
-            OpenClient();
 
             Call("MarkChangesAsReceived", year);
 
@@ -236,8 +187,9 @@ namespace Lanravan.Lohn24.Tests
         [Fact]
         public void TheBugReportGoesUpInPiecesAtTheirOffsets()
         {
-            OpenClient();
-            string logs = Path.Combine(m_Folder, "log");
+            ProgramFolder.Login("SYS");
+            string logs = Path.Combine(Path.GetTempPath(), "l24-log-" + Guid.NewGuid().ToString("N"));
+            m_Leftovers.Add(logs);
             Directory.CreateDirectory(logs);
             string oldLogPath = Util.Log.Path;
             Util.Log.Path = logs;
@@ -256,7 +208,7 @@ namespace Lanravan.Lohn24.Tests
                 string[] before = Directory.Exists(reports) ? Directory.GetFiles(reports, "*.zip") : new string[0];
 
                 using (ExceptionDialog form = new ExceptionDialog(false))
-                    ClosingMessageBoxes(() => Assert.Equal(true, Program.SendBugReportDelegate(new object[] { form })));
+                    MessageBoxes.Closing(() => Assert.Equal(true, Program.SendBugReportDelegate(new object[] { form })));
 
                 string sent = Directory.GetFiles(reports, "*.zip").Except(before).Single();
                 byte[] report = File.ReadAllBytes(Path.Combine(logs, "report.zip"));
@@ -271,10 +223,5 @@ namespace Lanravan.Lohn24.Tests
                 Util.Log.Path = oldLogPath;
             }
         }
-    }
-
-    [CollectionDefinition(ExchangeTests.Alone, DisableParallelization = true)]
-    public class ExchangeTestsCollection
-    {
     }
 }

@@ -1,43 +1,20 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using Lanravan.Lohn24.Database;
 using Lanravan.Lohn24.UI.Extras;
 using Xunit;
 
 namespace Lanravan.Lohn24.Tests
 {
-    // The extras section's jobs on a copy of the sample client installed beside the tests: the
-    // rights of a user, a user and its rights stored and read back, free employees.
-    [Collection(ExchangeTests.Alone)]
-    public class ExtrasTests : IDisposable
+    // The extras section's jobs on the sample client (ProgramFolder): the rights of a user, a user
+    // and its rights stored and read back, free employees.
+    public class ExtrasTests
     {
-        readonly string m_Folder;
-
         public ExtrasTests()
         {
-            foreach (string template in new[] { "empty.db3", "AttendanceTimeLog.db3" })
-            {
-                string target = Path.Combine(Application.StartupPath, template);
-                if (!File.Exists(target))
-                    File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, template), target);
-            }
-            DatabaseBridge.NoCrypt = true;
-            m_Folder = Path.Combine(Path.GetTempPath(), "l24-extras-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(m_Folder);
-            foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "815"), "*.db3"))
-                File.Copy(file, Path.Combine(m_Folder, Path.GetFileName(file)));
-            DatabaseBridge db = new AdoNetSQLiteDB(m_Folder);
-            Assert.True(Lohn24.Instance.OpenClient(db, db.GetLoginUsers().Single(u => u.Login == "SYS")));
-        }
-
-        public void Dispose()
-        {
-            Lohn24.Instance.DB.Dispose();
-            Directory.Delete(m_Folder, true);
+            ProgramFolder.Login("SYS");
         }
 
         [Fact]

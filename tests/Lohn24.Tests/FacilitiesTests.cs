@@ -13,14 +13,16 @@ using Xunit;
 
 namespace Lanravan.Lohn24.Tests
 {
-    // Reports get their texts through CrystalReportsDocument's formulas; the document viewer
-    // rewrites a stored (encrypted) document when the user turns it.
+    // Reports (from the program folder, ProgramFolder) get their texts through
+    // CrystalReportsDocument's formulas; the document viewer rewrites a stored (encrypted) document
+    // when the user turns it.
     public class FacilitiesTests
     {
         private static CrystalReportsDocument LoadReport(string name)
         {
+            ProgramFolder.Prepare();
             CrystalReportsDocument document = new CrystalReportsDocument();
-            document.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Reports", name));
+            document.Load(Lohn24.ReportsPath + name);
             return document;
         }
 
@@ -95,6 +97,8 @@ namespace Lanravan.Lohn24.Tests
         [Fact]
         public void ViewerSavesATurnedImageAndPdfEncryptedInPlace()
         {
+            // The viewer opens for a user, with the user's options.
+            ProgramFolder.Login("SYS");
             string folder = Path.Combine(Path.GetTempPath(), "facilities-viewer-" + Guid.NewGuid());
             Directory.CreateDirectory(folder);
             string image = Path.Combine(folder, "scan.png"), pdf = Path.Combine(folder, "beleg.pdf");
@@ -111,12 +115,15 @@ namespace Lanravan.Lohn24.Tests
 
             using (BelegForm viewer = new BelegForm())
             {
-                viewer.ShowDocuments(new[] { storedPdf, storedImage });
-                viewer.Show();
                 MethodInfo turnRight = typeof(BelegForm).GetMethod("buttonTurnRight_Click", BindingFlags.NonPublic | BindingFlags.Instance);
-                turnRight.Invoke(viewer, new object[] { null, System.EventArgs.Empty });
-                viewer.CurrentPageNumber = 1;
-                turnRight.Invoke(viewer, new object[] { null, System.EventArgs.Empty });
+                Assert.Empty(MessageBoxes.Closing(() =>
+                {
+                    viewer.ShowDocuments(new[] { storedPdf, storedImage });
+                    viewer.Show();
+                    turnRight.Invoke(viewer, new object[] { null, System.EventArgs.Empty });
+                    viewer.CurrentPageNumber = 1;
+                    turnRight.Invoke(viewer, new object[] { null, System.EventArgs.Empty });
+                }));
                 viewer.Close();
             }
 

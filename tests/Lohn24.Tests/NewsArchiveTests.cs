@@ -6,32 +6,14 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using Lanravan.Lohn24;
-using Lanravan.Lohn24.Database;
 using Xunit;
 
 namespace Lanravan.Lohn24.Tests
 {
-    // The news and archive sections on the sample client, which tests/run.sh installs beside the
-    // tests: the payments the news section pays, the DTA file it writes, and the archive tree.
+    // The news and archive sections on the sample client (ProgramFolder): the payments the news
+    // section pays, the DTA file it writes, and the archive tree.
     public class NewsArchiveTests
     {
-        private static void OpenSampleClient()
-        {
-            // The program takes its templates, its reports and the client's archive from beside
-            // its executable; in a test run that is the test host's folder.
-            foreach (string file in new[] { "empty.db3", "AttendanceTimeLog.db3", "Reports/Begleitzettel.rpt" })
-            {
-                string target = Path.Combine(Application.StartupPath, file);
-                Directory.CreateDirectory(Path.GetDirectoryName(target));
-                if (!File.Exists(target))
-                    File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file), target);
-            }
-            Util.CopyDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "815", "Archiv"), Path.Combine(Application.StartupPath, "815", "Archiv"));
-            DatabaseBridge.NoCrypt = true;
-            DatabaseBridge db = new AdoNetSQLiteDB(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "815"));
-            Assert.True(Lohn24.Instance.OpenClient(db, db.GetLoginUsers().Single(u => u.Login == "SYS")));
-        }
-
         private static List<Payment> OpenPayments()
         {
             return Lohn24.Instance.GetOpenPaymentsDictionary().Values.SelectMany(list => list).ToList();
@@ -55,7 +37,7 @@ namespace Lanravan.Lohn24.Tests
         [Fact]
         public void DtaFileHoldsARecordPerPaymentAndTheirSums()
         {
-            OpenSampleClient();
+            ProgramFolder.Login("SYS");
             Payment berger = OpenPayments().Single(p => p.Name == "Anna Berger");
             Payment keller = OpenPayments().Single(p => p.Name == "Jonas Keller");
             Dictionary<Payment.ReceiverType, LinkedList<Payment>> payments = new Dictionary<Payment.ReceiverType, LinkedList<Payment>>
@@ -64,12 +46,14 @@ namespace Lanravan.Lohn24.Tests
                 { keller.ReceiverTypeValue, new LinkedList<Payment>(new[] { keller }) },
             };
             Mandant.BankAccount bank = Lohn24.Instance.Mandant.BankAccounts[0];
-            string file = Path.Combine(Path.GetTempPath(), "news-tests", "DTAUS0");
+            string folder = Path.Combine(Path.GetTempPath(), "l24-dta-" + Guid.NewGuid().ToString("N"));
+            string file = Path.Combine(folder, "DTAUS0");
             CrystalReportsDocument doc = new CrystalReportsDocument();
 
             Assert.True(DTA.WriteDTA(file, true, new DateTime(2026, 11, 25), new DateTime(2026, 11, 27), bank, payments, ref doc));
 
             string dta = File.ReadAllText(file, Encoding.GetEncoding(CultureInfo.CurrentCulture.TextInfo.OEMCodePage));
+            Directory.Delete(folder, true);
             Assert.Equal(128 + 2 * 256 + 128, dta.Length);
             Assert.StartsWith("0128AGK" + bank.BankNumber, dta);
             Assert.Contains("251126", dta.Substring(0, 128));
@@ -87,7 +71,7 @@ namespace Lanravan.Lohn24.Tests
         [Fact]
         public void PaidPaymentsLeaveTheOpenOnesAndComeBackWhenMarkedUnpaid()
         {
-            OpenSampleClient();
+            ProgramFolder.Login("SYS");
             Payment payment = OpenPayments().First(p => p.ReceiverTypeValue == Payment.ReceiverType.HealthInsurance);
 
             Lohn24.Instance.MarkPaymentsAsPayed(new List<Payment> { payment });
@@ -123,7 +107,7 @@ namespace Lanravan.Lohn24.Tests
         [Fact]
         public void ArchiveTreeOfAYearLoadsTheFoldersAndFilesTheUserMaySee()
         {
-            OpenSampleClient();
+            ProgramFolder.Login("SYS");
             int year = Lohn24.Instance.GetAllLohnYears().Max();
             TreeNode yearNode = Expand(year, new TreeNode(year.ToString()) { Tag = year });
             Assert.Equal(new[] { "Firma", "Mitarbeiter", "Krankenkassen" }, Names(yearNode));
