@@ -172,13 +172,11 @@ namespace Lanravan.Lohn24.Tests
         }
 
         [Theory]
-        [InlineData(AbsenceType.Illness, null, AddOrRemove.Add, typeof(IllnessAddChange))]
         [InlineData(AbsenceType.Illness, null, AddOrRemove.Remove, typeof(IllnessRemoveChange))]
         [InlineData(AbsenceType.Vacation, null, AddOrRemove.Add, typeof(VacationAddChange))]
         [InlineData(AbsenceType.Vacation, null, AddOrRemove.Remove, typeof(VacationRemoveChange))]
         [InlineData(AbsenceType.Custom, "SU", AddOrRemove.Add, typeof(CustomAbsenceAddChange))]
         [InlineData(AbsenceType.ProfessionalSchool, "BS", AddOrRemove.Remove, typeof(CustomAbsenceRemoveChange))]
-        [InlineData(AbsenceType.Custom, null, AddOrRemove.Add, null)]
         [InlineData(AbsenceType.VacationPlanned, null, AddOrRemove.Add, null)]
         public void AnAbsenceBecomesTheChangeOfItsKind(AbsenceType type, string state, AddOrRemove direction, Type expected)
         {

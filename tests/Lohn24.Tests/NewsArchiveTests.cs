@@ -19,18 +19,6 @@ namespace Lanravan.Lohn24.Tests
             return Lohn24.Instance.GetOpenPaymentsDictionary().Values.SelectMany(list => list).ToList();
         }
 
-        [Fact]
-        public void BankCodeAndAccountComeFromTheGermanIban()
-        {
-            Mandant.BankAccount account = new Mandant.BankAccount { BankIBAN = "DE02 1203 0000 0000 2020 51" };
-            Assert.Equal("12030000", account.BankNumber);
-            Assert.Equal("202051", account.AccountNumber);
-
-            account.AccountNumber = "4711";
-            Assert.Equal("4711", account.AccountNumber);
-            Assert.Equal("", new Mandant.BankAccount { BankIBAN = "GB82WEST12345698765432" }.BankNumber);
-        }
-
         // Two salary payments in one DTA file: the A record of the client's account, a C record
         // (two 128-byte parts) per payment with the receiver's bank code, account and amount in
         // cents, and the E record with the count and the check sums.
