@@ -25,8 +25,16 @@ namespace Lanravan.Lohn24.Tests
             string folder = Application.StartupPath;
             if (Path.GetFileName(folder) == "TestHostNetFramework")
                 throw new InvalidOperationException("The test host runs in the SDK's folder, which all test runs share: start the tests with tests/run.sh.");
+            // A file that differs is replaced (deleted first: not written into, it may be in use).
             foreach (string file in new[] { "empty.db3", "AttendanceTimeLog.db3", "lohn24.exe" })
-                File.Copy(Path.Combine(Build, file), Path.Combine(folder, file), true);
+            {
+                string target = Path.Combine(folder, file);
+                if (!Util.FileCompare(Path.Combine(Build, file), target))
+                {
+                    File.Delete(target);
+                    File.Copy(Path.Combine(Build, file), target);
+                }
+            }
             foreach (string copy in new[] { "Reports", "815" })
             {
                 if (Directory.Exists(Path.Combine(folder, copy)))
