@@ -56,7 +56,10 @@ namespace Lanravan.Lohn24.Tests
                 Lohn24.Instance.DB.Dispose();
             string client = Path.Combine(Application.StartupPath, "815");
             foreach (string file in Directory.GetFiles(Path.Combine(Build, "815"), "*.db3"))
-                File.Copy(file, Path.Combine(client, Path.GetFileName(file)), true);
+            {
+                File.Delete(Path.Combine(client, Path.GetFileName(file)));
+                File.Copy(file, Path.Combine(client, Path.GetFileName(file)));
+            }
             DatabaseBridge db = new AdoNetSQLiteDB(client);
             Assert.True(Lohn24.Instance.OpenClient(db, db.GetLoginUsers().Single(u => u.Login == login)));
             return db;
