@@ -17,87 +17,63 @@ using Xunit;
 
 namespace Lanravan.Lohn24.Tests
 {
-    // The wage file import of the bulk entry page: each format reads a small .xlsx made here
-    // into bulk-edit entries of the program's period and employees.
+    // The wage file import of the bulk entry page on the sample client (ProgramFolder): each format
+    // reads a small .xlsx made here into bulk-edit entries of the program's period and employees
+    // (Anna Berger, staff number 101; wage type 2010 Stundenlohn; cost centre 300).
     public class EditTests
     {
-        private static readonly Type ProgramType = typeof(Employee).Assembly.GetType("Lanravan.Lohn24.Lohn24");
-        private static readonly object Program = ProgramType.GetField("Instance").GetValue(null);
-
-        private static void Set(string member, object value)
-        {
-            FieldInfo field = ProgramType.GetField(member, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-            if (field != null)
-                field.SetValue(Program, value);
-            else
-                ProgramType.GetProperty(member).SetValue(Program, value, null);
-        }
-
-        // The program's state the parsers read: period 03/2025, a user, employee 7, wage type
-        // 100 and cost centre 5.
-        private static Employee SetUpProgram()
-        {
-            Set("m_CurrentYear", 2025);
-            Set("m_CurrentMonth", 3);
-            Employee employee = new Employee(2025) { CurrentEmployeeMonth = 3 };
-            employee.SalaryNumber = "7";
-            employee.LastName = "Muster";
-            Set("m_Employees", new List<Employee> { employee });
-            Set("m_EmployeesYear", 2025);
-            Set("CurrentUser", new User { Name = "Test", Login = "test" });
-            Set("m_WageTypes", new List<WageType> { new WageType { Number = 100, Description = "Stundenlohn", Unit = "Std" } });
-            Set("m_KSList", new List<Kostenstelle> { new Kostenstelle { ID = 5, Name = "Halle" } });
-            Set("m_KTList", new List<Kostentraeger>());
-            return employee;
-        }
-
         [Fact]
         public void BruttoLohnFileFindsColumnsByTheirTitles()
         {
-            Employee employee = SetUpProgram();
+            ProgramFolder.Login("SYS");
+            Employee employee = Lohn24.Instance.Employees.Single(e => e.SalaryNumber == "101");
             // Columns moved from their default places: the header names them.
             string file = MakeXlsx(
                 new object[] { "Lohnart-Nr.", "Stunden", "Preis", "Prozent", "Fremdlohn-Nr." },
-                new object[] { 100, 12.5, "15,50", 25, 7 },
-                new object[] { 999, 3, 10, 0, 8 },
+                new object[] { 2010, 12.5, "15,50", 25, 101 },
+                new object[] { 999, 3, 10, 0, 108 },
                 new object[] { "", "", "", "", "" });
 
             BruttoLohnParser parser = new BruttoLohnParser();
             Assert.True(parser.ReadFile(file));
+            File.Delete(file);
 
             Assert.Equal(2, parser.Entries.Count);
             BulkEditEntry known = parser.Entries[0];
             Assert.Same(employee, known.Employee);
-            Assert.Equal(100, known.WageType);
+            Assert.Equal(2010, known.WageType);
             Assert.Equal("Stundenlohn", known.Description);
             Assert.Equal(12.5m, known.Count);
             Assert.Equal(15.5m, known.AmountPerUnit);
             Assert.Equal(25m, known.AdditionPercentage);
-            Assert.Equal(new DateTime(2025, 3, 1), known.Date);
+            Assert.Equal(new DateTime(Lohn24.Instance.CurrentYear, Lohn24.Instance.CurrentMonth, 1), known.Date);
             Assert.True(known.FromImport);
             // An unknown staff number is kept for the user to assign.
             Assert.Null(parser.Entries[1].Employee);
-            Assert.Equal(8, parser.Entries[1].EmployeeID);
+            Assert.Equal(108, parser.Entries[1].EmployeeID);
         }
 
         [Fact]
         public void LanvitraFileReadsDateAndCostCentrePerRow()
         {
-            Employee employee = SetUpProgram();
+            ProgramFolder.Login("SYS");
+            Employee employee = Lohn24.Instance.Employees.Single(e => e.SalaryNumber == "101");
+            int year = Lohn24.Instance.CurrentYear;
             string file = MakeXlsx(
                 new object[] { "Personalnummer", "Datum", "Lohnartnummer", "Lohnartergänzung", "Stundensatz", "Stunden", "Zuschlag", "KST", "KT" },
-                new object[] { 7, "04.03.2025", 100, "Nacht", 14, 8, 10, 5, "" });
+                new object[] { 101, "04.03." + year, 2010, "Nacht", 14, 8, 10, 300, "" });
 
             LANVITRALohnParser parser = new LANVITRALohnParser();
             Assert.True(parser.ReadFile(file));
+            File.Delete(file);
 
             BulkEditEntry entry = Assert.Single(parser.Entries);
             Assert.Same(employee, entry.Employee);
-            Assert.Equal(new DateTime(2025, 3, 4), entry.Date);
+            Assert.Equal(new DateTime(year, 3, 4), entry.Date);
             Assert.Equal("Stundenlohn Nacht", entry.Description);
             Assert.Equal(8m, entry.Count);
             Assert.Equal(14m, entry.AmountPerUnit);
-            Assert.Equal(5, entry.KS.ID);
+            Assert.Equal(300, entry.KS.ID);
             Assert.Null(entry.KT);
         }
 
@@ -138,35 +114,16 @@ namespace Lanravan.Lohn24.Tests
         }
     }
 
-    // The Edit section's pages on a copy of the sample client that tests/run.sh installs beside
-    // the tests, logged in as SYS: what a page saves is read back from the database.
-    public class EditPagesTests : IDisposable
+    // The Edit section's pages on the sample client (ProgramFolder), logged in as SYS: what a page
+    // saves is read back from the database.
+    public class EditPagesTests
     {
-        readonly string m_Folder;
         readonly Employee m_Employee;
 
         public EditPagesTests()
         {
-            foreach (string template in new[] { "empty.db3", "AttendanceTimeLog.db3" })
-            {
-                string target = Path.Combine(Application.StartupPath, template);
-                if (!File.Exists(target))
-                    File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, template), target);
-            }
-            DatabaseBridge.NoCrypt = true;
-            m_Folder = Path.Combine(Path.GetTempPath(), "l24-edit-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(m_Folder);
-            foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "815"), "*.db3"))
-                File.Copy(file, Path.Combine(m_Folder, Path.GetFileName(file)));
-            DatabaseBridge db = new AdoNetSQLiteDB(m_Folder);
-            Assert.True(Lohn24.Instance.OpenClient(db, db.GetLoginUsers().Single(u => u.Login == "SYS")));
+            ProgramFolder.Login("SYS");
             m_Employee = Lohn24.Instance.Employees.Single(e => e.LastName == "Berger");
-        }
-
-        public void Dispose()
-        {
-            Lohn24.Instance.DB.Dispose();
-            Directory.Delete(m_Folder, true);
         }
 
         static T Field<T>(object form, string name)
@@ -324,8 +281,10 @@ namespace Lanravan.Lohn24.Tests
 
             using (ChangesControl list = new ChangesControl())
             {
-                // A month's list: the employee's salary lines under their journal header.
+                // A month's list of the new changes: the employee's salary lines under their journal
+                // header (the installation's sent change is hidden).
                 list.FilterCurrentMonthOnly = true;
+                list.FilterSendChanges = true;
                 Assert.Equal(new[] { typeof(GroupHeaderDummy), typeof(ShortNoteChange), typeof(GroupHeaderDummy), typeof(AddressChange), typeof(PaymentHeaderDummy), typeof(SalaryChange) },
                     list.ShownChanges.Select(c => c.GetType()));
                 Assert.StartsWith(m_Employee.SalaryNumber.PadLeft(4, '0') + " " + m_Employee.Name, list.ShownChanges[2].Message);
