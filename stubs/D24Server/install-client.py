@@ -32,6 +32,8 @@ RIGHTS = [('CreateUser', 1), ('Attendance', '-1'), ('Illness', '-1'), ('Vacation
           ('WorkingHours', 1), ('CompanyData', 1), ('Archiv', '-1'), ('SendData', 1), ('ReceiveData', 1), ('Pay', 1),
           ('ViewBirthdays', 1), ('ViewAge', 1), ('NewEmployee', 1), ('News', 1), ('Log', 1), ('BookingVoucher', 1),
           ('QuickAttendance', '-1')]
+# The rights a new User has (its constructor: own entries only, birthdays shown; RIGHT_SELF = -2), which "0" gets.
+NEW_USER = {'Attendance': '-2', 'QuickAttendance': '-2', 'VacationPlanned': '-2', 'ViewBirthdays': 1}
 # The sample payroll office, which runs the hotline: Hotline's columns Name1 ... AccountOwner; the
 # hotline code (LANRAVANCustomerNumber) is left for the hotline page.
 HOTLINE = ('Lohnbüro Lohmann', 'Lohn- und Gehaltsabrechnung', 'Weender Straße', '25', 'Göttingen', '37073',
@@ -132,7 +134,7 @@ def main():
         db.execute('INSERT INTO Users (Login, PW, Name, PersonID, LastMenuID, LastSubMenuID) VALUES (?, ?, ?, NULL, 0, 0)',
                    (login, password, name))
         db.execute('INSERT INTO UserRights (UserLogin, %s) VALUES (?%s)' % (', '.join(c for c, _ in RIGHTS), ', ?' * len(RIGHTS)),
-                   [login] + [value if rights else (0 if value == 1 else '') for _, value in RIGHTS])
+                   [login] + [value if rights else NEW_USER.get(c, 0 if value == 1 else '') for c, value in RIGHTS])
     db.execute('INSERT INTO Hotline (Name1, Name2, Street, StreetNumber, City, Postcode, Phone, Mail, Bank, IBAN, BIC, AccountOwner) '
                'VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?)', HOTLINE)
     # the online-banking contacts of the client's house banks, as its admin program sets them up (stubs/BELDALIO)

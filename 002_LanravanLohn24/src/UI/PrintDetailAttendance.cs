@@ -165,7 +165,8 @@ namespace Lanravan.Lohn24.UI
     }
 
     /// <summary>
-    /// Who was present when: the days the attendance view shows, each with its employees' times.
+    /// Who was present when: the attendance view as it is shown, printed straight to the printer
+    /// (AttendanceControl.DoPrintOverviewList); there is no report to preview.
     /// </summary>
     public class PrintDetailAttendanceOverviewList : PrintDetailForm
     {
@@ -184,22 +185,8 @@ namespace Lanravan.Lohn24.UI
 
         internal override CrystalReportsDocument ReportDocument()
         {
-            DateTime from = m_Control.CurrentFirstDate.Date;
-            DateTime to = m_Control.CurrentLastDate.Date;
-            DataSet data = Lohn24.Instance.GetAttendanceTimeDataSet(m_Control.CurrentEmployees, from, to, true, false, true);
-            // The rows come per employee; the list goes by day.
-            DataTable times = data.Tables["EmployeeAttendanceTime"];
-            DataView byDay = new DataView(times) { Sort = "Date, EmployeeName" };
-            DataTable sorted = byDay.ToTable();
-            data.Tables.Remove(times);
-            data.Tables.Add(sorted);
-
-            CrystalReportsDocument document = new CrystalReportsDocument();
-            document.Load(Lohn24.ReportsPath + "Anwesenheitsliste.rpt");
-            document.SetTextFormula("DateFromTo", from == to ? from.ToString("dd.MM.yyyy") : from.ToString("dd.MM.yyyy") + " - " + to.ToString("dd.MM.yyyy"));
-            document.SetDataSource(data);
-            document.SetTextFormula("Firma", Lohn24.Instance.Mandant.DisplayName);
-            return document;
+            m_Control.DoPrintOverviewList();
+            return null;
         }
     }
 }

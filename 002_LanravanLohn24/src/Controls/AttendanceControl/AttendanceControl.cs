@@ -51,6 +51,13 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
       // Initialize.
 
       Rectangle printBounds = Rectangle.Round(e.Graphics.VisibleClipBounds);
+      // Mono's printer graphics has no visible clip and places images and text in points whatever
+      // the page unit: the page within its margins, in points, is the area then
+      if (printBounds.IsEmpty)
+      {
+        e.Graphics.PageUnit = GraphicsUnit.Point;
+        printBounds = Rectangle.Round(new RectangleF(e.MarginBounds.X * 0.72f, e.MarginBounds.Y * 0.72f, e.MarginBounds.Width * 0.72f, e.MarginBounds.Height * 0.72f));
+      }
 
       // The bitmap is built once, on the first page, from that page's bounds and reused for every
       // later page. EndPrint disposes it so the next print job rebuilds it with the current mode
@@ -190,6 +197,13 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
       printDocument.DefaultPageSettings.PaperSize = new PaperSize("A4", 827, 1169);
 
       printDocument.DefaultPageSettings.Margins = new Margins(20, 20, 20, 20);
+      // Mono clips each page after the first of a landscape job to the portrait width; a paper
+      // of landscape shape prints whole there
+      if (Type.GetType("Mono.Runtime") != null)
+      {
+        printDocument.DefaultPageSettings.Landscape = false;
+        printDocument.DefaultPageSettings.PaperSize = new PaperSize("A4", 1169, 827);
+      }
 
       // Only whole jobs are supported: PrintPage tiles from page 0 and has no way to start at a
       // chosen page.

@@ -139,6 +139,10 @@ namespace Lanravan.Lohn24.UI.CrystalReports
                 this.ControlBox = true;
             }
             this.WindowState = this.Parent == null ? FormWindowState.Maximized : FormWindowState.Normal;
+            // Mono's modal loop disables every other form with a handle, the two views in this one too
+            if (m_hCrystalForm != null)
+                m_hCrystalForm.Enabled = true;
+            m_hBelegForm.Enabled = true;
         }
     }
 }

@@ -135,7 +135,8 @@ namespace Lanravan.Lohn24.UI.SolvoNia
             if (raisedByMouse)
             {
                 //Maus
-                Point pntMouse = PointToClient(Control.MousePosition);
+                // the panel is a top-level window: its Location is in screen coordinates
+                Point pntMouse = Control.MousePosition;
                 Location = pntMouse;
             }
             else
@@ -147,8 +148,7 @@ namespace Lanravan.Lohn24.UI.SolvoNia
 				Point poinCenterscreen = new Point(mainRect.Left + ((mainRect.Width - this.Width) / 2),
                         mainRect.Top + ((mainRect.Height - this.Height) / 2));
 
-                Point pointPointed = this.PointToClient(poinCenterscreen);
-                this.Location = pointPointed;
+                this.Location = poinCenterscreen;
             }
 
 
