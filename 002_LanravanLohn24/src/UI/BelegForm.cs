@@ -630,7 +630,11 @@ namespace Lanravan.Lohn24.UI
 					MessageBoxEx.Show(this, Resources.IDS_NO_ENCODER_FOUND, Resources.IDS_ERROR, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 					return;
 				}
-				pictureBox.Picture.RotateFlip(rotateFlipType);
+				// libgdiplus (Mono) frees the data of a 24-bit picture that has been drawn twice when
+				// turning it: a copy of the shown picture is turned
+				Image turned = new Bitmap(pictureBox.Picture);
+				turned.RotateFlip(rotateFlipType);
+				pictureBox.Picture = turned;
 
 				//Bestimmen der Encoderparameter
 				EncoderParameters encoderParameters;
@@ -651,7 +655,9 @@ namespace Lanravan.Lohn24.UI
 				else
 					encoderParameters = null;
 
-				pictureBox.Picture.Save(strFile + "~", imageCodecInfo, encoderParameters);
+				// through a stream: libgdiplus opens a file name itself, without Mono's path mapping
+				using (FileStream stream = File.Create(strFile + "~"))
+					pictureBox.Picture.Save(stream, imageCodecInfo, encoderParameters);
 				string encryptedName = Util.EnCryptFileToTempFile(strFile + "~");
 				Util.DeleteFile(strFile + "~", true);
 				Util.MoveOverwriteFile(encryptedName, strFile);
