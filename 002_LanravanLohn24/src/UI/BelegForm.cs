@@ -630,11 +630,13 @@ namespace Lanravan.Lohn24.UI
 					MessageBoxEx.Show(this, Resources.IDS_NO_ENCODER_FOUND, Resources.IDS_ERROR, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 					return;
 				}
-				// libgdiplus (Mono) frees the data of a 24-bit picture that has been drawn twice when
-				// turning it: a copy of the shown picture is turned
-				Image turned = new Bitmap(pictureBox.Picture);
+				// libgdiplus (Mono) frees twice the data of a 24-bit picture it has drawn when turning
+				// it: a copy of the shown picture is turned and shown instead
+				Image shown = pictureBox.Picture;
+				Image turned = new Bitmap(shown);
 				turned.RotateFlip(rotateFlipType);
 				pictureBox.Picture = turned;
+				shown.Dispose();
 
 				//Bestimmen der Encoderparameter
 				EncoderParameters encoderParameters;
