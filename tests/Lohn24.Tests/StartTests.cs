@@ -11,7 +11,7 @@ namespace Lanravan.Lohn24.Tests
 {
     // The licence dialog refuses a code that fails its check; the login on the sample client
     // (ProgramFolder): the user chosen in the login dialog becomes the current user, and the user's
-    // rights decide where a section opens.
+    // rights decide where a section opens; the news section can be left and opened again.
     public class StartTests
     {
         [Fact]
@@ -54,6 +54,28 @@ namespace Lanravan.Lohn24.Tests
                 finally
                 {
                     // The main window's check for changes made elsewhere ends with the window.
+                    mainForm.PauseDBChangeChecker();
+                    Lohn24.Instance.MainForm = null;
+                }
+            }
+        }
+
+        [Fact]
+        public void TheNewsLockIsReleasedWhenTheSectionIsLeftAndTakenAgain()
+        {
+            ProgramFolder.Login("SYS");
+            using (MainForm mainForm = new MainForm())
+            {
+                Lohn24.Instance.MainForm = mainForm;
+                try
+                {
+                    // News, attendance, news again: no "used at another workplace" the second time.
+                    foreach (char section in new[] { '\x0002', '\0', '\x0002' })
+                        Assert.Empty(MessageBoxes.Closing(() => Assert.True(mainForm.SetContent(section, '\0'))));
+                    Assert.Equal('\x0002', Lohn24.Instance.CurrentContentID);
+                }
+                finally
+                {
                     mainForm.PauseDBChangeChecker();
                     Lohn24.Instance.MainForm = null;
                 }
