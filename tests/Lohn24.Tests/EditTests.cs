@@ -197,6 +197,30 @@ namespace Lanravan.Lohn24.Tests
                 Assert.Equal(new[] { centres[0].ID + ":100", centres[1].ID + ":85" },
                     s.KsKt.OrderBy(p => p.KS.ID).Select(p => p.KS.ID + ":" + p.Amount.ToString("0")));
             }) };
+            yield return new object[] { "children", (Func<Employee, Form>)(e =>
+            {
+                EditChildrenInfoForm form = new EditChildrenInfoForm(e);
+                DataGridView children = Field<DataGridView>(form, "dataGridViewChildren");
+                children.Rows.Add("Berger", "Lena", "03.04.2015");
+                children.Rows.Add("Berger", "Tim", "05.06.2018");
+                return form;
+            }), (Action<Change>)(c =>
+            {
+                Assert.Equal(new[] { "Lena 03.04.2015", "Tim 05.06.2018" }, ((ChildrenInfoChange)c).m_List.Select(k => k.Vorname + " " + k.GebDatum));
+                // The page opened again shows them.
+                using (EditChildrenInfoForm form = new EditChildrenInfoForm(Lohn24.Instance.Employees.Single(e => e.LastName == "Berger")))
+                    Assert.Equal(new object[] { "Lena", "Tim" }, Field<DataGridView>(form, "dataGridViewChildren").Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => r.Cells[1].Value));
+            }) };
+            yield return new object[] { "a cleared private e-mail", (Func<Employee, Form>)(e =>
+            {
+                EditContactDataForm form = new EditContactDataForm(e);
+                Field<Control>(form, "textBoxEMail").Text = "";
+                return form;
+            }), (Action<Change>)(c =>
+            {
+                // The old value is the private address, not the business one.
+                Assert.Contains("E-Mail: " + Properties.Resources.IDS_DELETED + " (" + Properties.Resources.IDS_OLD_VALUE + "anna.berger@example.org)", ((ContactDataChange)c).ChangedValuesText);
+            }) };
             yield return new object[] { "short note with a document", (Func<Employee, Form>)(e =>
             {
                 ShortNoteForm form = new ShortNoteForm(e, true);

@@ -524,13 +524,15 @@ namespace Lanravan.Lohn24.Changes
                     continue;
                 }
                 System.Reflection.MethodInfo getter = typeof(Employee).GetMethods()
-                    .Where(m => m.Name.StartsWith("Get") && m.Name.EndsWith(property.Name) && m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType == typeof(Employee.PropertyType))
+                    .Where(m => m.Name.StartsWith("Get") && m.Name.EndsWith(property.Name) && m.GetParameters().Length >= 1 && m.GetParameters()[0].ParameterType == typeof(Employee.PropertyType)
+                        && m.GetParameters().Skip(1).All(p => p.IsOptional))
                     .OrderBy(m => m.Name.Length).FirstOrDefault();
                 if (getter == null)
                 {
                     return "";
                 }
-                object old = getter.Invoke(employee, new object[] { Employee.PropertyType.Old });
+                // Further parameters take their defaults (GetEMail's old).
+                object old = getter.Invoke(employee, getter.GetParameters().Select(p => p.Position == 0 ? Employee.PropertyType.Old : System.Type.Missing).ToArray());
                 string text = old is decimal ? ((decimal)old).ToString("0.##") : old is DateTime ? ((DateTime)old).ToString("dd.MM.yyyy") : Convert.ToString(old);
                 return " (" + Resources.IDS_OLD_VALUE + (string.IsNullOrEmpty(text) ? Resources.IDS_OLDVALUE_EMPTY : text) + ")";
             }

@@ -1,4 +1,3 @@
-using System.ComponentModel;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Lanravan.Lohn24.Changes;
@@ -13,68 +12,70 @@ namespace Lanravan.Lohn24.UI.Edit
 	{
 		private const int MaxChildren = 10;
 
-		private readonly BindingList<ChildrenInfoChangeJson> m_Children = new BindingList<ChildrenInfoChangeJson>();
 		private readonly DataGridView dataGridViewChildren;
-		private bool m_Modified;
+		private string m_Shown;
 
 		public EditChildrenInfoForm(Employee employee)
 			: base(employee)
 		{
 			AddLine("Anzahl Kinder laut Lohnabrechnung: " + employee.Children);
 
+			// The grid holds the children as rows of its own: Mono's DataGridView ends the program
+			// when a row is typed into the new row of a grid bound to a list.
+			dataGridViewChildren = AddField("Kinder", new DataGridView());
+			dataGridViewChildren.Height = 250;
+			dataGridViewChildren.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
+			dataGridViewChildren.Columns.Add("Name", "Name");
+			dataGridViewChildren.Columns.Add("Vorname", "Vorname");
+			dataGridViewChildren.Columns.Add("GebDatum", "Geburtsdatum");
+			dataGridViewChildren.Columns.Add("StID", "Steuer-ID");
+			dataGridViewChildren.Columns.Add("Nachweis", "Nachweis");
+
 			LinkedList<Change> pending = employee.GetCurrentChanges(ChangeType.ChildrenInfoChange);
 			if (pending.Count > 0)
 			{
 				foreach (ChildrenInfoChangeJson child in ((ChildrenInfoChange)pending.Last.Value).m_List)
 				{
-					m_Children.Add(child.CloneObject());
+					dataGridViewChildren.Rows.Add(child.Name, child.Vorname, child.GebDatum, child.StID, child.Nachweis);
 				}
 			}
-			m_Children.AllowNew = true;
-
-			dataGridViewChildren = AddField("Kinder", new DataGridView());
-			dataGridViewChildren.Height = 250;
-			dataGridViewChildren.AutoGenerateColumns = false;
-			dataGridViewChildren.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
-			AddColumn("Name", "Name");
-			AddColumn("Vorname", "Vorname");
-			AddColumn("GebDatum", "Geburtsdatum");
-			AddColumn("StID", "Steuer-ID");
-			AddColumn("Nachweis", "Nachweis");
-			dataGridViewChildren.DataSource = m_Children;
-			dataGridViewChildren.CellValueChanged += (s, e) => m_Modified = true;
-			dataGridViewChildren.UserDeletedRow += (s, e) => m_Modified = true;
-			dataGridViewChildren.UserAddedRow += dataGridViewChildren_UserAddedRow;
+			m_Shown = GridText(dataGridViewChildren);
+			// Mono raises no UserDeletedRow for a row deleted with the Delete key, only RowsRemoved.
+			dataGridViewChildren.RowsRemoved += (s, e) => RowsChanged();
+			dataGridViewChildren.UserAddedRow += (s, e) => RowsChanged();
+			OfferNewRow();
 		}
 
-		private void AddColumn(string property, string header)
+		private void RowsChanged()
 		{
-			DataGridViewTextBoxColumn column = new DataGridViewTextBoxColumn();
-			column.DataPropertyName = property;
-			column.HeaderText = header;
-			dataGridViewChildren.Columns.Add(column);
+			// Mono is still adding or removing the row here: the new row follows once it is done.
+			if (!Disposing)
+			{
+				BeginInvoke((MethodInvoker)OfferNewRow);
+			}
 		}
 
-		private void dataGridViewChildren_UserAddedRow(object sender, DataGridViewRowEventArgs e)
+		private void OfferNewRow()
 		{
-			m_Modified = true;
-			dataGridViewChildren.AllowUserToAddRows = m_Children.Count < MaxChildren;
+			int count = dataGridViewChildren.Rows.Count - (dataGridViewChildren.AllowUserToAddRows ? 1 : 0);
+			dataGridViewChildren.AllowUserToAddRows = count < MaxChildren;
 		}
 
 		protected override bool Modified
 		{
-			get { return m_Modified; }
+			get { return GridText(dataGridViewChildren) != m_Shown; }
 		}
 
 		protected override Change CreateChange()
 		{
 			dataGridViewChildren.EndEdit();
 			ChildrenInfoChange change = new ChildrenInfoChange();
-			foreach (ChildrenInfoChangeJson child in m_Children)
+			foreach (DataGridViewRow row in dataGridViewChildren.Rows)
 			{
-				if (change.m_List.Count < MaxChildren)
+				if (!row.IsNewRow && change.m_List.Count < MaxChildren)
 				{
-					change.m_List.Add(child);
+					change.m_List.Add(new ChildrenInfoChangeJson { Name = (string)row.Cells[0].Value, Vorname = (string)row.Cells[1].Value,
+						GebDatum = (string)row.Cells[2].Value, StID = (string)row.Cells[3].Value, Nachweis = (string)row.Cells[4].Value });
 				}
 			}
 			return change;
@@ -82,7 +83,7 @@ namespace Lanravan.Lohn24.UI.Edit
 
 		protected override void ResetFields()
 		{
-			m_Modified = false;
+			m_Shown = GridText(dataGridViewChildren);
 		}
 	}
 }

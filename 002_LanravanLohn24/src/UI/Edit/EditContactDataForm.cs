@@ -28,7 +28,7 @@ namespace Lanravan.Lohn24.UI.Edit
 			textBoxMobile = AddText("Mobil privat", employee.AddressMobil);
 			textBoxEMail = AddText("E-Mail privat", employee.GetEMail(Employee.PropertyType.Current, false));
 			textBoxEmergContact = AddText("Notfallkontakt", employee.EmergContact);
-			checkBoxOnlyEmerg = AddCheck("Nur im Notfall kontaktieren", employee.OnlyEmerg == true);
+			checkBoxOnlyEmerg = AddCheck("Nur im Notfall kontaktieren", employee.GetEmergOnly(Employee.PropertyType.Current));
 			textBoxBusiness1Phone = AddText("Telefon dienstlich", employee.Business1Phone);
 			textBoxBusiness2Phone = AddText("Telefon dienstlich 2", employee.Business2Phone);
 			textBoxBusinessMobile = AddText("Mobil dienstlich", employee.BusinessMobile);

@@ -201,6 +201,27 @@ namespace Lanravan.Lohn24.UI.Edit
 		}
 
 		/// <summary>
+		/// The values of a grid's rows as one text, to compare with the text it was shown with
+		/// (Mono raises a grid's row events also for its new row, and none for a deleted row).
+		/// </summary>
+		protected static string GridText(DataGridView grid)
+		{
+			System.Text.StringBuilder text = new System.Text.StringBuilder();
+			foreach (DataGridViewRow row in grid.Rows)
+			{
+				if (!row.IsNewRow)
+				{
+					foreach (DataGridViewCell cell in row.Cells)
+					{
+						text.Append(cell.Value).Append('\t');
+					}
+					text.Append('\n');
+				}
+			}
+			return text.ToString();
+		}
+
+		/// <summary>
 		/// The new text of a field the user altered; null for an unaltered field ("not changed").
 		/// </summary>
 		protected static string NewText(Control control)

@@ -24,7 +24,7 @@ namespace Lanravan.Lohn24.UI.Edit
 		private readonly CheckBox checkBoxRecurring;
 		private readonly DataGridView dataGridViewKSKT;
 		private SalaryChange m_Line;
-		private bool m_KSKTModified;
+		private string m_KSKTShown;
 
 		public EditSalaryForm(Employee employee, SalaryChange change)
 			: base(employee)
@@ -69,8 +69,6 @@ namespace Lanravan.Lohn24.UI.Edit
 			dataGridViewKSKT.Columns.Add(ChoiceColumn("Kostenstelle", Lohn24.Instance.GetKostenstellen()));
 			dataGridViewKSKT.Columns.Add(ChoiceColumn("Kostenträger", Lohn24.Instance.GetKostentraeger()));
 			dataGridViewKSKT.Columns.Add("Amount", "Betrag");
-			dataGridViewKSKT.CellValueChanged += (s, e) => m_KSKTModified = true;
-			dataGridViewKSKT.UserDeletedRow += (s, e) => m_KSKTModified = true;
 
 			// A change handed in is shown as the line it changes.
 			SalaryChange start = change;
@@ -183,7 +181,7 @@ namespace Lanravan.Lohn24.UI.Edit
 
 		protected override bool Modified
 		{
-			get { return base.Modified || m_KSKTModified; }
+			get { return base.Modified || GridText(dataGridViewKSKT) != m_KSKTShown; }
 		}
 
 		protected override bool CheckInput()
@@ -246,7 +244,7 @@ namespace Lanravan.Lohn24.UI.Edit
 		protected override void ResetFields()
 		{
 			base.ResetFields();
-			m_KSKTModified = false;
+			m_KSKTShown = GridText(dataGridViewKSKT);
 		}
 	}
 }
