@@ -6,6 +6,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
+using System.Drawing;
 using System.Drawing.Printing;
 using System.IO;
 using System.Runtime.InteropServices;
@@ -107,7 +108,9 @@ namespace CrystalDecisions.CrystalReports.Engine
                 print.PrinterSettings.Collate = collated;
                 print.PrintPage += (sender, e) =>
                 {
-                    Report.Draw(e.Graphics, pages[next], 1f);
+                    // in points, as the export places the page (Mono's printer graphics count in points)
+                    e.Graphics.PageUnit = GraphicsUnit.Point;
+                    Report.Draw(e.Graphics, pages[next], 0.72f);
                     next++;
                     e.HasMorePages = next < to;
                 };
