@@ -19,6 +19,7 @@ using System.Data;
 using System.Drawing;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Xml;
 
@@ -176,7 +177,8 @@ namespace CrystalDecisions.CrystalReports.Engine
             Heading();
             if (table == null)
                 return;
-            foreach (DataRow row in table.Rows)
+            // the rows ordered by their group first, in their own order within it, as the engine does
+            foreach (DataRow row in group.Length > 0 ? table.Rows.Cast<DataRow>().OrderBy(r => r[group]) : table.Rows.Cast<DataRow>())
             {
                 if (group.Length > 0 && (currentGroup == null || !Equals(currentGroup, row[group])))
                 {
