@@ -165,6 +165,7 @@ namespace Lanravan.Lohn24
 			string tempPath = Util.Log.Path;
 
 			try {
+				Util.CreateDirectory(tempPath);
 				Util.DeleteFile(tempPath + "\\screenshot.jpg", true);
 				int width = Lohn24.Instance.MainForm.Width;
 				int height = Lohn24.Instance.MainForm.Height;
