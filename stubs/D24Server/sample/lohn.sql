@@ -159,7 +159,8 @@ INSERT INTO Archivgruppen VALUES
 CREATE TABLE Archivdokumente(ID INTEGER, aus_MonatJahr TEXT, Bearbeiter TEXT, Bezeichnung TEXT, Datum DATETIME, Filename TEXT,
   Notiz TEXT, Parent TEXT, schleppen INTEGER, Sort_ID NUMERIC, Priorit_t INTEGER, Dokumenttyp INTEGER, letzte__nderung DATETIME);
 INSERT INTO Archivdokumente VALUES
- (90, '01{YY}', 'Frau Lohmann', 'Arbeitsvertrag Mia Sommer', '{Y}-01-02T00:00:00', '00000090', 'Kopie', '2.103.1', 1, 90, 0, 0, '{Y}-01-02T00:00:00');
+ (90, '01{YY}', 'Frau Lohmann', 'Arbeitsvertrag Mia Sommer', '{Y}-01-02T00:00:00', '00000090', 'Kopie', '2.103.1', 1, 90, 0, 0, '{Y}-01-02T00:00:00'),
+ (92, '01{YY}', 'Frau Lohmann', 'Buchungsbeleg 01/{Y}', '{Y}-01-31T00:00:00', '00000092', '', '1.2', 0, 92, 2, 0, '{Y}-01-31T00:00:00');
 INSERT INTO Archivdokumente SELECT n * 100 + p.ID, printf('%02d{YY}', n), 'Frau Lohmann',
   'Lohnabrechnung ' || printf('%02d/{Y}', n) || ' ' || p.Name, printf('{Y}-%02d-28T00:00:00', n), printf('%08d', n * 100 + p.ID),
   '', '2.' || p.Lohnnummer || '.2.1', 0, n * 100 + p.ID, 3, 1, printf('{Y}-%02d-28T00:00:00', n)
