@@ -69,6 +69,13 @@ CREATE TABLE Absence (EmployeeID INTEGER, Type INTEGER, StartDay DATETIME, Start
     FromLohn BOOLEAN);
 CREATE TABLE AbsenceDocument (FileName TEXT, EmployeeID INTEGER, Type INTEGER,
     StartDay DATETIME, StartDayPart NUMERIC);
+-- An absence's documents go with it: the code saves an employee's absences by deleting them and
+-- inserting them again with their documents, whose rows share the absence's key (StartDay: its date).
+CREATE TRIGGER AbsenceDocumentsWithAbsence AFTER DELETE ON Absence
+BEGIN
+    DELETE FROM AbsenceDocument WHERE EmployeeID = OLD.EmployeeID AND Type = OLD.Type
+        AND date(StartDay) = date(OLD.StartDay) AND StartDayPart = OLD.StartDayPart;
+END;
 CREATE TABLE AttendanceTime (ID INTEGER PRIMARY KEY, Employee_ID INTEGER,
     DayAttendance DATETIME, FromTime DATETIME, ToTime DATETIME, Hours NUMERIC,
     FromTimePause DATETIME, ToTimePause DATETIME, LunchHour NUMERIC,

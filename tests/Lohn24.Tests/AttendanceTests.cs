@@ -98,6 +98,23 @@ namespace Lanravan.Lohn24.Tests
         }
 
         [Fact]
+        public void AnAbsencesDocumentsAreStoredOnceAndADeletedOneStaysDeleted()
+        {
+            m_Employee.AddAbsence(NewAbsence(AbsenceType.Illness, m_Monday, m_Monday), true, -1);
+            Absence illness = m_Employee.AbsenceList.Values.Single(a => a.StartDay == m_Monday);
+            string picture = System.IO.Path.GetTempFileName();
+            m_Employee.AddDocumentsToAbsence(illness, new[] { picture, picture });
+            System.IO.File.Delete(picture);
+            // The absences saved once more: the database holds their documents once.
+            m_Employee.SaveAbsences();
+            Assert.Equal(illness.DocumentFiles, Assert.Single(StoredAbsences()).DocumentFiles);
+
+            m_Employee.DeleteDocumentFromAbsence(illness.DocumentFiles[0]);
+            Assert.Equal(illness.DocumentFiles, Assert.Single(StoredAbsences()).DocumentFiles);
+            Assert.Single(illness.DocumentFiles);
+        }
+
+        [Fact]
         public void AnAttendanceTimeEnteredChangedAndRemovedIsReadBackFromTheDatabase()
         {
             DateTime day = m_Monday;
