@@ -534,7 +534,7 @@ namespace Lanravan.Lohn24
           MessageBoxEx.Show(Resources.IDS_CUSTOMER_ID_CHANGED, Resources.IDS_INFORMATION, MessageBoxIcon.Information);
           // After a successful change the application exits so that it can start again with the
           // new ID.
-          Application.Exit();
+          MainForm.Close();
           return;
         }
         MessageBoxEx.Show(Resources.IDS_CUSTOMER_ID_CHANGE_FAILED, Resources.IDS_ERROR, MessageBoxIcon.Error);
