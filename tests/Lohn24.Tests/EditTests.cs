@@ -9,8 +9,10 @@ using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
 using Lanravan.Lohn24.Changes;
+using Lanravan.Lohn24.Controls;
 using Lanravan.Lohn24.Controls.ChangesControl;
 using Lanravan.Lohn24.Database;
+using Lanravan.Lohn24.UI;
 using Lanravan.Lohn24.UI.Edit;
 using Lanravan.Lohn24.UI.Import.Formate;
 using Xunit;
@@ -197,19 +199,19 @@ namespace Lanravan.Lohn24.Tests
                 Assert.Equal(new[] { centres[0].ID + ":100", centres[1].ID + ":85" },
                     s.KsKt.OrderBy(p => p.KS.ID).Select(p => p.KS.ID + ":" + p.Amount.ToString("0")));
             }) };
-            yield return new object[] { "children", (Func<Employee, Form>)(e =>
+            yield return new object[] { "ten children", (Func<Employee, Form>)(e =>
             {
                 EditChildrenInfoForm form = new EditChildrenInfoForm(e);
                 DataGridView children = Field<DataGridView>(form, "dataGridViewChildren");
-                children.Rows.Add("Berger", "Lena", "03.04.2015");
-                children.Rows.Add("Berger", "Tim", "05.06.2018");
+                for (int i = 1; i <= 10; i++)
+                    children.Rows.Add("Berger", "Kind " + i, "03.04.2015");
                 return form;
             }), (Action<Change>)(c =>
             {
-                Assert.Equal(new[] { "Lena 03.04.2015", "Tim 05.06.2018" }, ((ChildrenInfoChange)c).m_List.Select(k => k.Vorname + " " + k.GebDatum));
-                // The page opened again shows them.
+                Assert.Equal(Enumerable.Range(1, 10).Select(i => "Kind " + i + " 03.04.2015"), ((ChildrenInfoChange)c).m_List.Select(k => k.Vorname + " " + k.GebDatum));
+                // The page opened again shows them, with no row for an eleventh.
                 using (EditChildrenInfoForm form = new EditChildrenInfoForm(Lohn24.Instance.Employees.Single(e => e.LastName == "Berger")))
-                    Assert.Equal(new object[] { "Lena", "Tim" }, Field<DataGridView>(form, "dataGridViewChildren").Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => r.Cells[1].Value));
+                    Assert.Equal(Enumerable.Range(1, 10).Select(i => "Kind " + i), Field<DataGridView>(form, "dataGridViewChildren").Rows.Cast<DataGridViewRow>().Select(r => r.Cells[1].Value));
             }) };
             yield return new object[] { "a cleared private e-mail", (Func<Employee, Form>)(e =>
             {
@@ -294,6 +296,34 @@ namespace Lanravan.Lohn24.Tests
             Assert.Equal(ChangeStatus.Deleted, change.Status);
             Assert.Contains(change, Lohn24.Instance.Changes);
             Assert.Equal(ChangeStatus.Deleted, Lohn24.Instance.DB.GetChanges(true).Single(c => c.ID == change.ID).Status);
+        }
+
+        [Fact]
+        public void AMonthChangeWithUnsavedInputIsAskedAboutAndCancelKeepsTheInput()
+        {
+            using (MainForm mainForm = new MainForm())
+            {
+                Lohn24.Instance.MainForm = mainForm;
+                try
+                {
+                    int month = Lohn24.Instance.CurrentMonth;
+                    Assert.True(mainForm.OpenEditEmployee(m_Employee, EmployeeDataType.EditAddress));
+                    ContentForm edit = Field<ContentForm>(mainForm, "m_ContentForm");
+                    Control street = Field<Control>(Field<ContentForm>(Field<ContentForm>(edit, "m_EmployeeDataForm"), "m_CurrentForm"), "textBoxStreet");
+                    street.Text = "Ahornweg";
+                    MonthSelector selector = Field<MonthSelector>(Field<ContentForm>(edit, "m_EmployeesListForm"), "monthSelector");
+
+                    // The test closes the question, which is its Cancel.
+                    Assert.Equal(new[] { Properties.Resources.IDS_QUESTION }, MessageBoxes.Closing(() => selector.Date = selector.Date.AddMonths(1)));
+                    Assert.Equal(month, Lohn24.Instance.CurrentMonth);
+                    Assert.Equal("Ahornweg", street.Text);
+                }
+                finally
+                {
+                    mainForm.PauseDBChangeChecker();
+                    Lohn24.Instance.MainForm = null;
+                }
+            }
         }
 
         [Fact]

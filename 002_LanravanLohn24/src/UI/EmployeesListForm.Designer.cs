@@ -175,6 +175,7 @@ namespace Lanravan.Lohn24.UI
             this.monthSelector.Size = new System.Drawing.Size(446, 30);
             this.monthSelector.TabIndex = 0;
             this.monthSelector.DateChanged += new System.EventHandler(this.monthSelector_DateChanged);
+            this.monthSelector.BeforeDateChanged += new Lanravan.Lohn24.Controls.BeforeDateChangedEventHandler(this.monthSelector_BeforeDateChanged);
             // 
             // EmployeesListForm
             // 

@@ -40,10 +40,10 @@ namespace Lanravan.Lohn24.UI.Edit
 				}
 			}
 			m_Shown = GridText(dataGridViewChildren);
+			OfferNewRow();
 			// Mono raises no UserDeletedRow for a row deleted with the Delete key, only RowsRemoved.
 			dataGridViewChildren.RowsRemoved += (s, e) => RowsChanged();
 			dataGridViewChildren.UserAddedRow += (s, e) => RowsChanged();
-			OfferNewRow();
 		}
 
 		private void RowsChanged()

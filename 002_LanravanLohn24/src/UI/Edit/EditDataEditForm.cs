@@ -492,6 +492,7 @@ namespace Lanravan.Lohn24.UI.Edit
 			// panelButtons
 			// 
 			panelButtons.Dock = DockStyle.Fill;
+			panelButtons.AutoSize = true;
 			panelButtons.Controls.Add(this.buttonScan);
 			panelButtons.Controls.Add(this.buttonImport);
 			panelButtons.Controls.Add(this.labelDocumentsIcon);
@@ -508,7 +509,7 @@ namespace Lanravan.Lohn24.UI.Edit
 			tableForm.Dock = DockStyle.Fill;
 			tableForm.RowCount = 2;
 			tableForm.RowStyles.Add(new RowStyle(SizeType.Percent, 100F));
-			tableForm.RowStyles.Add(new RowStyle(SizeType.Absolute, 35F));
+			tableForm.RowStyles.Add(new RowStyle(SizeType.AutoSize));
 			// 
 			// EditDataEditForm
 			// 

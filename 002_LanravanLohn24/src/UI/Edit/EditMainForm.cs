@@ -70,6 +70,7 @@ namespace Lanravan.Lohn24.UI.Edit
                 case '\x0000':
                     m_EmployeesListForm = new EmployeesListForm();
                     m_EmployeesListForm.DataTypeChanged += OnEmployeeDataTypeChanged;
+                    m_EmployeesListForm.BeforeDateChanged += (s, e) => e.Cancel = !m_EmployeeDataForm.CanClose();
                     AddPageView(m_EmployeesListForm, 0, 1, 1, 1);
                     m_ChangesForm = new ChangesForm();
                     m_ChangesForm.GroupBy = Lohn24.UserOptions.EditGroupBy;
