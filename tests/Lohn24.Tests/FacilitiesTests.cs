@@ -1,9 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Windows.Forms;
 using CrystalDecisions.CrystalReports.Engine;
 using CrystalDecisions.Shared;
 using Lanravan.Lohn24.UI;
@@ -14,8 +17,8 @@ using Xunit;
 namespace Lanravan.Lohn24.Tests
 {
     // Reports (from the program folder, ProgramFolder) get their texts through
-    // CrystalReportsDocument's formulas; the document viewer rewrites a stored (encrypted) document
-    // when the user turns it.
+    // CrystalReportsDocument's formulas; the print dialog builds none from incomplete settings; the
+    // document viewer rewrites a stored (encrypted) document when the user turns it.
     public class FacilitiesTests
     {
         private static CrystalReportsDocument LoadReport(string name)
@@ -47,6 +50,42 @@ namespace Lanravan.Lohn24.Tests
             Assert.Equal("\"\"", confirmation.DataDefinition.FormulaFields["ValidationUser"].Text);
             Assert.True(document.SetTextFormula("ValidationUser", "ab", true));
             Assert.Equal("\"ab\"", confirmation.DataDefinition.FormulaFields["ValidationUser"].Text);
+        }
+
+        [Fact]
+        public void ThePrintDialogStaysOpenWhenTheChosenReportsSettingsAreIncomplete()
+        {
+            ProgramFolder.Prepare();
+            List<string> warnings = new List<string>();
+            bool clicked = false, openAfterTheWarning = false;
+            using (PrintDlg dialog = new PrintDlg())
+            using (Timer timer = new Timer { Interval = 250 })
+            {
+                // No employee chosen and none shown.
+                dialog.AddTab("Listen", new PrintDetailForm[] { new PrintDetailAttendanceTime("Stundenprotokoll", null, DateTime.Today, null) });
+                timer.Tick += delegate
+                {
+                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f != dialog).ToList())
+                    {
+                        warnings.Add(form.Text);
+                        form.Close();
+                    }
+                    if (clicked && warnings.Count > 0)
+                    {
+                        openAfterTheWarning = dialog.Visible;
+                        dialog.Close();
+                    }
+                };
+                dialog.Shown += delegate
+                {
+                    timer.Start();
+                    ((Button)typeof(PrintDlg).GetField("buttonOK", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog)).PerformClick();
+                    clicked = true;
+                };
+                Assert.NotEqual(DialogResult.OK, dialog.ShowDialog());
+            }
+            Assert.Equal(new[] { Lanravan.Lohn24.Properties.Resources.IDS_INPUT_ERROR }, warnings);
+            Assert.True(openAfterTheWarning);
         }
 
         [Fact]

@@ -17,7 +17,7 @@ namespace Lanravan.Lohn24.UI
         public PrintDlg()
         {
             tabControl = new TabControl { Dock = DockStyle.Fill };
-            buttonOK = new Button { Text = "&Vorschau", DialogResult = DialogResult.OK, Size = new Size(100, 26), Anchor = AnchorStyles.Bottom | AnchorStyles.Right };
+            buttonOK = new Button { Text = "&Vorschau", Size = new Size(100, 26), Anchor = AnchorStyles.Bottom | AnchorStyles.Right };
             buttonCancel = new Button { Text = "&Abbrechen", DialogResult = DialogResult.Cancel, Size = new Size(100, 26), Anchor = AnchorStyles.Bottom | AnchorStyles.Right };
             Panel panelButtons = new Panel { Dock = DockStyle.Bottom, Height = 40 };
             panelButtons.Controls.Add(buttonOK);
@@ -34,10 +34,13 @@ namespace Lanravan.Lohn24.UI
             buttonOK.Click += (sender, e) =>
             {
                 // Settings a form can't build its report from keep the dialog open.
-                if (!SelectedForm().DetailOK)
+                if (SelectedForm().DetailOK)
+                {
+                    DialogResult = DialogResult.OK;
+                }
+                else
                 {
                     Lanravan.UI.MessageBoxEx.Show(this, "Die Angaben zu \"" + SelectedForm().Text + "\" sind unvollständig.", Properties.Resources.IDS_INPUT_ERROR, MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                    DialogResult = DialogResult.None;
                 }
             };
         }
