@@ -690,8 +690,8 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
 
         private void menuItemVacationPlanned_Click(object sender, EventArgs e)
         {
-            // Acts only while this item itself is not visible.
-            if (!menuItemVacationPlanned.Visible)
+            // Acts only while its Full submenu item is hidden.
+            if (!menuItemVacationPlannedFull.Visible)
                 AddCellValueToSelection(new CellValueVacationPlanned());
 
         }
@@ -718,8 +718,8 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
 
         private void menuItemCustom_Click(object sender, EventArgs e)
         {
-            // Acts only while this item itself is not visible.
-            if (!menuItemCustom.Visible)
+            // Acts only while its Full submenu item is hidden.
+            if (!menuItemCustomFull.Visible)
                 AddCellValueToSelection(new CellValueCustom());
         }
         private void menuItemProfessionalSchool_Click(object sender, EventArgs e)
@@ -861,8 +861,8 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
         private AttendanceTime GetAttendanceForWorkingHour(WorkingHours wh, DateTime day)
         {
             TimeSpan diff = wh.EndTime - wh.StartTime;
-            // Both pause times are read with Value, which throws when either is null.
-            TimeSpan pausediff = wh.PauseEndTime.Value - wh.PauseStartTime.Value;
+            // A schedule without pause times gives an attendance without a pause.
+            TimeSpan pausediff = wh.PauseEndTime.HasValue && wh.PauseStartTime.HasValue ? wh.PauseEndTime.Value - wh.PauseStartTime.Value : TimeSpan.Zero;
             // Hours as a decimal: a 1:30 pause gives 1 + 30/60 = 1.5.
             decimal pausehours = pausediff.Hours + (decimal)pausediff.Minutes / 60;
             // Days in the span are ignored, so this assumes start and end lie on the same day.
@@ -871,8 +871,8 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
             AttendanceTime atv = new AttendanceTime();
             atv.SetValues(new DateTime(day.Year, day.Month, day.Day, wh.StartTime.Hour,wh.StartTime.Minute,0),
                 new DateTime(day.Year, day.Month, day.Day, wh.EndTime.Hour, wh.EndTime.Minute, 0), hours,
-                wh.PauseStartTime.Value,
-                        wh.PauseEndTime.Value, pausehours, -1,
+                wh.PauseStartTime,
+                        wh.PauseEndTime, pausehours, -1,
                    Attendance.ActivityArbeit);
 
             atv.Day = day;
