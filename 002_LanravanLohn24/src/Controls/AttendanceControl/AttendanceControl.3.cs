@@ -120,9 +120,8 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
 
             if (dlg.ShowDialog() == DialogResult.OK)
             {
-                // The list checked earlier is only used for the dialog. Entries are written for
-                // every selected employee, including those filtered out above.
-                foreach (Employee empl in SelectedEmployees)
+                // Entries are written only for the employees that passed the check above.
+                foreach (Employee empl in employeesToBulkEnter)
                 {
                     if (empl.GetConditionAtDate(Date).RepresentsWorking)
                     {
@@ -827,7 +826,7 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
             // WM_MOUSEHWHEEL carries the signed wheel delta in the high word of wParam; the cast
             // to short keeps its sign, so a scroll to the left gives a negative value such as -120
             // and not 65416.
-            int nDelta = (short)((wParam.ToInt32() >> 16) & 0xffff);
+            int nDelta = (short)((wParam.ToInt64() >> 16) & 0xffff);
 
             // The low word of lParam is x and the high word is y, both in screen coordinates. They
             // are passed on as they are and are not converted to client coordinates.
