@@ -198,10 +198,11 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
                 dateTo = new DateTime(dateTo.Year, dateTo.Month, DateTime.DaysInMonth(dateTo.Year, dateTo.Month));
             }
             else if (this.DateMode == DateModes.Week) {
-                // DayOfWeek counts from Sunday = 0, so diff is the number of days since Sunday.
+                // DayOfWeek counts from Sunday = 0, so diff is the number of days since the
+                // previous Sunday (7 on a Sunday).
                 // For a Wednesday (diff 3), dateFrom is Date - 2 (Monday) and dateTo is Date + 5
                 // (the following Monday).
-                int diff = ((int)Date.DayOfWeek + 7) % 7;
+                int diff = ((int)Date.DayOfWeek + 6) % 7 + 1;
                 dateFrom = Date.AddDays(-1 * diff + 1);
                 dateTo = Date.AddDays(-1 * diff + 7 + 1);
             }
@@ -244,7 +245,7 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
                     if (emp.EntranceNotNull <= dateTo)
                     {
                         //Probezeit bzw Entrance kann außerhalb sein
-                        if (emp.Leave != null && (emp.Leave.Value <= dateFrom || emp.Leave.Value > dateTo))
+                        if (emp.Leave != null && emp.Leave.Value <= dateFrom)
                             continue;
 
                         currentEmployees.Add(emp);
@@ -443,7 +444,7 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
                         // the times in those rows are calculated again.
                         this.m_SelectedCells.Clear();
                         //Damit die Zeiten nochmal berechnet werden
-                        for (Int32 j = x1; j <= x2; j++)
+                        for (Int32 j = min; j <= max; j++)
                         {
                             for (Int32 i = 0; i <= GetColumnCount() - 1; i++)
                             {
