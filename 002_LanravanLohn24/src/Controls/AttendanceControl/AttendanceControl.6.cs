@@ -167,16 +167,15 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
                     return;
                 }
                 Dictionary<int, AttendanceTime> attendanceTimeOfEmployee = new Dictionary<int, AttendanceTime>();
-                // The loop counts day-of-month numbers from the start day to the end day. It
-                // assumes both fall in the same month. If the end month is later and its day
-                // number is smaller, the loop does not run at all.
-                for (int startColCF = absence.StartDay.Day; startColCF <= absence.EndDay.Day; startColCF++)
+                // The loop walks each date from the start day to the end day, across month and
+                // year boundaries.
+                for (DateTime loopDay = absence.StartDay.Date; loopDay <= absence.EndDay.Date; loopDay = loopDay.AddDays(1))
                 {
                     // The parse result is unused. The call acts only as a check that the year,
                     // month and day form a valid date.
-                    if (DateTime.TryParse(absence.StartDay.Year.ToString() + "." + absence.StartDay.Month.ToString() + "." + startColCF.ToString(), out DateTime date))
+                    if (DateTime.TryParse(loopDay.Year.ToString() + "." + loopDay.Month.ToString() + "." + loopDay.Day.ToString(), out DateTime date))
                     {
-                        LinkedList<AttendanceTime> list = employee.GetAttendanceTimeForDay(new DateTime(absence.StartDay.Year, absence.StartDay.Month, startColCF));
+                        LinkedList<AttendanceTime> list = employee.GetAttendanceTimeForDay(new DateTime(loopDay.Year, loopDay.Month, loopDay.Day));
                         // Only whole-day absences remove that day's attendance. The entries are
                         // collected here and removed after the loop.
                         if (absence.StartDayPart == 0.0M && absence.EndDayPart == 1.0M && list.Count > 0)
@@ -207,7 +206,7 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
                                 // The existing entry is only trimmed when the pause lies around
                                 // the midpoint. The pause then splits the day into a morning half
                                 // and an afternoon half.
-                                if (Util.CompareTime(workingHours.PauseStartTime.Value, halfDay) < 0 && Util.CompareTime(workingHours.PauseEndTime.Value, halfDay) > 0)
+                                if (workingHours.HasPause && Util.CompareTime(workingHours.PauseStartTime.Value, halfDay) < 0 && Util.CompareTime(workingHours.PauseEndTime.Value, halfDay) > 0)
                                 {
                                     var morningAttendance = employee.GetAttendanceTimeList(absence.StartDay, halfDay.Hour);
                                     // Only one attendance entry before the midpoint can be
@@ -472,7 +471,7 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
             // Util.Assert is true when its condition fails. The absence needs one selected cell,
             // except in day view where a selection of several cells is allowed. The right-clicked
             // block must be set.
-            if (Util.Assert(m_RightClickedOnAbsenceBlock != null && (OneCellIsSelected() || (DateMode == DateModes.Day && !OneCellIsSelected())) || m_RightClickedOnAbsenceBlock == null))
+            if (Util.Assert(m_RightClickedOnAbsenceBlock != null && (OneCellIsSelected() || (DateMode == DateModes.Day && !OneCellIsSelected()))))
             {
                 return;
             }
