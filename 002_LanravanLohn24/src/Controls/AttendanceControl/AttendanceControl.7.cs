@@ -49,8 +49,9 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
         {
             if (y < 0) y = 0;
             // Clamp the row into [0, employees + group rows - 1]. With an empty list the upper
-            // clamp yields -1, so y ends negative.
+            // clamp yields -1, and the method then returns.
             if (y >= m_CurrentEmployees.Count + GroupIndex.Count) y = m_CurrentEmployees.Count + GroupIndex.Count - 1;
+            if (y < 0) return;
 
             // y counts group header rows as well as employee rows. offset counts the headers above
             // y, so y - offset is the employee row in the cell grid.
