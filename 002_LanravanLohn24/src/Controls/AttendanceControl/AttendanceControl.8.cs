@@ -353,7 +353,7 @@ using EventArgs = System.EventArgs;
 			//der Mitarbeiter. Es wird also ein Mitarbeiter für die Zeiteintragung vorselektiert, da sind keine expliziten Markierungen nötig
             //Special treatment for users linked to an employee        
             
-			if (empCount == 0 && this.SelectedEmployees.Count == 1 && m_RightClickedOnEmployee.ID == this.SelectedEmployees[0].ID)
+			if (empCount == 0 && this.SelectedEmployees.Count == 1 && m_RightClickedOnEmployee != null && m_RightClickedOnEmployee.ID == this.SelectedEmployees[0].ID)
 			{
 				empCount = 1;
 			}
