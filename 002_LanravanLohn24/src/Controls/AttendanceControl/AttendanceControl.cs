@@ -91,8 +91,9 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
       // The header bitmap is drawn again at the top of every page, so each page shows the dates
       // for its columns; the array band below starts right under it.
       targetRect.Height = m_PrintBitmapHeader.Height;
+      int headerSourceX = targetRect.Width * (m_PrinterPageCounter % (int)Math.Ceiling((double)m_PrintBitmapArray.Width / (double)targetRect.Width));
       e.Graphics.DrawImage(m_PrintBitmapHeader,
-        targetRect, 0, 0, m_PrintBitmapHeader.Width, m_PrintBitmapHeader.Height, GraphicsUnit.Pixel);
+        targetRect, headerSourceX, 0, targetRect.Width, m_PrintBitmapHeader.Height, GraphicsUnit.Pixel);
 
       // Draw Array
       targetRect = printBounds;
