@@ -524,6 +524,10 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
                         firstColor = Util.DarkenColor(color);
                         secondColor = Util.LightenColor(color);
                     }
+                    if (location.Width <= 0)
+                    {
+                        return;
+                    }
                     RectangleF rect =
                         new RectangleF(location.Left, location.Top, location.Width, location.Height);
                     rect.Height /= 2;
