@@ -402,7 +402,7 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
 			if (m_DrawMode == DrawMode.PrintBlackWhite)
 			{
 				m_Graphics.Clear(Color.White);
-				m_Graphics.DrawRectangle(new Pen(Color.Black), m_Location.X, m_Location.Y, m_Location.Width - 1, m_Location.Height - 1);
+				m_Graphics.DrawRectangle(new Pen(Color.Black), 0, 0, m_Location.Width - 1, m_Location.Height - 1);
 			}
 			else
 			{
@@ -440,7 +440,7 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
 			stringFormat.Alignment = StringAlignment.Center;
 			Rectangle dateRect;
 			// On screen the text is centred in the gap between the back and forward arrows, in
-			// element-relative coordinates; for print the whole m_Location is used.
+			// element-relative coordinates; for print the whole element area is used.
 			if (m_DrawMode == DrawMode.Screen)
 			{
 				dateRect = new Rectangle(
@@ -452,7 +452,7 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
 			}
 			else
 			{
-				dateRect = m_Location;
+				dateRect = new Rectangle(0, 0, m_Location.Width, m_Location.Height);
 			}
 			m_Graphics.DrawString(
 				sDate,
