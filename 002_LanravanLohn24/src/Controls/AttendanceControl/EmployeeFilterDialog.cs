@@ -127,7 +127,7 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
 				}
 				foreach (LoginUser lUser in Lanravan.Lohn24.Lohn24.Instance.GetLoginUsers())
 				{
-					if (lUser.PersonID == user.PersID || lUser.Login == user.UserLogin)
+					if (lUser.PersonID == user.PersID || (user.UserLogin != null && lUser.Login == user.UserLogin))
                     {
 						User loginUser = new User() { PersonID = lUser.PersonID, Name = lUser.Name, Login = string.Empty };
 						Lanravan.Lohn24.Lohn24.Instance.LoadUserOptions(loginUser);
@@ -242,15 +242,15 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
 			comboBoxFilter.Items.Clear();
 
             comboBoxFilter.BeginUpdate();
-			// && binds tighter than ||. A category is offered whenever nothing is saved; otherwise
-			// only if it is neither saved nor already in the list box.
-			if( savedFilteredEmployeeTypes == null || !savedFilteredEmployeeTypes.Contains(Employee.EmployeeTypeCategory.Employed) && !listBoxFilter.Items.Contains(Employee.EmployeeTypeCategory.Employed))
+			// A category is offered unless it is already in the list box or, when the list box is
+			// being refilled, in the saved list.
+			if( !listBoxFilter.Items.Contains(Employee.EmployeeTypeCategory.Employed) && (!wFilter || savedFilteredEmployeeTypes == null || !savedFilteredEmployeeTypes.Contains(Employee.EmployeeTypeCategory.Employed)))
 				comboBoxFilter.Items.Add(Employee.EmployeeTypeCategory.Employed);
-			if( savedFilteredEmployeeTypes == null || !savedFilteredEmployeeTypes.Contains(Employee.EmployeeTypeCategory.Assistend) && !listBoxFilter.Items.Contains(Employee.EmployeeTypeCategory.Assistend))
+			if( !listBoxFilter.Items.Contains(Employee.EmployeeTypeCategory.Assistend) && (!wFilter || savedFilteredEmployeeTypes == null || !savedFilteredEmployeeTypes.Contains(Employee.EmployeeTypeCategory.Assistend)))
 				comboBoxFilter.Items.Add(Employee.EmployeeTypeCategory.Assistend);
-			if( savedFilteredEmployeeTypes == null || !savedFilteredEmployeeTypes.Contains(Employee.EmployeeTypeCategory.NotActive) && !listBoxFilter.Items.Contains(Employee.EmployeeTypeCategory.NotActive))
+			if( !listBoxFilter.Items.Contains(Employee.EmployeeTypeCategory.NotActive) && (!wFilter || savedFilteredEmployeeTypes == null || !savedFilteredEmployeeTypes.Contains(Employee.EmployeeTypeCategory.NotActive)))
 				comboBoxFilter.Items.Add(Employee.EmployeeTypeCategory.NotActive);
-			if( savedFilteredEmployeeTypes == null || !savedFilteredEmployeeTypes.Contains(Employee.EmployeeTypeCategory.NoSalary) && !listBoxFilter.Items.Contains(Employee.EmployeeTypeCategory.NoSalary))
+			if( !listBoxFilter.Items.Contains(Employee.EmployeeTypeCategory.NoSalary) && (!wFilter || savedFilteredEmployeeTypes == null || !savedFilteredEmployeeTypes.Contains(Employee.EmployeeTypeCategory.NoSalary)))
 				comboBoxFilter.Items.Add(Employee.EmployeeTypeCategory.NoSalary);
 			
 			// This separator keeps the combo non-empty, so SelectedIndex = 0 below cannot fail.
@@ -285,7 +285,7 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
 				comboBoxFilter.Items.Insert(0, new Seperator());
 				foreach( string s in departments)
 				{
-					if( savedFilteredDepartments == null || !savedFilteredDepartments.Contains(s) && !listBoxFilter.Items.Contains(s))
+					if( !listBoxFilter.Items.Contains(s) && (!wFilter || savedFilteredDepartments == null || !savedFilteredDepartments.Contains(s)))
 						comboBoxFilter.Items.Insert(0, s);
 				}
 			}
@@ -486,14 +486,18 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
 
 		void EmployeeFilterDialog_FormClosing(object sender, FormClosingEventArgs e)
 		{
-			// Only Yes saves. The close goes ahead whatever the answer, since e.Cancel is never
-			// set.
+			// Only Yes saves. Cancel keeps the dialog open; No closes without saving.
 			if (ChangesMade())
 			{
-				if (MessageBoxEx.Show(Lanravan.Lohn24.Properties.Resources.IDS_SAVE_CHANGES_QUESTION, Lanravan.Lohn24.Properties.Resources.IDS_QUESTION,
-					MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question) == DialogResult.Yes)
+				DialogResult answer = MessageBoxEx.Show(Lanravan.Lohn24.Properties.Resources.IDS_SAVE_CHANGES_QUESTION, Lanravan.Lohn24.Properties.Resources.IDS_QUESTION,
+					MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
+				if (answer == DialogResult.Yes)
 				{
 					Save();
+				}
+				else if (answer == DialogResult.Cancel)
+				{
+					e.Cancel = true;
 				}
 			}
 
