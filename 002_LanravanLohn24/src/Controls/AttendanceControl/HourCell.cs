@@ -484,14 +484,14 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
                                 var atts = m_Owner.CurrentEmployees[Y].GetAttendanceTimeForDay(m_Owner.CurrentFirstDate);
                                 if (absence.EndDayPart < 1 && (atts != null && atts.Count > 0))
                                 {
-                                    if (hour == workingHour.PauseStartTime.Value.Hour)
+                                    if (workingHour.PauseStartTime.HasValue && hour == workingHour.PauseStartTime.Value.Hour)
                                     {
                                         isDoNotPaint = true;
                                     }
                                 }
                                 if (absence.StartDayPart > 0 && (atts != null && atts.Count > 0))
                                 {
-                                    if (hour == workingHour.PauseEndTime.Value.AddMinutes(-1).Hour)
+                                    if (workingHour.PauseEndTime.HasValue && hour == workingHour.PauseEndTime.Value.AddMinutes(-1).Hour)
                                     {
                                         isDoNotPaint = true;
                                     }
@@ -519,7 +519,7 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
                             if (attTime.FromTime.Hour == hour)
                             {
                                 double t = attTime.FromTime.Hour - hour;
-                                t += (attTime.FromTime.Minute > 0 ? attTime.FromTime.Minute / 60 : 0);
+                                t += (attTime.FromTime.Minute > 0 ? attTime.FromTime.Minute / 60.0 : 0);
                                 t *= 24 * 60;
                                 cellValueAttendance.To = (int)t;
                                 isDoNotPaint = false;
@@ -527,7 +527,7 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
                             if (attTime.ToTime.Value.AddMinutes(-1).Hour == hour)
                             {
                                 double t = attTime.ToTime.Value.Hour - hour;
-                                t += ((double)attTime.ToTime.Value.Minute > 0 ? (double)(attTime.ToTime.Value.Minute / 60) : 0);
+                                t += ((double)attTime.ToTime.Value.Minute > 0 ? attTime.ToTime.Value.Minute / 60.0 : 0);
                                 t *= 24 * 60;
                                 cellValueAttendance.From = (int)t;
                                 isDoNotPaint = false;
