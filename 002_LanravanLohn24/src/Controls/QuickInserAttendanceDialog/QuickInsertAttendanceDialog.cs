@@ -64,6 +64,11 @@ namespace Lanravan.Lohn24.Controls.QuickInserAttendanceDialog
             _time = time;
             _currentEmpl = empl;
             _currentDay = time.Day;
+            plannedAttendance = planned;
+            VonWert = time.FromTime;
+            BisWert = time.ToTime;
+            VonWertPause = time.FromTimePause;
+            BisWertPause = time.ToTimePause;
 
             // Keeps the last entry whose weekday matches; with none, _currentWorkingHour stays
             // null.
