@@ -69,6 +69,7 @@ public class CrystalReportsDocument : ReportDocument
         if (text == null)
             text = "";
         text = text.Replace("\r", "");
+        text = text.Replace("\"", "\"\"");
         // Line breaks become ChrW(13) joined into the string literal, so "A\r\nB" turns into "A" +
         // ChrW(13) + "B" in the formula. Null becomes an empty literal.
         text = text.Replace("\n", "\" + ChrW(13) + \"");
@@ -97,7 +98,7 @@ public class CrystalReportsDocument : ReportDocument
     public override void Export()
     {
         // retryCount counts every failed attempt of either kind. An InternalException is rethrown
-        // once ten attempts have already failed. A FormulaException is rethrown only when exactly
+        // once ten attempts have already failed. A FormulaException is rethrown once at least
         // one attempt failed before it. Attempts repeat without delay.
         var retryCount = 0;
         while (true)
@@ -114,7 +115,7 @@ public class CrystalReportsDocument : ReportDocument
             }
             catch (FormulaException ex)
             {
-                if (retryCount == 1)
+                if (retryCount >= 1)
                     throw;
 
                 // Util.CheckAndCopyU2larchivDLL runs only for this error ID with u2larchiv.dll in
@@ -145,7 +146,7 @@ public class CrystalReportsDocument : ReportDocument
             }
             catch (FormulaException ex)
             {
-                if (retryCount == 1)
+                if (retryCount >= 1)
                     throw;
 
                 if ((int)ex.ErrorID == DllLoadLibraryFailedErrorId &&
@@ -175,7 +176,7 @@ public class CrystalReportsDocument : ReportDocument
             }
             catch (FormulaException ex)
             {
-                if (retryCount == 1)
+                if (retryCount >= 1)
                     throw;
 
                 if ((int)ex.ErrorID == DllLoadLibraryFailedErrorId &&

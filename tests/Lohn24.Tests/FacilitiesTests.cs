@@ -123,8 +123,12 @@ namespace Lanravan.Lohn24.Tests
                 document.ExportToDisk(ExportFormatType.PortableDocFormat, file);
                 Assert.Contains("am 01.04.2024 10:00 von ab Anna", PdfText(file));
 
-                // A text the report can't read fails the export after the retry instead of looping.
                 document.SetTextFormula("Firma", "Muster \"GmbH\"");
+                document.ExportToDisk(ExportFormatType.PortableDocFormat, file);
+                Assert.Contains("(Muster \"GmbH\")", PdfText(file));
+
+                // A formula the report can't read fails the export after the retry instead of looping.
+                document.SetFormula("Firma", "\"Muster \"GmbH\"\"");
                 Assert.Throws<FormulaException>(() => document.ExportToDisk(ExportFormatType.PortableDocFormat, file));
             }
             finally
