@@ -19,6 +19,7 @@ namespace Lanravan.Lohn24.Database
             using (DbConnection db = this.OpenConnection("lohn24"))
             {
                 int runsCount = 0;
+                int originalID = change.ID;
                 while (true)
                 {
                     using (DbCommand com = this.GetNewCommandObject())
@@ -287,6 +288,7 @@ namespace Lanravan.Lohn24.Database
                             catch (Exception ex)
                             {
                                 t.Rollback();
+                                change.ID = originalID;
                                 // Allows at most three retries, so four attempts in all. The
                                 // transaction is rolled back first so a retry starts from the
                                 // state before this call, and each pass opens a fresh command and
@@ -365,9 +367,10 @@ namespace Lanravan.Lohn24.Database
             }
             catch (Exception)
             {
+                throw;
             }
-            // This runs whether or not the save succeeded, because errors in the block above are
-            // caught and dropped.
+            // This runs only after the save succeeded, because errors in the block above are
+            // passed on to the caller.
             this.SetLastChangeMade(DbWatchType.Attendance);
         }
 
