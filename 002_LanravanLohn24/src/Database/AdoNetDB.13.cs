@@ -29,7 +29,7 @@ namespace Lanravan.Lohn24.Database
 				l24Cmd.CommandText = "DELETE FROM Absence " +
 					"WHERE EmployeeID = " + employeeID.ToString() + " " +
 					"AND Type = " + ((int)absence.Type).ToString() + " " +
-					"AND StartDay = " + GetSqlDateTimeNull(absence.StartDay.Date) + " " +
+					"AND StartDay = " + (absence.Type == AbsenceType.ProfessionalSchool ? GetSqlDateTimeNull(absence.StartDay) : GetSqlDateTimeNull(absence.StartDay.Date)) + " " +
 					"AND StartDayPart = " + GetSqlDecimalNull(absence.StartDayPart);
 				l24Cmd.ExecuteNonQuery();
 			}
@@ -54,7 +54,7 @@ namespace Lanravan.Lohn24.Database
 					"value = " + GetSqlDecimalNull(absence.Value) + " "+
 					"WHERE EmployeeID = " + employeeID.ToString() + " " +
 					"AND Type = " + ((int)absence.Type).ToString() + " " +
-					"AND StartDay = " + GetSqlDateTimeNull(absence.StartDay.Date) + " " +
+					"AND StartDay = " + (absence.Type == AbsenceType.ProfessionalSchool ? GetSqlDateTimeNull(absence.StartDay) : GetSqlDateTimeNull(absence.StartDay.Date)) + " " +
 					"AND StartDayPart = " + GetSqlDecimalNull(absence.StartDayPart);
 				l24Cmd.ExecuteNonQuery();
 			}
@@ -158,7 +158,7 @@ namespace Lanravan.Lohn24.Database
 		private void SaveAbsence(int employeeID, Absence absence, DbCommand cmd)
 		{
 			// Only professional-school absences keep their time of day, other types store the date
-			// alone. The delete, update and document rows match on StartDay.Date, so they line up
+			// alone. The document rows match on StartDay.Date, so they line up
 			// with this row only where the stored start has no time part.
 			string sqlStart = (absence.Type == AbsenceType.ProfessionalSchool ? GetSqlDateTimeNull(absence.StartDay) : GetSqlDateTimeNull(absence.StartDay.Date));
 			string sqlEnd = (absence.Type == AbsenceType.ProfessionalSchool ? GetSqlDateTimeNull(absence.EndDay) : GetSqlDateTimeNull(absence.EndDay.Date));
