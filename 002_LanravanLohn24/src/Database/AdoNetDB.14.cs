@@ -332,11 +332,11 @@ namespace Lanravan.Lohn24.Database
         public override void DeleteBulkEditEntry(List<BulkEditEntry> entryList)
         {
             using (var _conn = OpenConnection("lohn24"))
-            using (var tans = _conn.BeginTransaction())
             {
                 int tryCount = 0;
                 while (true)
                 {
+                    using (var tans = _conn.BeginTransaction())
                     try
                     {
                         using (var _command = GetNewCommandObject())
@@ -445,6 +445,7 @@ namespace Lanravan.Lohn24.Database
             using (var _conn = OpenConnection("lohn24"))
             {
                 int tryCount = 0;
+                var newTimes = attendanceTimes.Where(t => t.ID == -1).ToList();
                 while (true)
                 {
                     using (var cmd = GetNewCommandObject())
@@ -510,6 +511,7 @@ namespace Lanravan.Lohn24.Database
                         catch (Exception ex)
                         {
                             tans.Rollback();
+                            newTimes.ForEach(t => t.ID = -1);
                             // After a rollback, up to three retries are made, each a full replay
                             // of the list. After that, or for failures RetryAfterSQLFailed
                             // rejects, the exception propagates.
