@@ -81,6 +81,7 @@ namespace Lanravan.Lohn24.Database
 				}
 				catch (Exception)
 				{
+					throw;
 				}
 			}
 		}
@@ -135,9 +136,10 @@ namespace Lanravan.Lohn24.Database
 		{
 			// Tuple(int type, DateTime StartDay, decimal StartDayPart, DateTime EndDay, decimal EndDayPart, decimal VacationDays)
 			Dictionary<Employee, List<Tuple<int, DateTime, decimal, DateTime, decimal, decimal>>> dicAbsences = new Dictionary<Employee, List<Tuple<int, DateTime, decimal, DateTime, decimal, decimal>>>();
-			// Returns null when no payroll file exists for the year; the commands below then run
-			// without a connection.
+			// Returns null when no payroll file exists for the year; nothing is updated then.
 			DbConnection conLohnDb = this.OpenLohnConnection(year);
+			if (conLohnDb == null)
+				return false;
 			using (DbConnection conLohn24 = this.OpenConnection("lohn24"))
 			using (DbCommand cmd = this.GetNewCommandObject())
 			{
@@ -236,10 +238,10 @@ namespace Lanravan.Lohn24.Database
 								while (myReader.Read())
 								{
 									int iType = myReader.GetInt32(0);
-									// Unlike the first query, Value5 is read without a null check
-									// here; for non-override rows the tuple is rebuilt below with
+									// As in the first query, a null Value5 is read as 0; for
+									// non-override rows the tuple is rebuilt below with
 									// a null-safe Value5.
-									Tuple<int, DateTime, decimal, DateTime, decimal, decimal> newTemplate = new Tuple<int, DateTime, decimal, DateTime, decimal, decimal>(myReader.GetInt32(0), myReader.GetDateTime(1), myReader.GetDecimal(2), myReader.GetDateTime(3), myReader.GetDecimal(4), myReader.GetDecimal(5));
+									Tuple<int, DateTime, decimal, DateTime, decimal, decimal> newTemplate = new Tuple<int, DateTime, decimal, DateTime, decimal, decimal>(myReader.GetInt32(0), myReader.GetDateTime(1), myReader.GetDecimal(2), myReader.GetDateTime(3), myReader.GetDecimal(4), (this.GetDecimalNull(myReader, 5) ?? 0M));
 									if (lastChanged < myReader.GetInt32(6))
 										lastChanged = myReader.GetInt32(6);
 									// Same override rules as for D24_Changes, applied on top of
