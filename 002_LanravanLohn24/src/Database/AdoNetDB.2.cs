@@ -156,29 +156,30 @@ namespace Lanravan.Lohn24.Database
                             }
 
                         var month = dayToCheck.Month;
+                        var monthYear = dayToCheck.Year;
                         var restVacationSum = new Dictionary<string, decimal>();
                         while (dayToCheck.Date <= to.Date)
                         {
                             // When the loop enters a new month, the balance reached so far is
                             // stored as the end value of the month just left. Keys are "E" or "S"
-                            // plus a two-digit month, for example "E03" and "S04".
-                            if (dayToCheck.Date.Month > month)
+                            // plus the year and a two-digit month, for example "E202403" and "S202404".
+                            if (dayToCheck.Date.Month != month)
                             {
-                                restVacationSum.Add("E" + month.ToString("00"), restVacation);
+                                restVacationSum.Add("E" + monthYear + month.ToString("00"), restVacation);
                                 month = dayToCheck.Month;
+                                monthYear = dayToCheck.Year;
                             }
                             // The start-of-month balance is only recorded when the loop actually
                             // visits day 1 of that month.
                             if (dayToCheck.Date.Month == month && dayToCheck.Date.Day == 1)
                             {
-                                restVacationSum.Add("S" + month.ToString("00"), restVacation);
+                                restVacationSum.Add("S" + monthYear + month.ToString("00"), restVacation);
                             }
-                            // AddMonths keeps the day of the month. Stepping from the 1st
-                            // therefore lands on the next 1st, so the start-of-month marker is
-                            // still written for the following month.
+                            // The step goes to the 1st of the following month, so the
+                            // start-of-month marker is still written for the following month.
                             if (!monthsToProcess.Contains(dayToCheck.Month))
                             {
-                                dayToCheck = dayToCheck.AddMonths(1);
+                                dayToCheck = dayToCheck.AddDays(1 - dayToCheck.Day).AddMonths(1);
                                 continue;
                             }
 
@@ -438,6 +439,7 @@ namespace Lanravan.Lohn24.Database
                                                     vacDays = abs.EndDayPart == 0.5m ? 0.5m : 1;
                                                 }
 
+                                                var vacDayFraction = vacDays;
                                                 // In hours-only mode the fraction becomes the
                                                 // planned net hours, half of them for a half day.
                                                 // Without both pause times it stays 0, so nothing is
@@ -476,9 +478,9 @@ namespace Lanravan.Lohn24.Database
                                                     row["Vacation"] = vacDays;
                                                 }
 
-                                                // The balance drops by vacDays, which in hours-only
-                                                // mode is a number of hours rather than days.
-                                                restVacation -= vacDays;
+                                                // The balance drops by the day fraction, also in
+                                                // hours-only mode.
+                                                restVacation -= vacDayFraction;
                                             }
                                             if (abs.Type == AbsenceType.Illness
                                                 && e.HasToWork(dayToCheck))
@@ -508,7 +510,7 @@ namespace Lanravan.Lohn24.Database
                                                         // pause ending at 12:30 gives 4.0 hours.
                                                         if (abs.FirstDayAtWorkIllness && abs.StartDay.Date == dayToCheck.Date)
                                                         {   // When FAWI than half day may be interpreted as full day
-                                                            if (((DateTime)(workingHours.PauseEndTime)).TimeOfDay.TotalSeconds > 0)
+                                                            if (workingHours.PauseEndTime != null && ((DateTime)(workingHours.PauseEndTime)).TimeOfDay.TotalSeconds > 0)
                                                             {
                                                                 var r = workingHours.EndTime - (DateTime)(workingHours.PauseEndTime);
                                                                 if (r != null)
@@ -585,20 +587,20 @@ namespace Lanravan.Lohn24.Database
                             row = null;
                             dayToCheck = dayToCheck.AddDays(1);
                         }
-                        restVacationSum.Add("E" + month.ToString("00"), restVacation);
+                        restVacationSum.Add("E" + monthYear + month.ToString("00"), restVacation);
                         // Rows are added only after the loop, because the start and end balances
                         // of each month are known only then. Rows from months never visited get no
                         // markers.
                         foreach (DataRow row in dateRowAttendance.Values)
                         {
                             var d = (DateTime)row["Date"];
-                            if (restVacationSum.ContainsKey("S" + d.Month.ToString("00")))
+                            if (restVacationSum.ContainsKey("S" + d.Year + d.Month.ToString("00")))
                             {
-                                row["RestVacationStartMonth"] = restVacationSum["S" + d.Month.ToString("00")];
+                                row["RestVacationStartMonth"] = restVacationSum["S" + d.Year + d.Month.ToString("00")];
                             }
-                            if (restVacationSum.ContainsKey("E" + d.Month.ToString("00")))
+                            if (restVacationSum.ContainsKey("E" + d.Year + d.Month.ToString("00")))
                             {
-                                row["RestVacationEndMonth"] = restVacationSum["E" + d.Month.ToString("00")];
+                                row["RestVacationEndMonth"] = restVacationSum["E" + d.Year + d.Month.ToString("00")];
                             }
                             employeeAttendanceTable.Rows.Add(row);
                         }
