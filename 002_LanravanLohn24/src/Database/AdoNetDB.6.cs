@@ -833,6 +833,7 @@ public abstract partial class AdoNetDB : DatabaseBridge
         DbConnection dbConnection = OpenLohnConnection(year);
         if (dbConnection == null)
         {
+            Lohn24.Instance.SetCurrentMonth(currentYear, currentMonth, true);
             return;
         }
 
