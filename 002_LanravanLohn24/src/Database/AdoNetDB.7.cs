@@ -288,9 +288,10 @@ namespace Lanravan.Lohn24.Database
 							string currID = lnid.ToString();
 							lnid = int.Parse(empl.PreviousEmployee.SalaryNumber);
 							string prevID = lnid.ToString();
-							foreach (var item in empIds)
+							for (int j = 0; j < empIds.Count; j++)
 							{
-								where += " OR Parent = " + GetSqlString(item.Replace(currID, prevID));
+								empIds[j] = empIds[j].Replace(currID, prevID);
+								where += " OR Parent = " + GetSqlString(empIds[j]);
 							}
 							empl = empl.PreviousEmployee;
 						}
@@ -686,9 +687,9 @@ namespace Lanravan.Lohn24.Database
 						{
 							foreach (string fi in dirMonthHashMap[str])
 							{
-								// This is a plain prefix match, so FileName "12" also picks up
-								// files of "123".
-								if (fi.StartsWith(ret.FileName))
+								// Stored files are named "<FileName>-<suffix>.<ext>", so the
+								// dash is part of the prefix match.
+								if (fi.StartsWith(ret.FileName + "-"))
 								{
 									fileList.Add(fi);
 								}
