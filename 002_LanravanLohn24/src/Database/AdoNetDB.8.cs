@@ -138,6 +138,8 @@ namespace Lanravan.Lohn24.Database
 
             int dbYear = year;
 
+            try
+            {
             using (DbCommand cmdEmployee = GetNewCommandObject())
             {
                 // get latest, available database year
@@ -282,9 +284,8 @@ namespace Lanravan.Lohn24.Database
 
                         if (IsLohndirektColumnAvailable)
                         {
-                            // GetBoolean is called directly, so a NULL Lohndirekt value throws
-                            // rather than defaulting.
-                            newEmployee.LohnDirekt = reader.GetBoolean(column++);
+                            // A NULL Lohndirekt value is treated as false.
+                            newEmployee.LohnDirekt = GetBoolNull(reader, column++) ?? false;
                             newEmployee.LohnDirektPassword = GetString(reader, column++);
                         }
 
@@ -388,8 +389,8 @@ namespace Lanravan.Lohn24.Database
                     }
                 }
 
-                // Restores the global month saved on entry; an early return on cancellation leaves
-                // the last loaded row's month set instead.
+                // Restores the global month saved on entry; it is restored again on every exit,
+                // including cancellation and errors.
                 Lohn24.Instance.SetCurrentMonth(realYear, lastMonth, true);
 
                 foreach (Employee newEmployee in newEmployees)
@@ -421,6 +422,11 @@ namespace Lanravan.Lohn24.Database
                 // value set earlier.
                 GetLastChangeMade(out version, out who, DbWatchType.Attendance);
                 return newEmployees;
+            }
+            }
+            finally
+            {
+                Lohn24.Instance.SetCurrentMonth(realYear, lastMonth, true);
             }
         }
 
