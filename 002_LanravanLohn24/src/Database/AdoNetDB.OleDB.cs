@@ -189,8 +189,8 @@ namespace Lanravan.Lohn24.Database {
 												", Number = " + GetSqlString(GetString(reader, i++)) +
 												", PayedAt = " + (reader.GetBoolean(i++) ? GetSqlDateTime(DateTime.Now) : "NULL") +
 												", DTAKey = " + reader.GetInt32(i++).ToString() +
-												", BankIBAN = " + GetSqlString(GetString(reader, i++)) +
-												", BankBIC = " + GetSqlString(GetString(reader, i)) +
+												", BankIBAN = " + GetSqlString(reader.FieldCount > i ? GetString(reader, i++) : "") +
+												", BankBIC = " + GetSqlString(reader.FieldCount > i ? GetString(reader, i) : "") +
 												" WHERE ID = " + id.ToString();
 										} else {
 											// The year comes from the parameter, not from the
@@ -219,8 +219,8 @@ namespace Lanravan.Lohn24.Database {
 												GetSqlString(GetString(reader, i++)) + ", " + // Number
 												(reader.GetBoolean(i++) ? GetSqlDateTime(DateTime.Now) : "NULL") + ", " +
 												GetInt32(reader, i++).ToString() + ", " + // DTAKey
-												GetSqlString(GetString(reader, i++)) + ", " + // BankIBAN
-												GetSqlString(GetString(reader, i++)) + // BankBIC
+												GetSqlString(reader.FieldCount > i ? GetString(reader, i++) : "") + ", " + // BankIBAN
+												GetSqlString(reader.FieldCount > i ? GetString(reader, i++) : "") + // BankBIC
 												")";
 										}
 
@@ -239,6 +239,7 @@ namespace Lanravan.Lohn24.Database {
 									tx.Commit();
 								} catch(Exception) {
 									tx.Rollback();
+									newestImportDate = null;
 								}
 							}
 						}
