@@ -428,9 +428,9 @@ namespace Lanravan.Lohn24.Database
                                             TimeSpan? tsIllness;
                                             // If the illness starts on a day the employee was
                                             // first at work, only the time after the break counts.
-                                            // PauseEndTime.Value throws if the schedule has no
-                                            // break end.
-                                            if (absence.FirstDayAtWorkIllness && (absence.StartDay.Date == dayToCheck.Date) && workHours.PauseEndTime.Value.TimeOfDay.TotalSeconds > 0)
+                                            // A schedule without a break end takes the other
+                                            // branch.
+                                            if (absence.FirstDayAtWorkIllness && (absence.StartDay.Date == dayToCheck.Date) && workHours.PauseEndTime.HasValue && workHours.PauseEndTime.Value.TimeOfDay.TotalSeconds > 0)
                                             {
                                                 // Example: break ends at 13:00, shift ends at 17:00,
                                                 // so 4 hours of illness.
