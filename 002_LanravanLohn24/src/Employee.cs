@@ -1068,12 +1068,12 @@ namespace Lanravan.Lohn24
                     {
                         foreach (Absence abs in absences)
                         {
-                            decimal endDayPart = abs.EndDayPart;
+                            decimal endDayPart = (abs.EndDay.Date > day.Date) ? decimal.One : abs.EndDayPart;
+                            decimal startDayPart = (abs.StartDay.Date < day.Date) ? decimal.Zero : abs.StartDayPart;
                             // Each absence covering the day adds (EndDayPart - StartDayPart) *
-                            // 1440 minutes. Multi-day absences are not clipped to this day, so
-                            // their share can exceed a full day.
-                            absenceMinutes += (int)((endDayPart - abs.StartDayPart) * 60 * 24);
-                            if (abs.StartDayPart == decimal.Zero)
+                            // 1440 minutes. Multi-day absences are clipped to this day.
+                            absenceMinutes += (int)((endDayPart - startDayPart) * 60 * 24);
+                            if (startDayPart == decimal.Zero)
                             {
                                 startIsBeginning = true;
                             }
@@ -1308,7 +1308,7 @@ namespace Lanravan.Lohn24
             // the stored times. Both numbers are read as integers, so leading zeros do not matter.
             if (Lohn24.StundenTEST)
             {
-                foreach (var item in Lohn24.Instance.OnlineAttendance.Where(oa => int.Parse(oa.persnr) == int.Parse(SalaryNumber)))
+                foreach (var item in Lohn24.Instance.OnlineAttendance.Where(oa => int.Parse(oa.persnr) == int.Parse(SalaryNumber) && oa.beginnDT.Value.Date == day.Date))
                 {
                     lstAtd.AddLast(new AttendanceTime() { ID = -99, Day = item.beginnDT.Value.Date, FromTime = item.beginnDT.Value,
                         ToTime = item.endeDT.Value, Activity = item.taetigkeit , Employee_ID = ID });
@@ -1330,7 +1330,7 @@ namespace Lanravan.Lohn24
             // Here online rows are used only when no times are stored for the day.
             if (Lohn24.StundenTEST && (!m_AttendanceTimeList.ContainsKey(day) || m_AttendanceTimeList[day].Count == 0))
             {
-                foreach (var item in Lohn24.Instance.OnlineAttendance.Where(oa => int.Parse(oa.persnr) == int.Parse(SalaryNumber)))
+                foreach (var item in Lohn24.Instance.OnlineAttendance.Where(oa => int.Parse(oa.persnr) == int.Parse(SalaryNumber) && oa.beginnDT.Value.Date == day.Date))
                 {
                     lstAtd.AddLast(new AttendanceTime()
                     {
@@ -1463,7 +1463,7 @@ namespace Lanravan.Lohn24
             {
                 if (m_DayAbsenceInfoList[_info.DayAbs].Contains(_info))
                 {
-                    m_DayAbsenceInfoList.Remove(_info.DayAbs);
+                    m_DayAbsenceInfoList[_info.DayAbs].Remove(_info);
                 }
             }
         }
@@ -2783,8 +2783,8 @@ namespace Lanravan.Lohn24
 
         public bool GetLohnDirekt(PropertyType pt)
         {
-            // The cast fails when no data set exists, because the value comes back null.
-            return (bool)GetDataSetProperty(CurrentDataSet, pt, ChangeType.None, "LohnDirekt");
+            // A missing value reads as false.
+            return ((bool?)GetDataSetProperty(CurrentDataSet, pt, ChangeType.None, "LohnDirekt")).GetValueOrDefault();
         }
         public string GetLohnDirektPassword(PropertyType pt)
         {
@@ -2856,7 +2856,7 @@ namespace Lanravan.Lohn24
 
         public AddressType GetAddress2Type(PropertyType pt)
         {
-            return (AddressType)GetDataSetProperty(CurrentDataSet, pt, ChangeType.AddressChange, "Address2Type");
+            return ((AddressType?)GetDataSetProperty(CurrentDataSet, pt, ChangeType.AddressChange, "Address2Type")).GetValueOrDefault();
         }
 
         public string GetAddress2Street(PropertyType pt)

@@ -98,6 +98,17 @@ namespace Lanravan.Lohn24.Tests
         }
 
         [Fact]
+        public void AnAbsenceFromAnAfternoonOnLeavesNoWorkOnTheFollowingDay()
+        {
+            DateTime tuesday = m_Monday.AddDays(1);
+            Func<DateTime, IEnumerable<Attendance>> worked = day => Enumerable.Range(0, 24).SelectMany(hour => m_Employee.GetAttendance(day, hour));
+            Assert.NotEmpty(worked(tuesday));
+            m_Employee.AddAbsence(new Absence(AbsenceType.Illness, m_Monday, 0.5m, tuesday, 1, null, null), true, -1);
+            Assert.NotEmpty(worked(m_Monday));
+            Assert.Empty(worked(tuesday));
+        }
+
+        [Fact]
         public void AnAbsencesDocumentsAreStoredOnceAndADeletedOneStaysDeleted()
         {
             m_Employee.AddAbsence(NewAbsence(AbsenceType.Illness, m_Monday, m_Monday), true, -1);
