@@ -81,6 +81,8 @@ namespace Lanravan.Lohn24
 			}
 
 			// Department order comes first, then name, then salary number.
+			if (x.Department == null) return -1;
+			if (y.Department == null) return 1;
 			return x.Department.CompareTo(y.Department);
 		}
 	}
@@ -106,6 +108,8 @@ namespace Lanravan.Lohn24
 				return x.SalaryNumber.CompareTo(y.SalaryNumber);
 			}
 
+			if (x.Department == null) return -1;
+			if (y.Department == null) return 1;
 			return x.Department.CompareTo(y.Department);
 		}
 	}
@@ -120,9 +124,8 @@ namespace Lanravan.Lohn24
 			if (x == null) return -1;
 			if (y == null) return 1;
 
-			// Equality is tested on Type.Number, but ordering uses Type.Status, so types with
-			// different numbers but equal status compare as 0.
-			if (x.Type.Number == y.Type.Number)
+			// Equality and ordering both use Type.Status; equal status falls through to name.
+			if (x.Type.Status.CompareTo(y.Type.Status) == 0)
 			{
 				if (x.Name == y.Name)
 				{
@@ -152,9 +155,9 @@ namespace Lanravan.Lohn24
 			if (x == null) return -1;
 			if (y == null) return 1;
 
-			// Same Number/Status split as EmployeeTypeComparer, with salary number as the
-			// tie-break.
-			if (x.Type.Number == y.Type.Number)
+			// Equality and ordering both use Type.Status; equal status falls through to the
+			// salary number.
+			if (x.Type.Status.CompareTo(y.Type.Status) == 0)
 			{
 				try
 				{
