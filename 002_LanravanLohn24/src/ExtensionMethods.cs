@@ -27,8 +27,7 @@ namespace Lanravan.Lohn24
         }
 
         /// <summary>
-        /// Only the first matching entry counts; a null or non-bool value makes the unboxing cast
-        /// throw instead of returning false.
+        /// Only the first matching entry counts; a null value gives false.
         /// </summary>
         public static bool GetBoolean(this List<NewEmployeeXMLHelper> list, string key)
         {
@@ -36,7 +35,7 @@ namespace Lanravan.Lohn24
             {
                 if (h.Key == key)
                 {
-                    return (bool)h.Value;
+                    return h.Value != null && (bool)h.Value;
                 }
             }
             return false;
@@ -54,8 +53,8 @@ namespace Lanravan.Lohn24
                 {
                     DateTime tmp = DateTime.Now;
                     // TryParse uses the current culture, so the same imported text can parse
-                    // differently on another machine; a null value throws here.
-                    if(DateTime.TryParse(h.Value.ToString(), out tmp))
+                    // differently on another machine; a null value is skipped.
+                    if(h.Value != null && DateTime.TryParse(h.Value.ToString(), out tmp))
                     {
                         return tmp;
                     }
