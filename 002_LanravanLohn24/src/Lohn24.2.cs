@@ -611,16 +611,13 @@ namespace Lanravan.Lohn24
 
                 attendanceTimes.ForEach(time =>
                 {
-                    foreach (AttendanceTime nTime in attendanceTimes)
+                    employees.ForEach(employee =>
                     {
-                        employees.ForEach(employee =>
+                        if (employee.ID == time.Employee_ID)
                         {
-                            if (employee.ID == nTime.Employee_ID)
-                            {
-                                employee.AddAttendanceTime(nTime);
-                            }
-                        });
-                    }
+                            employee.AddAttendanceTime(time);
+                        }
+                    });
 
                     AttendanceTimes.AddLast(time);
                 });
@@ -813,11 +810,12 @@ namespace Lanravan.Lohn24
                             notifier = new AutoResetEvent(false);
                             WebClient wClient = new WebClient();
                             wClient.DownloadProgressChanged += this.DownloadProgressBar;
+                            wClient.DownloadFileCompleted += (s, e) => { hasError = e.Error != null || e.Cancelled; notifier.Set(); };
                             wClient.DownloadFileAsync(new Uri("https://download.example/runtime/NDP472-KB4054530-x86-x64-AllOS-ENU.exe"), sPath + "\\dotNetFx472.exe");
                             notifier.WaitOne();
                             ProgressThreadDialog.RaiseUpdateProgress(1, 70);
                         }
-                        if (File.Exists(sPath + "\\dotNetFx472.exe"))
+                        if (!hasError && File.Exists(sPath + "\\dotNetFx472.exe"))
                         {
                             ProgressThreadDialog.RaiseUpdateProgress(1, "Microsoft .NET Framework 4.7.2 wird installiert", 80);
                             Process runtimeProcess = new Process();
