@@ -80,7 +80,7 @@ namespace Lanravan.Lohn24
         {
           if (ret.Length == 0)
             return false;
-          if (string.IsNullOrEmpty(ret) && ret != "1")
+          if (!string.IsNullOrEmpty(ret) && ret != "1")
             return false;
         }
       }
