@@ -144,7 +144,7 @@ namespace Lanravan.Lohn24
 
                 fwStream.Close();
 
-                if (exceptionCount == 5)
+                if (lFrom - arrayHeaderLength[i - 1] < Convert.ToInt32(arrayAvailableFiles[(i * 3) - 2]))
                 {
                     UI.ProgressThreadDialog.RaiseShowCancel(false);
                     Lanravan.UI.MessageBoxEx.Show(MainForm, Properties.Resources.IDS_DOWNLOAD_ERROR, Properties.Resources.IDS_ERROR, MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -267,7 +267,7 @@ namespace Lanravan.Lohn24
 
                 fwStream.Close();
 
-                if (exceptionCount == 5)
+                if (lFrom < iFileLength)
                 {
                     UI.ProgressThreadDialog.RaiseShowCancel(false);
                     Lanravan.UI.MessageBoxEx.Show(Properties.Resources.IDS_DOWNLOAD_ERROR, Properties.Resources.IDS_ERROR, MessageBoxButtons.OK, MessageBoxIcon.Warning);

@@ -100,6 +100,12 @@ namespace Lanravan.Lohn24.Tests
             int header = int.Parse(Encoding.ASCII.GetString(delivery, 0, 5).Trim());
             Assert.Equal(header, headerLengths[0]);
             Assert.Equal(delivery.Skip(header).ToArray(), File.ReadAllBytes(files[0]));
+
+            // A delivery that ends before its announced size is a failed download.
+            available[1] = (Convert.ToInt32(available[1]) + 10).ToString();
+            bool downloaded = true;
+            MessageBoxes.Closing(() => downloaded = (bool)Call("DownloadLohnFiles", headerLengths, available, new string[headerLengths.Length], Convert.ToInt32(available[1])));
+            Assert.False(downloaded);
         }
 
         [Fact]
