@@ -366,7 +366,10 @@ namespace Lanravan.Lohn24
 
 						ProgressThreadDialog.RaiseUpdateProgress(0, 100);
 					}
-				} catch {}
+				} catch (Exception ex) {
+					MessageBoxEx.Show(Resources.IDS_UNKNOWN_ERROR + ex.Message, Resources.IDS_ERROR, MessageBoxButtons.OK, MessageBoxIcon.Error);
+					goto eOut;
+				}
 
 				MessageBoxEx.Show("Der Fehlerbericht wurde erfolgreich versandt.\r\n\rVielen Dank!", "Danke", MessageBoxButtons.OK, MessageBoxIcon.Information);
 				return true;
