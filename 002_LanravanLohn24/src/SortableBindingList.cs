@@ -63,6 +63,7 @@ public class SortableBindingList<T> : BindingList<T>
             // last one.
             var firstEntry = itemsList[0];
             var lastEntry = itemsList[itemsList.Count - 1];
+            var originalCount = itemsList.Count;
 
             // Entries flagged as ignored are taken out so the comparer never sees them, and they
             // are put back after sorting.
@@ -85,7 +86,7 @@ public class SortableBindingList<T> : BindingList<T>
 
             if ((m_IgnoreFirstEntry || m_IgnoreLastEntry))
             {
-                if (itemsList.Count == 1)
+                if (originalCount == 1)
                 {
                     itemsList.Add(firstEntry);
                 }
