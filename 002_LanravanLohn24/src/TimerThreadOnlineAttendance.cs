@@ -34,7 +34,7 @@ namespace Lanravan.Lohn24
                     while (true)
                     {
                         evt.WaitOne();
-                        Thread.Sleep(10000); // 10 Sekunden
+                        Thread.Sleep(minuteTurnus * 60000); // Turnus in Minuten
                         // Checked again after the sleep so a pause arriving mid-sleep holds back
                         // the pending refresh.
                         evt.WaitOne();
