@@ -113,7 +113,9 @@ namespace Lanravan.Lohn24.UI.Archiv
             // The same sub-menu is already shown, so nothing is rebuilt and no rights message
             // repeats.
             if (Lohn24.Instance.CurrentContentID == ArchivContentID
-                && Lohn24.Instance.CurrentSubContentID == menuNr)
+                && Lohn24.Instance.CurrentSubContentID == menuNr
+                && menuNr != (char)ArchivMenu.DTAArchiv
+                && menuNr != (char)ArchivMenu.SepaArchiv)
             {
                 return;
             }
@@ -212,7 +214,7 @@ namespace Lanravan.Lohn24.UI.Archiv
             m_SubMenuForm.SelectMenu(menuNr);
 
             // Recorded only after a switch succeeds, so the early return above matches it on the
-            // next click.
+            // next click, except for DTA and SEPA, whose dialog opens again.
             Lohn24.Instance.CurrentSubContentID = menuNr;
 
             ShowChildForms();
