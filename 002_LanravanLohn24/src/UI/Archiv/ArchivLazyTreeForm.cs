@@ -247,12 +247,14 @@ namespace Lanravan.Lohn24.UI.Archiv
                     }
 
                     Lohn24.Instance.GetArchivFilesForArchivTreeNode(SelectedYear, selectedNode);
-
-                    treeView.EndUpdate();
                 }
                 catch (Exception ex)
                 {
                     Util.Log.WriteMessage("Fehler beim ArchivLazyTreeForm: " + ex.Message);
+                }
+                finally
+                {
+                    treeView.EndUpdate();
                 }
             }
         }
