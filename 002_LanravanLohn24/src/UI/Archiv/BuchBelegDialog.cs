@@ -93,22 +93,36 @@ namespace Lanravan.Lohn24.UI.Archiv
                 // e.g. "Beleg" gives "Beleg_S1.csv" and "Beleg_S2.pdf". Existing files are
                 // overwritten.
                 int fileNr = 1;
-                foreach (string s in buchBelegFiles.Files)
+                try
                 {
-                    string tempFile = Util.DeCryptFileToTempFile(s);
-                    //Original Dateiendung des Archivs raussuchen.
-                    string fileExtension = Util.GetOriginalExtension(s);
-                    if (string.IsNullOrWhiteSpace(fileExtension))
-                        fileExtension = ".csv";
-
-                    System.IO.File.Copy(tempFile, saveFileDialog.FileName + "_S" + fileNr + fileExtension, true);
-                    // The copy is already made, so a failed temp delete is ignored.
-                    try
+                    foreach (string s in buchBelegFiles.Files)
                     {
-                        Util.DeleteFile(tempFile);
+                        string tempFile = Util.DeCryptFileToTempFile(s);
+                        try
+                        {
+                            //Original Dateiendung des Archivs raussuchen.
+                            string fileExtension = Util.GetOriginalExtension(s);
+                            if (string.IsNullOrWhiteSpace(fileExtension))
+                                fileExtension = ".csv";
+
+                            System.IO.File.Copy(tempFile, saveFileDialog.FileName + "_S" + fileNr + fileExtension, true);
+                        }
+                        finally
+                        {
+                            // A failed temp delete is ignored.
+                            try
+                            {
+                                Util.DeleteFile(tempFile);
+                            }
+                            catch (Exception) { }
+                        }
+                        fileNr++;
                     }
-                    catch (Exception) { }
-                    fileNr++;
+                }
+                catch (Exception ex)
+                {
+                    MessageBoxEx.Show(this, "Die Datei konnte nicht gespeichert werden!\n" + ex.Message, "Speichern fehlgeschlagen", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    return;
                 }
 
                 MessageBoxEx.Show(this, "Die Datei wurde erfolgreich gespeichert.", Resources.IDS_INFORMATION, MessageBoxIcon.Asterisk);
