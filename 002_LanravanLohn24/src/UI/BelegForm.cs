@@ -214,8 +214,10 @@ namespace Lanravan.Lohn24.UI
 				catch (Exception)
 				{
 				}
-				// If pdfControl is still null here, adding it makes the outer handlers report the
+				// If pdfControl is still null here, the outer handlers report the
 				// failure.
+				if (pdfControl == null)
+					throw new ArgumentNullException("pdfControl");
 				panel1.Controls.Add(pdfControl);
 			}
 			catch (COMException ex) // falls das PDF-Control nicht geladen werden kann
@@ -925,7 +927,7 @@ namespace Lanravan.Lohn24.UI
 		{
 			// Only files in this form's list count. Other open viewers get the same event and
 			// ignore files they do not hold.
-			if (e != null && e.File != null && Array.IndexOf(m_Files, e.File) >= 0)
+			if (e != null && e.File != null && m_Files != null && Array.IndexOf(m_Files, e.File) >= 0)
 			{
 				#region Datei aus Liste entfernen
 				// Every entry equal to the deleted file is removed. The new array is one shorter,
@@ -968,6 +970,8 @@ namespace Lanravan.Lohn24.UI
 		{
 			// With several files, Yes exports all of them, No exports only the current one, and
 			// Cancel stops.
+			if (m_Files == null || m_Files.Length == 0)
+				return;
 			bool saveCurrentFileOnly = m_Files.Length == 1;
 			if (m_Files.Length > 1)
 			{
@@ -1038,7 +1042,7 @@ namespace Lanravan.Lohn24.UI
             }
 			else
 			{
-				if (pictureBox.Visible == true)
+				if (pictureBox.Visible == true && m_Files != null && m_Files.Length > 0)
 				{
 					printDialog.AllowSomePages = true;
 					printDialog.AllowCurrentPage = true;
@@ -1206,7 +1210,7 @@ namespace Lanravan.Lohn24.UI
 				{
 					// Numbers are 1-based. Values at or beyond the count go to the last page. 0
 					// and values that fail to parse just restore the display.
-					if (iNewPage >= m_Files.Length)
+					if (m_Files == null || iNewPage >= m_Files.Length)
 						CurrentPageNumber = m_Files == null ? 0 : m_Files.Length - 1;
 					else
 						CurrentPageNumber = iNewPage - 1;
