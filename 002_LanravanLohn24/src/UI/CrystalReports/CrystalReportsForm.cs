@@ -228,6 +228,7 @@ namespace Lanravan.Lohn24.UI.CrystalReports
           IsInFullscreen = true
         };
 
+        frmReport.DocumentPrinted += (s, a) => DocumentPrinted?.Invoke(this, a);
         frmReport.ShowCurrentReport(m_ReportDocument);
         _ = frmReport.ShowDialog(this);
       }
