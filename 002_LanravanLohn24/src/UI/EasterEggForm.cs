@@ -171,17 +171,17 @@ namespace Lanravan.Lohn24.UI
 					m_DirectionY = false;
 					m_BallYMulti = Math.Abs(m_PaddleHeight + 40f - m_BallY) / 20f;
 				}
-				// m_Hits counts both paddles. Speed goes from 3.5 to 5.9 by hit 12, then rises 0.2
+				// m_Hits counts both paddles. Speed goes from 3.5 to 5.9 by hit 11, then rises 0.2
 				// per hit after 16.
-				if (m_Hits == 4)
+				if (m_Hits == 3)
 				{
 					m_BallSpeed += 0.8f;
 				}
-				if (m_Hits == 8)
+				if (m_Hits == 7)
 				{
 					m_BallSpeed += 0.8f;
 				}
-				if (m_Hits == 12)
+				if (m_Hits == 11)
 				{
 					m_BallSpeed += 0.8f;
 				}
