@@ -117,7 +117,8 @@ namespace Lanravan.Lohn24.UI.Extras
             // editor is then loaded with the new selection.
             if (m_EditForm.MadeChanges() && MessageBoxEx.Show(Resources.IDS_SAVE_CHANGES_QUESTION, Resources.IDS_QUESTION, MessageBoxButtons.YesNo) == DialogResult.Yes)
             {
-                this.SaveChanges();
+                if (!this.SaveChanges())
+                    return;
             }
             CurrentSelectedEmployee = e.Employee == null ? null : (Employee)e.Employee;
             m_EditForm.SelectedEmployee(CurrentSelectedEmployee);
@@ -125,6 +126,8 @@ namespace Lanravan.Lohn24.UI.Extras
 
         private void DeleteCurrentEmployee(object sender, System.EventArgs e)
         {
+            if (CurrentSelectedEmployee == null)
+                return;
             Delete.Show(CurrentSelectedEmployee.Name);
             // Any result other than Abort goes ahead with the delete.
             if (Delete.m_hForm.DR != DialogResult.Abort)
