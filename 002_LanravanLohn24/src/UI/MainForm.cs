@@ -438,9 +438,7 @@ namespace Lanravan.Lohn24.UI
                 
                 m_CurtainForm.Show(this);
 			    
-                // Any news lock held is released before the new section is chosen. If news is
-                // opened again, the lock is requested anew below.
-                Util.ReleaseLock(ref m_NewsLock);
+                // Any news lock held is kept until the form of another section exists.
                 
                 // The old form is kept so an IgnoreException can restore it. It is only closed and
                 // disposed after the new form exists.
@@ -597,6 +595,10 @@ namespace Lanravan.Lohn24.UI
                     m_SetContentInProgress = false;
                     throw;
                 }
+
+                // The new form exists, so a news lock from the old section is released here.
+                if (menuNr != '\x0002')
+                    Util.ReleaseLock(ref m_NewsLock);
                 
                 // These checks return without hiding the curtain or clearing the in-progress flag.
                 if (Util.Assert(m_ContentForm != null))
