@@ -986,8 +986,8 @@ namespace Lanravan.Lohn24.UI.News
 									node.Tag = af;
 									// Nodes added here get no entry in m_ChildCount, and the root
 									// count is not raised for them.
-									node.ImageIndex = 2 + (int)af.Priority;
-									node.SelectedImageIndex = 2 + (int)af.Priority;
+									node.ImageIndex = ImageIndex(af);
+									node.SelectedImageIndex = ImageIndex(af);
 									root.Nodes.Add(node);
 
 									af.Found = true;
@@ -1048,6 +1048,12 @@ namespace Lanravan.Lohn24.UI.News
 			UpdateToolStrip();
 
 			labelLoading.Visible = false;
+
+			if (e.Error != null)
+			{
+				Util.LogException(e.Error);
+				MessageBoxEx.Show(e.Error.Message, Properties.Resources.IDS_ERROR, MessageBoxIcon.Error);
+			}
 
 			m_IgnoreAfterExpandAutoExpanding = false;
 		}
@@ -1266,17 +1272,17 @@ namespace Lanravan.Lohn24.UI.News
 
 		protected virtual void toolStripMenuItemSortName_Click(object sender, System.EventArgs e)
 		{
-			// Menu items do not check themselves on click, so this handler and the one below just
-			// flip both items. Whichever item is clicked, the order switches to the other one.
-			toolStripMenuItemSortNumber.Checked = toolStripMenuItemSortName.Checked;
-			toolStripMenuItemSortName.Checked = !toolStripMenuItemSortNumber.Checked;
+			// Menu items do not check themselves on click, so this handler and the one below set
+			// both items.
+			toolStripMenuItemSortNumber.Checked = false;
+			toolStripMenuItemSortName.Checked = true;
 			SortByName = toolStripMenuItemSortName.Checked;
 		}
 
 		protected virtual void toolStripMenuItemSortNumber_Click(object sender, System.EventArgs e)
 		{
-			toolStripMenuItemSortNumber.Checked = toolStripMenuItemSortName.Checked;
-			toolStripMenuItemSortName.Checked = !toolStripMenuItemSortNumber.Checked;
+			toolStripMenuItemSortNumber.Checked = true;
+			toolStripMenuItemSortName.Checked = false;
 			SortByName = toolStripMenuItemSortName.Checked;
 		}
 
