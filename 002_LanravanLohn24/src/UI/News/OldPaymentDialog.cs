@@ -93,7 +93,7 @@ namespace Lanravan.Lohn24.UI.News
 				selected.Add(listBox.Items[index]);
 			listBox.BeginUpdate();
 			// Assumes the grand total is always the last row. SumOfAll is a struct, so this is a
-			// copy. Its Count is changed here and has to be written back below.
+			// copy. Its Count and Sum are changed here and have to be written back below.
 			var sumOfAll = (SumOfAll)listBox.Items[listBox.Items.Count - 1];
 			foreach (Object item in selected) {
 				listBox.Items.Remove(item);
@@ -105,8 +105,15 @@ namespace Lanravan.Lohn24.UI.News
 							break;
 					}
 					sumOfAll.Count--;
+					sumOfAll.Sum -= ((Payment)item).Amount;
 				} //end of if (item is Payment){
 			} //end of foreach (Object item in selected){
+			for (int i = 0; i < listBox.Items.Count; i++)
+				if (listBox.Items[i] is SumReceiverType) {
+					var sumReceiverType = (SumReceiverType)listBox.Items[i];
+					sumReceiverType.Sum = m_PaymentsDictionary[sumReceiverType.Type].Sum(pm => pm.Amount);
+					listBox.Items[i] = sumReceiverType;
+				}
 			if (listBox.Items.Count > 0)
 				listBox.Items[listBox.Items.Count - 1] = sumOfAll;
 			listBox.EndUpdate();
