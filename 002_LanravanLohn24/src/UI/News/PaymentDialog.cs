@@ -324,7 +324,7 @@ namespace Lanravan.Lohn24.UI.News
         }
 
         /// <summary>
-        /// Checks the pay date, stores the chosen bank, payment type and
+        /// Checks the pay date and a cheque's number, stores the chosen bank, payment type and
         /// print options and closes the dialog.
         /// </summary>
         private void buttonStart_Click(object sender, System.EventArgs e)
@@ -338,6 +338,11 @@ namespace Lanravan.Lohn24.UI.News
                     MessageBoxButtons.OK,
                     MessageBoxIcon.Error);
                 this.textBoxPayDate.Focus();
+                return;
+            }
+            if (this.radioButtonCheck.Checked && !this.textBoxCheckNumber.Value.HasValue)
+            {
+                this.textBoxCheckNumber.Focus();
                 return;
             }
             if (Util.Assert(this.comboBank.SelectedItem is Mandant.BankAccount))
