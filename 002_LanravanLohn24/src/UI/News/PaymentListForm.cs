@@ -190,9 +190,30 @@ namespace Lanravan.Lohn24.UI.News
             if (listBox.Items.Count > 0)
                 listBox.Items[listBox.Items.Count - 1] = sumAll;
 
+            RecalculateSums();
+
             listBox.EndUpdate();
 
             UpdateBlockHeader();
+        }
+
+        private void RecalculateSums()
+        {
+            for (int i = 0; i < listBox.Items.Count; i++)
+            {
+                if (listBox.Items[i] is SumReceiverType)
+                {
+                    SumReceiverType sumReceiverType = (SumReceiverType)listBox.Items[i];
+                    sumReceiverType.Sum = m_PaymentsDictionary[sumReceiverType.Type].Sum(pm => pm.Amount);
+                    listBox.Items[i] = sumReceiverType;
+                }
+                else if (listBox.Items[i] is SumOfAll)
+                {
+                    SumOfAll sumOfAll = (SumOfAll)listBox.Items[i];
+                    sumOfAll.Sum = m_PaymentsDictionary.Values.Sum(list => list.Sum(pm => pm.Amount));
+                    listBox.Items[i] = sumOfAll;
+                }
+            }
         }
 
         private void UpdateBlockHeader()
@@ -832,6 +853,8 @@ namespace Lanravan.Lohn24.UI.News
                 Lohn24.Instance.SavePaymentsAmount(payment);
 
                 Util.UpdateListBoxItem(listBox, m_ContextMenuCallerIndex);
+
+                RecalculateSums();
             }
         }
 
@@ -841,15 +864,15 @@ namespace Lanravan.Lohn24.UI.News
         /// </summary>
         protected virtual void toolStripMenuItemSortName_Click(object sender, EventArgs e)
         {
-            this.toolStripMenuItemSortNumber.Checked = this.toolStripMenuItemSortName.Checked;
-            this.toolStripMenuItemSortName.Checked = !this.toolStripMenuItemSortNumber.Checked;
+            this.toolStripMenuItemSortNumber.Checked = false;
+            this.toolStripMenuItemSortName.Checked = true;
             this.SortByName = this.toolStripMenuItemSortName.Checked;
         }
 
         protected virtual void toolStripMenuItemSortNumber_Click(object sender, EventArgs e)
         {
-            this.toolStripMenuItemSortNumber.Checked = this.toolStripMenuItemSortName.Checked;
-            this.toolStripMenuItemSortName.Checked = !this.toolStripMenuItemSortNumber.Checked;
+            this.toolStripMenuItemSortNumber.Checked = true;
+            this.toolStripMenuItemSortName.Checked = false;
             this.SortByName = this.toolStripMenuItemSortName.Checked;
         }
     }
