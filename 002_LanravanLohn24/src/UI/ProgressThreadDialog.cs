@@ -429,7 +429,7 @@ namespace Lanravan.Lohn24.UI
                 value = max;
             }
             // Truncates toward zero: 1 of 3 gives 33.
-            int percent = (int)((double)value / (double)max * 100);
+            int percent = max == 0 ? 100 : (int)((double)value / (double)max * 100);
             RaiseUpdateProgress(barId, text, percent);
         }
 
