@@ -130,6 +130,7 @@ namespace Lanravan.Lohn24.UI
 				checkFeeder.Checked = Lohn24.ComputerOptions.ScanFeeder;
 				checkDuplex.Checked = Lohn24.ComputerOptions.ScanDuplex;
 				checkSoftware.Checked = Lohn24.ComputerOptions.ScanSoftware;
+				checkBoxScanMultiPage.Checked = Lohn24.ComputerOptions.ScanUseMultipage;
 
 				//Eventhandler zuweisen
 				comboResolution.SelectedIndexChanged += new EventHandler(comboResolution_SelectedIndexChanged);
@@ -171,7 +172,7 @@ namespace Lanravan.Lohn24.UI
 				// without a guard, so CheckForInputErrors must run first. iHideUI is 1 when the
 				// scanner software is not used. Width and height are stored in hundredths, e.g.
 				// 2100 becomes 21.0.
-				iRet = ScanDocProperty(szFilename, szPages, 0, checkFeeder.Checked ? 1 : 0, checkDuplex.Checked, comboType.SelectedIndex, Lohn24.ComputerOptions.ScanForceDuplex, Lohn24.ComputerOptions.ScanDefaults, Convert.ToInt32(comboResolution.Text), Lohn24.ComputerOptions.ScanDisableAutoFeed, Convert.ToInt32(!checkSoftware.Checked), Lohn24.ComputerOptions.ScanNoMessages, Lohn24.ComputerOptions.ScanUseInches, Lohn24.ComputerOptions.ScanUseMultipage, Lohn24.ComputerOptions.ScannerName, (float)(Lohn24.ComputerOptions.ScanWidth / 100.0), (float)(Lohn24.ComputerOptions.ScanHeight / 100.0));
+				iRet = ScanDocProperty(szFilename, szPages, 0, checkFeeder.Checked ? 1 : 0, checkDuplex.Checked, comboType.SelectedIndex, Lohn24.ComputerOptions.ScanForceDuplex, Lohn24.ComputerOptions.ScanDefaults, Convert.ToInt32(comboResolution.Text), Lohn24.ComputerOptions.ScanDisableAutoFeed, Convert.ToInt32(!checkSoftware.Checked), Lohn24.ComputerOptions.ScanNoMessages, Lohn24.ComputerOptions.ScanUseInches, checkBoxScanMultiPage.Checked, Lohn24.ComputerOptions.ScannerName, (float)(Lohn24.ComputerOptions.ScanWidth / 100.0), (float)(Lohn24.ComputerOptions.ScanHeight / 100.0));
 			}
 			catch (DllNotFoundException)
 			{
