@@ -75,7 +75,7 @@ namespace Lanravan.Lohn24.UI.SolvoNia
                 }
             }
 
-            if (this.cbAbrechnungszeitraum.SelectedIndex <= 0)
+            if (this.cbAbrechnungszeitraum.SelectedIndex <= 0 && this.cbAbrechnungszeitraum.Items.Count > 0)
                 this.cbAbrechnungszeitraum.SelectedIndex = 0;
             // UpdateNoteText only fills the text while this option is checked.
             this.radioNoteDienstleister.Checked = true;
