@@ -65,7 +65,7 @@ namespace Lanravan.Lohn24.UI.SolvoNia
         public static PanelFinishedActionEventHandler FinischedClickEvent;
 
         /// <summary>
-        /// In StundenTEST mode, the handler runs through BeginInvoke and this waits on EndInvoke.
+        /// In StundenTEST mode, the handler runs synchronously on the calling thread.
         /// The finished event is then raised without waiting.
         /// </summary>
         public void CollectiveClickHandler(object sender, System.EventArgs e)
@@ -74,8 +74,7 @@ namespace Lanravan.Lohn24.UI.SolvoNia
             {
                 if (Lohn24.StundenTEST)
                 {
-                    IAsyncResult asr = currentHandler.BeginInvoke(sender, e, null, null);
-                    currentHandler.EndInvoke(asr);
+                    currentHandler(sender, e);
                 }
                 else
                 {
@@ -85,7 +84,10 @@ namespace Lanravan.Lohn24.UI.SolvoNia
 
             if (Lohn24.StundenTEST && FinischedClickEvent != null)
             {
-                FinischedClickEvent.BeginInvoke(sender, e, null, null);
+                foreach (PanelFinishedActionEventHandler finishedHandler in FinischedClickEvent.GetInvocationList())
+                {
+                    finishedHandler.BeginInvoke(sender, e, null, null);
+                }
             }
         }
         public SolvoNiaEntry(string name, int Index, EventHandler handler,bool isAction, int inGroup)
