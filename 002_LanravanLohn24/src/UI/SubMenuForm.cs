@@ -127,16 +127,17 @@ public class SubMenuForm : ContentForm
 			}
 		}
 		enumerator.Reset();
+		m_Selection = iMenuNr;
 		while (enumerator.MoveNext())
 		{
 			Control control2 = (Control)enumerator.Current;
 			if (control2 != null && (int)control2.Tag == iMenuNr)
 			{
 				control2.ForeColor = Color.White;
+				m_Selection = Controls.IndexOf(control2);
 				break;
 			}
 		}
-		m_Selection = iMenuNr;
 		m_CurrentSelection = iMenuNr;
 	}
 
