@@ -597,7 +597,7 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
                     if ((this.CurrentEmployeeComparer is EmployeeDepartmentComparer) || (this.CurrentEmployeeComparer is EmployeeDepartmentSalaryNumberComparer))
                     {
                         // sortiert nach Department
-                        if (e.Department.CompareTo(StartWith) != 0)
+                        if (c == 0 || string.Compare(e.Department, StartWith) != 0)
                         {
                             StartWith = e.Department;
                             indexes.Add(c);
