@@ -818,6 +818,7 @@ namespace Lanravan.Lohn24.UI
 				// Full screen opens a second form on the same array instance. Moves made in either
 				// form reorder the array both of them use.
 				BelegForm form = new BelegForm();
+				form.DocumentPrinted += (s, a) => DocumentPrinted?.Invoke(this, a);
 				form.ShowDocuments(m_Files, m_AllowMoveAndDelete);
 				form.Show();
 				form.WindowState = FormWindowState.Maximized;
