@@ -1000,15 +1000,15 @@ namespace Lanravan.Lohn24.UI.Archiv
 		protected virtual void toolStripMenuItemSortName_Click(object sender, System.EventArgs e)
 		{
 			// The two check marks are kept opposite, and SortByName follows the Name item.
-			this.toolStripMenuItemSortNumber.Checked = this.toolStripMenuItemSortName.Checked;
-			this.toolStripMenuItemSortName.Checked = !this.toolStripMenuItemSortNumber.Checked;
+			this.toolStripMenuItemSortNumber.Checked = false;
+			this.toolStripMenuItemSortName.Checked = true;
 			this.SortByName = this.toolStripMenuItemSortName.Checked;
 		}
 
 		protected virtual void toolStripMenuItemSortNumber_Click(object sender, System.EventArgs e)
 		{
-			this.toolStripMenuItemSortNumber.Checked = this.toolStripMenuItemSortName.Checked;
-			this.toolStripMenuItemSortName.Checked = !this.toolStripMenuItemSortNumber.Checked;
+			this.toolStripMenuItemSortNumber.Checked = true;
+			this.toolStripMenuItemSortName.Checked = false;
 			this.SortByName = this.toolStripMenuItemSortName.Checked;
 		}
 
@@ -1117,6 +1117,13 @@ namespace Lanravan.Lohn24.UI.Archiv
 
 			// Ladekennzeichen
 			labelLoading.Visible = false;
+
+			if (e.Error != null)
+			{
+				Util.LogException(e.Error);
+				MessageBoxEx.Show(e.Error.Message, Resources.IDS_ERROR, MessageBoxIcon.Error);
+			}
+
 			// From here on, expansions trigger the automatic selecting and opening in
 			// treeView_AfterExpand.
 			m_IgnoreAfterExpandAutoExpanding = false;
