@@ -179,7 +179,7 @@ namespace Lanravan.Lohn24.UI.News
         private void buttonOldPayments_Click(object sender, EventArgs e) {
             OldPaymentDialog dialog = new OldPaymentDialog();
             dialog.ShowDialog();
-            // Z84416 after close dialog, show all open payments again
+            // after close dialog, show all open payments again
             if(PaymentFilterSelected!=null)
             PaymentFilterSelected(this,new PaymentFilterEventArg(null));
         }
