@@ -140,19 +140,19 @@ void ContactList(char *result, intptr_t *resLength)
 }
 
 /*
- * Takes the SEPA credit-transfer file at xmlSepa for the account. Returns 0 when it was taken,
+ * Takes the SEPA credit-transfer file at sepaPath for the account. Returns 0 when it was taken,
  * -1 for a file that can't be read or is no SEPA document, 2 without a contact for the account,
  * 3 without a PIN, 4 for a SEPA document that is no credit transfer (pain.001).
  */
-int32_t TransferSEPA(const char *contact, const char *bankCode, const char *account, const char *pin, const char *xmlSepa)
+int32_t TransferSEPA(const char *contact, const char *bankCode, const char *account, const char *pin, const char *sepaPath)
 {
     char path[LINE], file[LINE], line[LINE], stamp[32], *data, *name;
     long size;
     time_t now = time(NULL);
     FILE *in, *out;
 
-    unix_path(path, xmlSepa);
-    if (!xmlSepa || !(in = fopen(path, "rb")))
+    unix_path(path, sepaPath);
+    if (!sepaPath || !(in = fopen(path, "rb")))
         return -1;
     fseek(in, 0, SEEK_END);
     size = ftell(in);

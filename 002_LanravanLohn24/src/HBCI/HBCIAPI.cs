@@ -25,7 +25,7 @@ namespace Lanravan.Lohn24.HBCI
         [UnmanagedFunctionPointer(CallingConvention.StdCall)]
         private delegate Int32 Init(string path, string productCode);
         [UnmanagedFunctionPointer(CallingConvention.StdCall)]
-        private delegate Int32 TransferSEPA(string strContact, string strBankCode, string strAccount, string sPIN, string xmlSepa);
+        private delegate Int32 TransferSEPA(string strContact, string strBankCode, string strAccount, string sPIN, string sepaPath);
         [UnmanagedFunctionPointer(CallingConvention.StdCall)]
         private delegate Int32 HasContactC(string blz, string account);
         [UnmanagedFunctionPointer(CallingConvention.StdCall)]
@@ -141,27 +141,26 @@ namespace Lanravan.Lohn24.HBCI
             return l;
         }
 
-        public bool SendSEPAFile(FinContact contact, Mandant.BankAccount hBank, string pin, string sepaXML)
+        public bool SendSEPAFile(FinContact contact, Mandant.BankAccount hBank, string pin, string sepaFile)
         {
-            // Line breaks are removed before the document is passed to the library.
-            string xmlSepa = sepaXML.Replace("\r\n", "");
+            // Line breaks are removed from the path before it is passed to the library.
+            string sepaPath = sepaFile.Replace("\r\n", "");
             IntPtr ptrDLL = Util.LoadLibrary("BELDALIO.dll");
             IntPtr ptrFuncTransferSEPA = Util.GetProcAddress(ptrDLL, "TransferSEPA");
             TransferSEPA transferFun = (TransferSEPA)Marshal.GetDelegateForFunctionPointer(ptrFuncTransferSEPA, typeof(TransferSEPA));
             // A null contact is passed on as a null string.
-            Int32 iRet = transferFun(contact != null ? contact.ContactName : null, hBank.BankBIC, hBank.BankIBAN, pin, xmlSepa);
+            Int32 iRet = transferFun(contact != null ? contact.ContactName : null, hBank.BankBIC, hBank.BankIBAN, pin, sepaPath);
             Util.FreeLibrary(ptrDLL);
             switch (iRet)
             {
-                // On -1 the user may save the document; the file name is derived from the XML text
-                // itself.
+                // On -1 the user may save the document under the SEPA file's own name.
                 case -1: //Intern Funktion fehlgeschlagen 
-                    MessageBoxEx.Show("Die SEPA-Datei " + System.IO.Path.GetFileNameWithoutExtension(xmlSepa) + " war fehlerhaft und konnte von HBCI nicht verarbeitet werden.\n\rSie können die SEPA-Datei jetzt speichern.", "SEPA-Datei fehlerhaft für HBCI", MessageBoxButtons.OK);
+                    MessageBoxEx.Show("Die SEPA-Datei " + System.IO.Path.GetFileNameWithoutExtension(sepaPath) + " war fehlerhaft und konnte von HBCI nicht verarbeitet werden.\n\rSie können die SEPA-Datei jetzt speichern.", "SEPA-Datei fehlerhaft für HBCI", MessageBoxButtons.OK);
                     SaveFileDialog saveDialog = new SaveFileDialog();
                     saveDialog.AddExtension = false; //use existing file name entred
-                    saveDialog.FileName = System.IO.Path.GetFileNameWithoutExtension(xmlSepa) + ".xml";
+                    saveDialog.FileName = System.IO.Path.GetFileNameWithoutExtension(sepaPath) + ".xml";
                     if (DialogResult.OK == saveDialog.ShowDialog())
-                        Util.CopyOverwriteFile(xmlSepa, saveDialog.FileName);
+                        Util.CopyOverwriteFile(sepaPath, saveDialog.FileName);
                     return false;
                 case 2:
                     return false;
