@@ -527,7 +527,7 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
                             if (attTime.ToTime.Value.AddMinutes(-1).Hour == hour)
                             {
                                 double t = attTime.ToTime.Value.Hour - hour;
-                                t += ((double)attTime.ToTime.Value.Minute > 0 ? attTime.ToTime.Value.Minute / 60.0 : 0);
+                                t += (attTime.ToTime.Value.Minute > 0 ? attTime.ToTime.Value.Minute / 60.0 : 0);
                                 t *= 24 * 60;
                                 cellValueAttendance.From = (int)t;
                                 isDoNotPaint = false;
