@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using Lanravan.Lohn24.UI;
 using Lanravan.Lohn24.UI.Extras;
+using Lanravan.Lohn24.UI.SolvoNia;
 using Xunit;
 
 namespace Lanravan.Lohn24.Tests
@@ -125,6 +127,33 @@ namespace Lanravan.Lohn24.Tests
                 Lohn24.Instance.DeleteFreeEmployee(added);
                 Assert.DoesNotContain(Lohn24.Instance.DB.GetFreeEmployees(), e => e.ID == added.ID);
                 Assert.Equal(before, Lohn24.Instance.FreeEmployees.Count);
+            }
+        }
+
+        // The panel of two forms in turn, in the test mode that reports finished actions: its
+        // handler is registered once; asked for no form, it shows nothing.
+        [Fact]
+        public void ThePanelRegistersItsFinishedHandlerOnceAndShowsNothingForNoForm()
+        {
+            Lohn24.StundenTEST = true;
+            SolvoNia panel = new SolvoNia { FinischedItemClickEvent = delegate { } };
+            try
+            {
+                using (ExtrasForm extras = new ExtrasForm())
+                using (EmployeeDataContainerForm data = new EmployeeDataContainerForm())
+                {
+                    panel.CreateShowSolvoNia(extras);
+                    panel.CreateShowSolvoNia(data);
+                    panel.CreateShowSolvoNia(extras);
+                    Assert.Single(SolvoNiaEntry.FinischedClickEvent.GetInvocationList());
+                    Assert.False(panel.CreateShowSolvoNia(null));
+                }
+            }
+            finally
+            {
+                SolvoNiaEntry.FinischedClickEvent -= panel.FinischedItemClickEvent;
+                Lohn24.StundenTEST = false;
+                panel.Dispose();
             }
         }
 

@@ -100,11 +100,14 @@ namespace Lanravan.Lohn24.UI.SolvoNia
                 optionMenuItem.DropDownItems.Clear();
                 if (Lohn24.StundenTEST)
                 {
+                    // Removed first, so the panel's handler is registered once however often it is rebuilt.
+                    Lanravan.Lohn24.UI.SolvoNia.SolvoNiaEntry.FinischedClickEvent -= FinischedItemClickEvent;
                     Lanravan.Lohn24.UI.SolvoNia.SolvoNiaEntry.FinischedClickEvent += FinischedItemClickEvent;
                 }
                 
                 // Entries are sorted by their isAction flag into Aktionen or Optionen, in the
-                // order CreatePanelMenu returns them.
+                // order CreatePanelMenu returns them. A null form leaves both lists empty.
+                if (form != null)
                 foreach (SolvoNiaEntry entry in form.CreatePanelMenu())
 				{
 					if (entry.isAction)
@@ -153,6 +156,7 @@ namespace Lanravan.Lohn24.UI.SolvoNia
 
 
             // beim Schließen des Menüs das Panel ausblenden
+            menuStrip.MenuDeactivate -= new EventHandler(menuStrip_MenuDeactivate);
             menuStrip.MenuDeactivate += new EventHandler(menuStrip_MenuDeactivate);
 
 			// Made a top-level window so it can float over other windows instead of being clipped
