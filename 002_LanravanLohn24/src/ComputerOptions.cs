@@ -1,4 +1,7 @@
+using System;
 using System.Reflection;
+using System.Security.Cryptography;
+using System.Text;
 using Microsoft.Win32;
 
 namespace Lanravan.Lohn24
@@ -385,17 +388,28 @@ namespace Lanravan.Lohn24
 			}
 		}
 
+		/// <summary>
+		/// Kept protected with the Windows user's key (DPAPI); a value saved in plain text before
+		/// is read as it stands.
+		/// </summary>
 		public string ProxyPassword
 		{
 			get
 			{
-				return m_ProxyPassword;
+				try
+				{
+					return m_ProxyPassword == "" ? "" : Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String(m_ProxyPassword), null, DataProtectionScope.CurrentUser));
+				}
+				catch (Exception ex) when (ex is FormatException || ex is CryptographicException)
+				{
+					return m_ProxyPassword;
+				}
 			}
 			set
 			{
-				if (m_ProxyPassword != value)
+				if (ProxyPassword != value)
 				{
-					m_ProxyPassword = value;
+					m_ProxyPassword = Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(value), null, DataProtectionScope.CurrentUser));
 					Save();
 				}
 			}

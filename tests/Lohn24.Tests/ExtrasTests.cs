@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using Lanravan.Lohn24.UI;
 using Lanravan.Lohn24.UI.Extras;
 using Lanravan.Lohn24.UI.SolvoNia;
+using Microsoft.Win32;
 using Xunit;
 
 namespace Lanravan.Lohn24.Tests
@@ -127,6 +128,33 @@ namespace Lanravan.Lohn24.Tests
                 Lohn24.Instance.DeleteFreeEmployee(added);
                 Assert.DoesNotContain(Lohn24.Instance.DB.GetFreeEmployees(), e => e.ID == added.ID);
                 Assert.Equal(before, Lohn24.Instance.FreeEmployees.Count);
+            }
+        }
+
+        // The proxy settings saved in their dialog: the password is not stored as typed, and it
+        // reads back, as one stored in plain text before does.
+        [Fact]
+        public void TheProxyPasswordIsStoredProtectedAndReadBack()
+        {
+            using (RegistryKey settings = Lohn24.RegKey.CreateSubKey("settings"))
+            {
+                object before = settings.GetValue("ProxyPassword");
+                try
+                {
+                    using (ProxySettingsDialog dialog = new ProxySettingsDialog())
+                    {
+                        Field<TextBox>(dialog, "textBoxPassword").Text = "Kennwort 7";
+                        dialog.GetType().GetMethod("buttonSave_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dialog, new object[] { null, System.EventArgs.Empty });
+                    }
+                    Assert.NotEqual("Kennwort 7", settings.GetValue("ProxyPassword"));
+                    Assert.Equal("Kennwort 7", new ComputerOptions().ProxyPassword);
+                    settings.SetValue("ProxyPassword", "Kennwort 6");
+                    Assert.Equal("Kennwort 6", new ComputerOptions().ProxyPassword);
+                }
+                finally
+                {
+                    settings.SetValue("ProxyPassword", before ?? "");
+                }
             }
         }
 
