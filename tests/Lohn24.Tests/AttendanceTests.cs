@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
 using Lanravan.Lohn24.Changes;
+using Lanravan.Lohn24.Controls.AttendanceControl;
 using Xunit;
 
 namespace Lanravan.Lohn24.Tests
@@ -106,6 +108,22 @@ namespace Lanravan.Lohn24.Tests
             m_Employee.AddAbsence(new Absence(AbsenceType.Illness, m_Monday, 0.5m, tuesday, 1, null, null), true, -1);
             Assert.NotEmpty(worked(m_Monday));
             Assert.Empty(worked(tuesday));
+        }
+
+        // A day absence cell given its own colour leaves the colour of the custom absence cells.
+        [Fact]
+        public void ADayAbsenceCellsColourLeavesTheCustomCellsColour()
+        {
+            Color custom = new CellValueCustom().Color, day = CellValueDayAbsenceTime.StaticColor;
+            try
+            {
+                Assert.Equal(Color.Orange, new CellValueDayAbsenceTime(0, 720, Color.Orange).Color);
+                Assert.Equal(custom, new CellValueCustom().Color);
+            }
+            finally
+            {
+                CellValueDayAbsenceTime.StaticColor = day;
+            }
         }
 
         [Fact]

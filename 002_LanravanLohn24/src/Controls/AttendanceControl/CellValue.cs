@@ -301,7 +301,7 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
     {
         /// <summary>
         /// This static field hides CellValueCustom.m_Color, so day-absence colours are kept apart
-        /// from custom cells. The base constructor with a colour still changes the custom colour.
+        /// from custom cells.
         /// </summary>
         protected static Color m_Color = Color.FromArgb(170, 200, 208);
 
@@ -318,10 +318,8 @@ namespace Lanravan.Lohn24.Controls.AttendanceControl
         {
         }
 
-        public CellValueDayAbsenceTime(int from, int to, Color color) : base(from, to, color)
+        public CellValueDayAbsenceTime(int from, int to, Color color) : base(from, to)
         {
-            // The base constructor has already set the colour of CellValueCustom; this line sets
-            // the hidden field of this type.
             m_Color = color;
         }
 
