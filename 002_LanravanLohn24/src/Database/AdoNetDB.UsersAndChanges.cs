@@ -243,11 +243,11 @@ namespace Lanravan.Lohn24.Database
         public override void DeleteChange(List<Changes.Change> changeList)
         {
             using (var connection = OpenConnection("lohn24"))
-            using (var tran = connection.BeginTransaction())
             {
                 var counter = 0;
 
                 for (; ; )
+                using (var tran = connection.BeginTransaction())
                     try
                     {
                         using (var cmd = GetNewCommandObject())
