@@ -1,11 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.Data.Common;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
 using Lanravan.Lohn24;
+using Lanravan.Lohn24.Database;
 using Xunit;
 
 namespace Lanravan.Lohn24.Tests
@@ -88,6 +91,41 @@ namespace Lanravan.Lohn24.Tests
         private static string[] Names(TreeNode node)
         {
             return node.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray();
+        }
+
+        // An employee with an earlier record: his folder holds the groups filed under his own
+        // salary number and those under the earlier one.
+        [Fact]
+        public void AnEmployeesFolderHoldsTheGroupsOfHisEarlierRecordToo()
+        {
+            DatabaseBridge db = ProgramFolder.Login("SYS");
+            int year = Lohn24.Instance.GetAllLohnYears().Max();
+            TreeNode staff = Expand(year, Expand(year, new TreeNode(year.ToString()) { Tag = year }).Nodes[1]);
+            TreeNode node = staff.Nodes.Cast<TreeNode>().SelectMany(category => category.Nodes.Cast<TreeNode>()).First(n => n.Tag is ArchivTreeNode && ((ArchivTreeNode)n.Tag).Tag is Employee);
+            Employee employee = (Employee)((ArchivTreeNode)node.Tag).Tag;
+            Employee earlier = Lohn24.Instance.Employees.First(e => e.SalaryNumber != employee.SalaryNumber);
+            DbConnection connection = (DbConnection)db.GetType().GetMethod("OpenLohnConnection", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(int) }, null).Invoke(db, new object[] { year });
+            using (DbCommand command = connection.CreateCommand())
+            {
+                command.CommandText = "INSERT INTO Archivgruppen VALUES (@own || '.9', @own, 'Eigene Gruppe', 1, 0, 0), (@earlier || '.9', @earlier, 'Alte Gruppe', 1, 0, 0)";
+                foreach (KeyValuePair<string, string> value in new Dictionary<string, string> { { "@own", "2." + employee.SalaryNumber }, { "@earlier", "2." + earlier.SalaryNumber } })
+                {
+                    DbParameter parameter = command.CreateParameter();
+                    parameter.ParameterName = value.Key;
+                    parameter.Value = value.Value;
+                    command.Parameters.Add(parameter);
+                }
+                command.ExecuteNonQuery();
+            }
+            employee.PreviousEmployee = earlier;
+            try
+            {
+                Assert.Equal(new[] { "Personalunterlagen", "Lohnunterlagen", "Alte Gruppe", "Eigene Gruppe" }, Names(Expand(year, node)));
+            }
+            finally
+            {
+                employee.PreviousEmployee = null;
+            }
         }
 
         // The lazy archive tree of the sample year: its folders, the documents of a folder with

@@ -913,10 +913,9 @@ public abstract partial class AdoNetDB : DatabaseBridge
                     while (employee.PreviousEmployee != null)
                     {
                         employee = employee.PreviousEmployee;
-                        // sqlString ends up holding the ID of the last, oldest predecessor, so the
-                        // Parent filter below uses that ID and not the node's own ID.
-                        sqlString = archivTreeNode.ID.Substring(0, 2) + employee.SalaryNumber + ((archivTreeNode.ID.IndexOf('.', 2) != -1) ? archivTreeNode.ID.Substring(archivTreeNode.ID.IndexOf('.', 2)) : "");
-                        AddEmplSubNodesFix(year, text, node);
+                        // Groups filed under an earlier salary number show under the current
+                        // employee; the Parent filter below keeps the node's own ID.
+                        AddEmplSubNodesFix(year, archivTreeNode.ID.Substring(0, 2) + employee.SalaryNumber + ((archivTreeNode.ID.IndexOf('.', 2) != -1) ? archivTreeNode.ID.Substring(archivTreeNode.ID.IndexOf('.', 2)) : ""), node);
                     }
                 }
             }
