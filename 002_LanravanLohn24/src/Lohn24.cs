@@ -543,7 +543,7 @@ namespace Lanravan.Lohn24
 
     public void MarkChangesAsReceivedJahreswechsel()
     {
-      MarkChangesAsReceived(2019);
+      MarkChangesAsReceived(CurrentYear);
     }
 
     private void MarkChangesAsReceived(int year)

@@ -143,8 +143,11 @@ namespace Lanravan.Lohn24.Tests
             Assert.False(File.Exists(zip));
         }
 
-        [Fact]
-        public void ChangesTheDeliveryReportsDoneAreMarkedReceived()
+        // Also on the year-change run, which marks those of the current year.
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void ChangesTheDeliveryReportsDoneAreMarkedReceived(bool yearChange)
         {
             ProgramFolder.Login("SYS");
             string folder = Path.Combine(Application.StartupPath, "815");
@@ -179,7 +182,10 @@ namespace Lanravan.Lohn24.Tests
                 }
             }
 
-            Call("MarkChangesAsReceived", year);
+            if (yearChange)
+                Lohn24.Instance.MarkChangesAsReceivedJahreswechsel();
+            else
+                Call("MarkChangesAsReceived", year);
 
             LinkedList<Change> stored = Lohn24.Instance.DB.GetChanges(false);
             Change reported = stored.Single(c => c.ID == Convert.ToInt32(done[0]));
