@@ -317,6 +317,7 @@ namespace Lanravan.Lohn24.Tests
                     Assert.Equal(new[] { Properties.Resources.IDS_QUESTION }, MessageBoxes.Closing(() => selector.Date = selector.Date.AddMonths(1)));
                     Assert.Equal(month, Lohn24.Instance.CurrentMonth);
                     Assert.Equal("Ahornweg", street.Text);
+
                 }
                 finally
                 {
@@ -347,8 +348,21 @@ namespace Lanravan.Lohn24.Tests
                 foreach (Change row in list.ShownChanges)
                     Assert.Null(Record.Exception(() => new[] { "IconNonStatic", "TypeName", "Creator" }.Select(n => columns[n].GetValue(row)).ToList()));
 
-                list.VisibleChanges = new List<ChangeType> { ChangeType.AddressChange };
+                // An employee without a salary number is grouped all the same.
+                object data = typeof(Employee).GetProperty("CurrentDataSet", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(m_Employee);
+                FieldInfo salaryNumber = data.GetType().GetField("SalaryNumber");
+                object number = salaryNumber.GetValue(data);
+                salaryNumber.SetValue(data, null);
+                try
+                {
+                    list.VisibleChanges = new List<ChangeType> { ChangeType.AddressChange };
+                }
+                finally
+                {
+                    salaryNumber.SetValue(data, number);
+                }
                 Assert.Equal(new[] { typeof(GroupHeaderDummy), typeof(AddressChange) }, list.ShownChanges.Select(c => c.GetType()));
+                Assert.StartsWith("0000 " + m_Employee.Name, list.ShownChanges[0].Message);
                 list.FilterNewChanges = true;
                 Assert.Empty(list.ShownChanges);
             }

@@ -136,9 +136,9 @@ namespace Lanravan.Lohn24.Controls.ChangesControl
                                 }
                                 else
                                 {
-                                    string salaryHeader = currentChange.Employee.SalaryNumber;
+                                    string salaryHeader = currentChange.Employee.SalaryNumber ?? "";
                                     // A one-digit number such as "7" first becomes "07", then
-                                    // PadLeft gives "0007"; "123" becomes "0123".
+                                    // PadLeft gives "0007"; "123" becomes "0123", and none "0000".
                                     if (!string.IsNullOrEmpty(salaryHeader) && salaryHeader.Length == 1)
                                         salaryHeader = "0" + currentChange.Employee.SalaryNumber;
 
