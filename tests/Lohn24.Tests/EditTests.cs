@@ -318,6 +318,12 @@ namespace Lanravan.Lohn24.Tests
                     Assert.Equal(month, Lohn24.Instance.CurrentMonth);
                     Assert.Equal("Ahornweg", street.Text);
 
+                    // So is another employee: the header still names the one whose input stays.
+                    EmployeeDataContainerForm data = Field<EmployeeDataContainerForm>(edit, "m_EmployeeDataForm");
+                    Employee other = Lohn24.Instance.Employees.First(e => e.ID != m_Employee.ID);
+                    Assert.Equal(new[] { Properties.Resources.IDS_QUESTION }, MessageBoxes.Closing(() => data.ShowForm(other, EmployeeDataType.EditAddress)));
+                    Assert.Equal(m_Employee.LongName, Field<Control>(data, "blockHeaderData").Text);
+                    Assert.Equal("Ahornweg", street.Text);
                 }
                 finally
                 {

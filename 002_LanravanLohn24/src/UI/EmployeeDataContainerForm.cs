@@ -64,14 +64,10 @@ namespace Lanravan.Lohn24.UI
 		private int m_CurrentlyShowingYear = -1;
 		private void ShowForm(Employee employee, EmployeeDataType type, Change change)
 		{
-			this.blockHeaderData.Text = (employee == null ? Properties.Resources.IDS_NO_EMPLOYEE_SELECTED : employee.LongName);
-
 			// Every return below calls ResumeLayout, so the table is never left suspended.
 			this.tableData.SuspendLayout();
 
 			ResetPanelEvents();
-
-			m_Employee = employee;
 
 			if (m_CurrentForm != null)
 			{
@@ -81,6 +77,9 @@ namespace Lanravan.Lohn24.UI
 					return;
 				}
 			}
+
+			this.blockHeaderData.Text = (employee == null ? Properties.Resources.IDS_NO_EMPLOYEE_SELECTED : employee.LongName);
+			m_Employee = employee;
 
 			if (m_CurrentForm != null)
 			{
