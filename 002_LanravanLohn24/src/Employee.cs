@@ -2066,7 +2066,7 @@ namespace Lanravan.Lohn24
                 DateTime? mayBeLeave = Leave;
                 DateTime firstWhereNot;
 
-                firstWhereNot = Lohn24.Instance.UseCurrentDateForTypeCategory ? System.DateTime.Now : firstOfCurrentMonth.AddMonths(1);
+                firstWhereNot = firstOfCurrentMonth == today ? today : firstOfCurrentMonth.AddMonths(1);
                 // Employees who left before the month started, or who enter only after it, draw no
                 // salary.
                 if ((mayBeLeave.HasValue && (mayBeLeave.Value < firstOfCurrentMonth)) || EntranceNotNull >= firstWhereNot)

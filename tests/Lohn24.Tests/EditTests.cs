@@ -374,6 +374,26 @@ namespace Lanravan.Lohn24.Tests
             }
         }
 
+        // With today deciding the category, an earlier month is still judged up to its own end: an
+        // employee who enters after it draws no salary in it.
+        [Fact]
+        public void AnEmployeeEnteringAfterAnEarlierMonthDrawsNoSalaryInIt()
+        {
+            int year = Lohn24.Instance.CurrentYear, month = Lohn24.Instance.CurrentMonth;
+            Lohn24.Instance.SetCurrentMonth(year, 1, true);
+            m_Employee.Entrance = new DateTime(year, 2, 1);
+            Lohn24.Instance.UseCurrentDateForTypeCategory = true;
+            try
+            {
+                Assert.Equal(Employee.EmployeeTypeCategory.NoSalary, m_Employee.TypeCategory);
+            }
+            finally
+            {
+                Lohn24.Instance.UseCurrentDateForTypeCategory = false;
+                Lohn24.Instance.SetCurrentMonth(year, month, true);
+            }
+        }
+
         [Fact]
         public void BulkEntriesAreTransferredOnceIntoSalaryLines()
         {
